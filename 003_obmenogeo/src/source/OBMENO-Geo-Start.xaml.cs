@@ -473,7 +473,7 @@ namespace BrilaZa
                     }
                     return;
                 }
-                else if (!Directory.Exists(CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.Path))
+                else if (!File.Exists(CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.Path))
                 {
                     using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Info, OBMENOMessageBoxen.ButLayout.OK, CL_aldenorString.DefLinesCrLf(App.Translate("WARN_StabExistiertNichtMehr", "Der ausgewählte Stab existiert nicht mehr. ||Bitte anderen Stab auswählen")), new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
                     {
@@ -539,7 +539,7 @@ namespace BrilaZa
                     uebersicht();
                     disable_menue();
                     menue = string.Empty;
-                    if (!Directory.Exists(CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.Path))
+                    if (!File.Exists(CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.Path))
                     {
                         CL_OBMENO_Pilot_Global.m_clUserConfig.Stab = new CL_Stab();
                         lbl_Stab.Text = string.Empty;

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Xml.Serialization;
+using aldenor.Language;
+using obmeno.Util;
+
+namespace BrilaZa
+{
+    /// <summary>
+    /// Globale Daten von OBMENO-Geo: die Benutzerkonfiguration und die gerade bearbeiteten Elemente
+    /// </summary>
+    public static class CL_OBMENO_Pilot_Global
+    {
+        /// <summary> Datenverzeichnis der aktuellen Daten; gelöschte Elemente liegen unter "deleted" statt "current" </summary>
+        public static string m_csPilotData = @"C:\obmeno-pilot-data\current";
+
+        public static CL_OBMENO_Pilot_UserConfig m_clUserConfig = new CL_OBMENO_Pilot_UserConfig();
+
+        public static CL_Baustelle m_clTmpBaustelle { get; set; } = new CL_Baustelle();
+        public static CL_Gewerk m_clTmpGewerk { get; set; } = new CL_Gewerk();
+        public static CL_Rover m_clTmpRover { get; set; } = new CL_Rover();
+        public static CL_Stab m_clTmpStab { get; set; } = new CL_Stab();
+
+        /// <summary> Konfigurationsseite legt ein neues Element an (true) oder ändert das ausgewählte (false) </summary>
+        public static bool m_bNeu = false;
+    }
+
+    /// <summary>
+    /// Benutzerkonfiguration: ausgewählte Baustelle, Gewerk, Rover und Stab, Sprache und Lizenzart
+    /// </summary>
+    public class CL_OBMENO_Pilot_UserConfig
+    {
+        public CL_Baustelle Baustelle { get; set; } = new CL_Baustelle();
+        public CL_Gewerk Gewerk { get; set; } = new CL_Gewerk();
+        public CL_Rover Rover { get; set; } = new CL_Rover();
+        public CL_Stab Stab { get; set; } = new CL_Stab();
+        public DateTime Created { get; set; }
+        public eAldenorLanguage eLanguage { get; set; } = eAldenorLanguage.DE;
+        /// <summary> Lizenz über den Lizenzserver statt lokal prüfen </summary>
+        public bool LizenzServer { get; set; }
+
+        /// <summary> Ländercode der Sprache für Meldungen und Tastaturen </summary>
+        public string LänderCode => eLanguage.ToString();
+
+        /// <summary> Ort der Benutzerkonfiguration </summary>
+        public string DefaultPath => Path.Combine(CL_OBMENO_Pilot_Global.m_csPilotData, "UserConfig.xml");
+
+        /// <summary> Schreibt die Benutzerkonfiguration; ein Fehler steht danach in csErrorMsg </summary>
+        public bool SerializeXML(string csPath, ref string csErrorMsg)
+        {
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(csPath));
+                Cl_XmlSerDeser<CL_OBMENO_Pilot_UserConfig>.SerializeXmlFile(csPath, this);
+                return true;
+            }
+            catch (Exception ex)
+            {
+                csErrorMsg = ex.Message;
+                return false;
+            }
+        }
+
+        public void Save()
+        {
+            string csErrorMsg = string.Empty;
+            SerializeXML(DefaultPath, ref csErrorMsg);
+        }
+
+        /// <summary> Liest die Benutzerkonfiguration; fehlt sie, gilt eine neue </summary>
+        public static CL_OBMENO_Pilot_UserConfig DeserializeXML(string csPath)
+        {
+            return File.Exists(csPath) ? Cl_XmlSerDeser<CL_OBMENO_Pilot_UserConfig>.DeserializeXMLFile(csPath) : new CL_OBMENO_Pilot_UserConfig();
+        }
+    }
+}
