@@ -118,13 +118,15 @@ namespace obmeno.Rover
             this.APC = _dAPC;
             this.RodLenght = _dRod;
             this.SlopeAktiv = false;
+            this.Delete_Rover();
+            this.SelectedFigure = new CL_SelectedFigure();
 
             this.VD_Document = _vdDocument;
             this.BlockSymbolRoverFilePath_Rover_Normal = _csBlockSymbolRoverFilePath_Rover_Normal;
             this.BlockSymbolRoverFilePath_Ground = _csBlockSymbolRoverFilePath_Ground;
             this.BlockSymbolRoverFilePath_Rover_Tilt = _csBlockSymbolRoverFilePath_Rover_Tilt;
             this.AutoZoomToCenter = true;
-            this.m_eView = obmeno.SelectedObjects.View.eView.Plan;
+            this.m_eView = obmeno.SelectedObjects.View.eView.Top;
 
             this.DGM = null;
 

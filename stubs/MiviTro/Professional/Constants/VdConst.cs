@@ -1,0 +1,21 @@
+// Stand-in for the VectorDraw engine (MiviTro): the constants of MiviTro.Professional.Constants.
+namespace MiviTro.Professional.Constants
+{
+    /// <summary>
+    /// Füllung einer Fläche
+    /// </summary>
+    public enum VdConstFill
+    {
+        VdFillNo = 0,
+        VdFillYes = 1
+    }
+
+    /// <summary>
+    /// Polylinie offen oder geschlossen
+    /// </summary>
+    public enum VdConstPlineFlag
+    {
+        PlFlagOPEN = 0,
+        PlFlagCLOSE = 1
+    }
+}

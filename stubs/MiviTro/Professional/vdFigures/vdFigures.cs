@@ -1,0 +1,74 @@
+// Stand-in for the VectorDraw engine (MiviTro): the entities of MiviTro.Professional.vdFigures
+// (line, polyline, block insert, circle, sphere, polyface mesh).
+using System.Collections.Generic;
+using MiviTro.Geometry;
+using MiviTro.Professional.Constants;
+using MiviTro.Professional.vdCollections;
+using MiviTro.Professional.vdPrimaries;
+
+namespace MiviTro.Professional.vdFigures
+{
+    /// <summary>
+    /// Linie von StartPoint nach EndPoint
+    /// </summary>
+    public class vdLine : vdFigure
+    {
+        public gPoint StartPoint = new gPoint();
+        public gPoint EndPoint = new gPoint();
+    }
+
+    /// <summary>
+    /// 3D-Polylinie
+    /// </summary>
+    public class vdPolyline : vdFigure
+    {
+        public Vertexes VertexList = new Vertexes();
+        public VdConstPlineFlag Flag = VdConstPlineFlag.PlFlagOPEN;
+    }
+
+    /// <summary>
+    /// Einfügung eines Blocks am Einfügepunkt
+    /// </summary>
+    public class vdInsert : vdFigure
+    {
+        public vdBlock Block;
+        public gPoint InsertionPoint = new gPoint();
+        public double Xscale = 1.0, Yscale = 1.0, Zscale = 1.0;
+        public double Rotation;
+
+        /// <summary>
+        /// Zerlegt die Einfügung in die Objekte des Blocks (Blöcke des Stand-ins sind leer)
+        /// </summary>
+        public vdEntities Explode()
+        {
+            vdEntities vdEnts = new vdEntities(null);
+            vdEnts.AddRange(Block.Entities);
+            return vdEnts;
+        }
+    }
+
+    /// <summary>
+    /// Kreis (als Ring mit der Stiftbreite)
+    /// </summary>
+    public class vdCircle : vdFigure
+    {
+        public gPoint Center = new gPoint();
+        public double Radius;
+    }
+
+    /// <summary>
+    /// Kugel um Center
+    /// </summary>
+    public class vdSphere : vdCircle
+    {
+    }
+
+    /// <summary>
+    /// Flächennetz aus Dreiecken (drei Indizes in VertexList je Fläche)
+    /// </summary>
+    public class vdPolyface : vdFigure
+    {
+        public List<gPoint> VertexList = new List<gPoint>();
+        public List<int> FaceList = new List<int>();
+    }
+}

@@ -1,0 +1,52 @@
+// Stand-in for the VectorDraw engine (MiviTro): the drawable object, the layer and the block of MiviTro.Professional.vdPrimaries.
+using MiviTro.Professional.vdCollections;
+using MiviTro.Professional.vdObjects;
+
+namespace MiviTro.Professional.vdPrimaries
+{
+    /// <summary>
+    /// Basisklasse aller Zeichnungsobjekte
+    /// </summary>
+    public abstract class vdFigure
+    {
+        public vdHandle Handle { get; internal set; }
+        public vdLayer Layer;
+        public vdColor PenColor = new vdColor();
+        public double PenWidth;
+        public string LineType = "CONTINUOUS";
+        public double LineTypeScale = 1.0;
+        public bool HighLight;
+        public bool Deleted;
+
+        /// <summary>
+        /// Neuberechnung nach Änderung (der Stand-in hält keine abgeleiteten Daten)
+        /// </summary>
+        public void Update()
+        {
+        }
+
+        /// <summary>
+        /// Bereich des Objekts neu zeichnen (der Stand-in zeichnet nicht)
+        /// </summary>
+        public void Invalidate()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Layer der Zeichnung
+    /// </summary>
+    public class vdLayer
+    {
+        public string Name;
+    }
+
+    /// <summary>
+    /// Blockdefinition (Name und Objekte)
+    /// </summary>
+    public class vdBlock
+    {
+        public string Name;
+        public vdEntities Entities = new vdEntities(null);
+    }
+}
