@@ -6,7 +6,7 @@ using Xunit;
 
 namespace OBMENO_Geo.Tests
 {
-    /// <summary> The project data of the start page: folders, copies, the user configuration, import and export </summary>
+    /// <summary> The project data: folders, copies, the user configuration, import and export, what the configuration pages write </summary>
     [Collection("data root")]
     public class ProjectDataTests : IDisposable
     {
@@ -142,6 +142,46 @@ namespace OBMENO_Geo.Tests
             BrilaZa_Tools.Dateihandling.CurrentToDeleted(csStab);
             Assert.Equal(2, Directory.GetFiles(Path.GetDirectoryName(csDeleted), "S1*.xml").Length);
             Assert.Equal("1", File.ReadAllText(csDeleted));
+        }
+
+        [Fact]
+        public void Rover_and_Stab_files_are_written_and_read_back_as_the_pages_do()
+        {
+            CL_Rover clRover = new CL_Rover { Name = "R1", APC = 0.123, IsSimulator = false, Created = new DateTime(2026, 1, 2) };
+            clRover.Path = Path.Combine(clRover.DefaultPath, clRover.Name);
+            clRover.Connection = new Cl_Connection(Cl_Connection.ConnectionMode.ConnTcp, "localhost", 2011, true);
+            Directory.CreateDirectory(clRover.Path);
+            Cl_XmlSerDeser<CL_Rover>.SerializeXmlFile(Path.Combine(clRover.Path, "Rover.xml"), clRover);
+
+            CL_Rover clRead = Cl_XmlSerDeser<CL_Rover>.DeserializeXMLFile(Path.Combine(clRover.Path, "Rover.xml"));
+            Cl_Connection.Connection_Data clData = clRead.Connection.ConnectionData;
+            Assert.Equal(("R1", clRover.Path, 0.123, new DateTime(2026, 1, 2)), (clRead.Name, clRead.Path, clRead.APC, clRead.Created));
+            Assert.Equal((Cl_Connection.ConnectionMode.ConnTcp, "localhost", 2011, true), (clData.connMode, clData.ipAddress, clData.ipPort, clData.corrDataService));
+
+            CL_Stab clStab = new CL_Stab { Name = "Lotstock", Hoehe = 2.15 };
+            clStab.Path = Path.Combine(clStab.DefaultPath, clStab.Name + ".xml");
+            Directory.CreateDirectory(clStab.DefaultPath);
+            Cl_XmlSerDeser<CL_Stab>.SerializeXmlFile(clStab.Path, clStab);
+            CL_Stab clStabRead = Cl_XmlSerDeser<CL_Stab>.DeserializeXMLFile(clStab.Path);
+            Assert.Equal(("Lotstock", clStab.Path, 2.15), (clStabRead.Name, clStabRead.Path, clStabRead.Hoehe));
+        }
+
+        [Fact]
+        public void Changed_fixed_points_replace_the_old_file_and_keep_the_localisation()
+        {
+            string csBaustelle = Path.Combine(m_csRoot, "Baustelle", "B1");
+            string csNew = Path.Combine(m_csRoot, "Neu.koo");
+            Directory.CreateDirectory(csBaustelle);
+            File.WriteAllText(Path.Combine(csBaustelle, "Alt.koo"), "");
+            File.WriteAllText(Path.Combine(csBaustelle, "Lage.utm"), "");
+            File.WriteAllText(csNew, "1 10.000 20.000 0.000");
+
+            new BrilaZa_Tools.Dateihandling().Modify(csBaustelle, csNew);
+
+            CL_Baustelle clBaustelle = new CL_Baustelle();
+            clBaustelle.GetFilenamesFromDirectory(csBaustelle);
+            Assert.Equal(("Neu.koo", "Lage.utm"), (clBaustelle.Festpunkte, clBaustelle.Lokalisierung));
+            Assert.False(File.Exists(Path.Combine(csBaustelle, "Alt.koo")));
         }
     }
 }

@@ -5,6 +5,7 @@ using obmeno.Receiver.Konfig;
 using obmeno.LizenzServer.Model;
 using OBMENOLizenz;
 using aldenor.Tools;
+using BrilaZa.Configuration;
 
 namespace BrilaZa
 {
@@ -26,6 +27,7 @@ namespace BrilaZa
         internal BrilaZa_Main m_clParentPage => this;
 
         private BrilaZa_Start m_clStart;
+        private BrilaZa_Start_Konfig m_clKonfig;
 
         public BrilaZa_Main()
         {
@@ -36,8 +38,10 @@ namespace BrilaZa
 
             lbl_Flag.Text = CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode;
             BrilaZa_Start.start_btn_ok_click_arbeiten += Navigate_Arbeiten;
+            BrilaZa_Config_Benutzer.Login += Benutzer_Login;
 
             m_clStart = new BrilaZa_Start(this);
+            m_clKonfig = new BrilaZa_Start_Konfig(this);
             Navigate_Start();
         }
 
@@ -48,12 +52,20 @@ namespace BrilaZa
 
         internal void Navigate_Konfig()
         {
+            frame_Main.Navigate(m_clKonfig);
         }
 
         /// <summary> Start der Arbeit mit Baustelle, Gewerk, Rover und Stab der Benutzerkonfiguration </summary>
         private void Navigate_Arbeiten(object sender, EventArgs e)
         {
             BrilaZa_Tools.StopSplash();
+        }
+
+        /// <summary> Anmeldung mit Zugriffsstufe; danach erfahren alle Seiten den Benutzerwechsel </summary>
+        private void Benutzer_Login(object sender, EventArgs e)
+        {
+            if (new BrilaZa_Dialog_Login().ShowDialog() == true)
+                Benutzerwechsel?.Invoke(this, EventArgs.Empty);
         }
 
         internal void HideFlag() { lbl_Flag.Visibility = Visibility.Hidden; }

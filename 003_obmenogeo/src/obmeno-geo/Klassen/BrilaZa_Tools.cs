@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Management;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -37,6 +39,43 @@ namespace BrilaZa
         }
         #endregion
 
+        /// <summary> Meldet die unterbrochene Verbindung zum Empfänger; true: neu verbinden, false: ohne Empfänger weiter </summary>
+        public static bool Verbindung_unterbrochen(string csMeldung)
+        {
+            using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OkCancel, csMeldung, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+            {
+                return md.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+            }
+        }
+
+        #region Bluetooth
+        /// <summary> Ein serieller Anschluss (auch über Bluetooth) mit seinem Gerätenamen </summary>
+        public class BTDevice
+        {
+            public string Port { get; set; }
+            public string Port_Name { get; set; }
+        }
+
+        public static class Bluetooth
+        {
+            /// <summary> Die seriellen Anschlüsse des Rechners (Bluetooth-Geräte eingeschlossen) mit ihren Gerätenamen </summary>
+            public static List<BTDevice> GetBTDeviceList()
+            {
+                List<BTDevice> liDevices = new List<BTDevice>();
+                using (ManagementObjectSearcher clSearcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_PnPEntity WHERE Caption LIKE '%(COM%)'"))
+                {
+                    foreach (ManagementBaseObject clDevice in clSearcher.Get())
+                    {
+                        string csCaption = clDevice["Caption"].ToString();
+                        int nStart = csCaption.LastIndexOf("(COM");
+                        liDevices.Add(new BTDevice { Port = csCaption.Substring(nStart + 1).TrimEnd(')'), Port_Name = csCaption });
+                    }
+                }
+                return liDevices;
+            }
+        }
+        #endregion
+
         /// <summary>
         /// Dateien und Ordner kopieren, temporärer Ordner für Import und Export
         /// </summary>
@@ -55,6 +94,29 @@ namespace BrilaZa
                 if (bCopySubDirs)
                     foreach (string csDir in Directory.GetDirectories(csSource))
                         DirectoryCopy(csDir, Path.Combine(csDest, Path.GetFileName(csDir)), true);
+            }
+
+            /// <summary> Kopiert die Datei csSource unter dem Namen csName in den Ordner csDirectory </summary>
+            public void Copy(string csSource, string csDirectory, string csName)
+            {
+                File.Copy(csSource, Path.Combine(csDirectory, csName), true);
+            }
+
+            /// <summary> Ersetzt im Baustellenordner die Festpunktdatei (*.koo) oder die Lokalisierung durch csNewFile </summary>
+            public void Modify(string csDirectory, string csNewFile)
+            {
+                CL_Baustelle clBaustelle = new CL_Baustelle();
+                clBaustelle.GetFilenamesFromDirectory(csDirectory);
+                string csOld = Path.GetExtension(csNewFile).ToLowerInvariant() == ".koo" ? clBaustelle.Festpunkte : clBaustelle.Lokalisierung;
+                if (!string.IsNullOrEmpty(csOld))
+                    Clear(Path.Combine(csDirectory, csOld));
+                Copy(csNewFile, csDirectory, Path.GetFileName(csNewFile));
+            }
+
+            /// <summary> Löscht die Datei </summary>
+            public void Clear(string csFile)
+            {
+                File.Delete(csFile);
             }
 
             /// <summary> Verschiebt eine Datei oder einen Ordner von "current" nach "deleted"; ist das Ziel schon da, mit Zeitstempel </summary>

@@ -38,6 +38,8 @@ namespace BrilaZa
         public eAldenorLanguage eLanguage { get; set; } = eAldenorLanguage.DE;
         /// <summary> Lizenz über den Lizenzserver statt lokal prüfen </summary>
         public bool LizenzServer { get; set; }
+        /// <summary> Geforderte Genauigkeit der Position [m] </summary>
+        public double Precision { get; set; } = 0.03;
 
         /// <summary> Ländercode der Sprache für Meldungen und Tastaturen </summary>
         public string LänderCode => eLanguage.ToString();

@@ -6,15 +6,12 @@ using System.Windows.Forms;
 using System.IO;
 
 using obmeno.PaL;
-using gtc.Tools;
-using gtc.Geo;
+using CL_gtcString = aldenor.Tools.CL_aldenorString;
 using gtc.DGM;
 
-using BrilaZa_Dateihandling;
 using OBMENOTastatur;
 using OBMENOMessageBoxen;
 using OBMENO_Explorer_WPF;
-using OBMENO_WPF;
 
 namespace BrilaZa
 {

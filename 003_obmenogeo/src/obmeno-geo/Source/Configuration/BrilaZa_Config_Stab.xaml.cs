@@ -59,7 +59,6 @@ namespace BrilaZa.Source.Configuration
       Translate();
 
       BrilaZa_Start.Details += new EventHandler(Stab_Detail);
-      BrilaZa_Start.Stab_anlegen += new EventHandler(Stab_Neu);
     }
 
     #endregion
@@ -128,10 +127,12 @@ namespace BrilaZa.Source.Configuration
 
     private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
+      BrilaZa_Start.Stab_anlegen -= new EventHandler(Stab_Neu);
       if (((bool)e.NewValue) == false)
       {
         return;
       }
+      BrilaZa_Start.Stab_anlegen += new EventHandler(Stab_Neu);
 
       Read_Stab_XML(Path.Combine(CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.DefaultPath, CL_OBMENO_Pilot_Global.m_clTmpStab.Name));
       _bNeu = CL_OBMENO_Pilot_Global.m_bNeu;

@@ -224,7 +224,8 @@ namespace BrilaZa
 
 		private void btn_Benutzer_Click(object sender, RoutedEventArgs e)
 		{
-
+			if (m_clBenutzer == null) m_clBenutzer = new BrilaZa_Config_Benutzer();
+			frame_Auswahl.Navigate(m_clBenutzer);
 		}
 
 		private void btn_Konfig_Click(object sender, RoutedEventArgs e)
@@ -322,6 +323,7 @@ namespace BrilaZa
 				case eNavigate.Version:
 					m_clVersion = new BrilaZa_Config_Version();
 					frame_Auswahl.Navigate(m_clVersion);
+					BrilaZa_Tools.StopSplash();
 					break;
 				case eNavigate.Back:
 					m_clParentPage.Navigate_Start();

@@ -22,8 +22,6 @@ namespace BrilaZa.Source.Configuration
 		{
 			InitializeComponent();
 			Translate();
-			BrilaZa_Start.Rover_anlegen += Rover_Neu;
-			BrilaZa_Start.Rover_ändern += Rover_ändern;
 		}
 		#endregion Constructor
 
@@ -320,8 +318,12 @@ namespace BrilaZa.Source.Configuration
 
 		private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
+			BrilaZa_Start.Rover_anlegen -= Rover_Neu;
+			BrilaZa_Start.Rover_ändern -= Rover_ändern;
 			if(!(bool)e.NewValue)
 				return;
+			BrilaZa_Start.Rover_anlegen += Rover_Neu;
+			BrilaZa_Start.Rover_ändern += Rover_ändern;
 			
 			_bNeu = CL_OBMENO_Pilot_Global.m_bNeu;
 			// wir sind im bearbeiten 
