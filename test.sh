@@ -10,7 +10,8 @@ fi
 export DISPLAY=:99
 if ! pgrep -x Xvfb >/dev/null; then
   Xvfb :99 -nolisten tcp >/dev/null 2>&1 &
-  trap 'kill $!' EXIT
+  XVFB_PID=$!
+  trap 'kill $XVFB_PID' EXIT
   sleep 1
 fi
 dotnet build OBMENO-Geo.sln
