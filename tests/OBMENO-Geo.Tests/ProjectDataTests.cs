@@ -110,7 +110,7 @@ namespace OBMENO_Geo.Tests
             string csGewerk = Path.Combine(m_csRoot, "Baustelle", "B1", "Gewerk", "G1");
             Directory.CreateDirectory(Path.Combine(csGewerk, "Medien"));
             File.WriteAllText(Path.Combine(csGewerk, "Medien", "a.wav"), "x");
-            Cl_XmlSerDeser<obmeno.PaL.CL_obmenoPointsAndLines>.SerializeXmlFile(Path.Combine(csGewerk, "PointsAndLines.xml"), new obmeno.PaL.CL_obmenoPointsAndLines { FullFileName = "old" });
+            File.WriteAllText(Path.Combine(csGewerk, "PointsAndLines.xml"), "<CL_obmenoPointsAndLines><FullFileName>old</FullFileName><Punkt>P1</Punkt></CL_obmenoPointsAndLines>");
 
             clHandling.DirectoryCopy(csGewerk, Path.Combine(clHandling.m_csTemp, "G2"), true);
             string csZip = Path.Combine(m_csRoot, "Gewerk_G2.zip");
@@ -125,7 +125,12 @@ namespace OBMENO_Geo.Tests
             string csTarget = Path.Combine(m_csRoot, "Baustelle", "B1", "Gewerk", "G2");
             clHandling.DirectoryCopy(csTop[0], csTarget, true);
             Assert.Equal("x", File.ReadAllText(Path.Combine(csTarget, "Medien", "a.wav")));
-            Assert.Equal("old", Cl_XmlSerDeser<obmeno.PaL.CL_obmenoPointsAndLines>.DeserializeXMLFile(Path.Combine(csTarget, "PointsAndLines.xml")).FullFileName);
+            string csPaL = Path.Combine(csTarget, "PointsAndLines.xml");
+            obmeno.PaL.CL_obmenoPointsAndLines clPaL = Cl_XmlSerDeser<obmeno.PaL.CL_obmenoPointsAndLines>.DeserializeXMLFile(csPaL);
+            clPaL.FullFileName = csPaL;
+            Cl_XmlSerDeser<obmeno.PaL.CL_obmenoPointsAndLines>.SerializeXmlFile(csPaL, clPaL);
+            Assert.Contains("<FullFileName>" + csPaL + "</FullFileName>", File.ReadAllText(csPaL));
+            Assert.Contains("<Punkt>P1</Punkt>", File.ReadAllText(csPaL));
         }
 
         [Fact]

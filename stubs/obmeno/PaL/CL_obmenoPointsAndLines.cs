@@ -6,5 +6,9 @@ namespace obmeno.PaL
     {
         /// <summary> Pfad der Datei, aus der gelesen und in die gespeichert wird </summary>
         public string FullFileName { get; set; } = string.Empty;
+
+        /// <summary> Der übrige Inhalt der Datei, unverändert weitergegeben </summary>
+        [System.Xml.Serialization.XmlAnyElement]
+        public System.Xml.XmlElement[] Inhalt { get; set; }
     }
 }
