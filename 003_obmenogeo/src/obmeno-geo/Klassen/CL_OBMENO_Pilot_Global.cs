@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Xml.Serialization;
 using aldenor.Language;
 using obmeno.Util;
 

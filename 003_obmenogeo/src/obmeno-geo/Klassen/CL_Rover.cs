@@ -25,8 +25,8 @@ namespace BrilaZa
 
         public CL_Rover Clone()
         {
-            CL_Rover clRover = (CL_Rover)MemberwiseClone();
-            clRover.Connection = Connection.Clone();
+            CL_Rover clRover = new CL_Rover();
+            clRover.Copy(this);
             return clRover;
         }
 
