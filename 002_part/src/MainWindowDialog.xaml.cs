@@ -10,7 +10,6 @@ namespace obmeno.DGM
     using System.Windows.Interop;
     using aldenor.Language;
     using System.Collections.Generic;
-    using aldenor.DGM;
     using System.Windows.Media;
     using obmeno.Util;
     using System.Windows.Forms;
@@ -47,31 +46,6 @@ namespace obmeno.DGM
         internal Viewer m_clViewer = null;
 
         /// <summary>
-        /// UserControl for newly adding ONLY ONE DGM
-        /// </summary>
-        internal Neu m_clNeu = null;
-
-        /// <summary>
-        /// UserControl for newly adding DGM with LV-Ebene
-        /// </summary>
-        internal Ebene m_clEbene = null;
-
-        /// <summary>
-        /// UserControl for newly adding DGM with LV-Ebene-Horizontal
-        /// </summary>
-        internal Ebene_Horizontal m_clEbeneHorizontal = null;
-
-        /// <summary>
-        /// UserControl for newly adding DGM with LV-Ebene-Horizontal-Final
-        /// </summary>
-        internal Ebene_Horizontal_Final m_clEbeneHorizontalFinal = null;
-
-        /// <summary>
-        /// UserControl for newly adding DGM with LV-Ebene-Schief
-        /// </summary>
-        internal Ebene_Schief m_clEbeneSchief = null;
-
-        /// <summary>
         /// MenuIndex
         /// </summary>
         internal eMenu m_eMenu = eMenu.Auswahl;
@@ -81,7 +55,7 @@ namespace obmeno.DGM
         /// </summary>
         public enum eDialogResult
         {
-            None, Cancel, New, Extend, OK
+            None, Cancel, New, Extend, OK, none = None, cancelled = Cancel, add = New, okay = Extend, show = OK
         }
 
         /// <summary>

@@ -13,9 +13,8 @@ namespace obmeno.DGM
     using MiviTro.Professional.ActionUtilities;
     using System.Windows.Interop;
     using MiviTro.Geometry;
-    using aldenor.BaseFunctions;
-    using aldenor.DGM;
-    using aldenor.DGM_VD;
+    using CL_aldenorDGM_App = gtc.DGM.CL_gtcDGM_App;
+    using CL_aldenorDGM_VDRAW = gtc.DGM_VD.CL_gtcDGM_VDRAW;
 
     /// <summary>
     /// UserControl for Viewing DGM-File

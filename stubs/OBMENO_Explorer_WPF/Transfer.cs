@@ -20,7 +20,7 @@ namespace OBMENO_Explorer_WPF
         public bool AddExtension { get; set; }
         public bool PreviewWindow { get; set; }
         public string InitialDirectory { get; set; } = string.Empty;
-        /// <summary> Dateiversion für DXF/DWG, die beim Speichern gewählt wurde </summary>
+        /// <summary> Dateiversionen für DXF/DWG: davor die Versionen als Filter ("DXF2010 (*.dxf)|*.dxf|..."), danach die gewählte ("DXF2010 (*.dxf)") </summary>
         public string VDVersion { get; set; } = string.Empty;
         /// <summary> Name ohne Pfad, mit Endung </summary>
         public string FileName { get; set; } = string.Empty;
@@ -57,7 +57,7 @@ namespace OBMENO_Explorer_WPF
 
             FileDialog clDialog = LoadSave == DialogType.Load ? (FileDialog)new OpenFileDialog() : new SaveFileDialog();
             clDialog.Title = Title;
-            clDialog.Filter = Filter;
+            clDialog.Filter = string.IsNullOrEmpty(VDVersion) ? Filter : VDVersion;
             clDialog.DefaultExt = DefaultExt;
             clDialog.AddExtension = AddExtension;
             clDialog.InitialDirectory = InitialDirectory;
@@ -68,6 +68,8 @@ namespace OBMENO_Explorer_WPF
                 FileComplete = clDialog.FileName;
                 FileName = Path.GetFileName(FileComplete);
                 FileDirectory = Path.GetDirectoryName(FileComplete);
+                if (!string.IsNullOrEmpty(VDVersion))
+                    VDVersion = VDVersion.Split('|')[2 * (clDialog.FilterIndex - 1)];
             }
             return DialogResult;
         }

@@ -1,7 +1,6 @@
 global using App = OBMENO_Pilot.App;
 
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using aldenor.Language;
@@ -17,10 +16,12 @@ namespace OBMENO_Pilot
         /// <summary> Übersetzungstabelle, die mit dem Programm ausgeliefert wird: Schlüssel, dann ein Text je Sprache </summary>
         internal static string m_csTranslationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sprache", "OBMENO-Geo_Sprache.txt");
 
-        private static Dictionary<string, string> m_dicTranslation = new Dictionary<string, string>();
+        /// <summary> Die Texte der eingestellten Sprache </summary>
+        public static CL_aldenorLanguageSettings m_cl_gtcLanguageSettings { get; private set; } = Translation.Instance.Init("OBMENO-Geo", "Key", eAldenorLanguage.DE);
 
-        /// <summary> Sprache des Programms, wie sie die Bibliotheken erwarten </summary>
+        /// <summary> Sprache des Programms, wie sie die Bibliotheken erwarten (gtc ist der ältere Name von aldenor) </summary>
         public static eAldenorLanguage m_eAldenorLanguage => CL_OBMENO_Pilot_Global.m_clUserConfig.eLanguage;
+        public static eAldenorLanguage m_eGtcLanguage => m_eAldenorLanguage;
 
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -36,24 +37,19 @@ namespace OBMENO_Pilot
         /// <summary> Lädt die Texte der eingestellten Sprache: Zeilen "Schlüssel;DE;EN", die erste Zeile nennt die Sprachen </summary>
         internal static void LoadTranslation()
         {
-            m_dicTranslation.Clear();
-            if (!File.Exists(m_csTranslationFile))
-                return;
-
-            string[] csLines = File.ReadAllLines(m_csTranslationFile);
-            int nColumn = Array.IndexOf(csLines[0].Split(';'), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode);
-            foreach (string csLine in csLines)
-            {
-                string[] csColumns = csLine.Split(';');
-                if (nColumn > 0 && nColumn < csColumns.Length && csColumns[nColumn].Length > 0)
-                    m_dicTranslation[csColumns[0]] = csColumns[nColumn];
-            }
+            m_cl_gtcLanguageSettings = Translation.Instance.Init("OBMENO-Geo", File.Exists(m_csTranslationFile) ? File.ReadAllText(m_csTranslationFile) : "Key", m_eAldenorLanguage);
         }
 
         /// <summary> Text zum Schlüssel in der eingestellten Sprache; fehlt er, der Vorgabetext </summary>
         public static string Translate(string csKey, string csDefault)
         {
-            return m_dicTranslation.TryGetValue(csKey, out string csText) ? csText : csDefault;
+            return m_cl_gtcLanguageSettings.Translate(csKey, csDefault);
+        }
+
+        /// <summary> Text zum Schlüssel; fehlt er, der Schlüssel </summary>
+        public static string Translate(string csKey)
+        {
+            return Translate(csKey, csKey);
         }
     }
 }

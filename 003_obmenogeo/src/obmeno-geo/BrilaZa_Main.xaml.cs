@@ -55,10 +55,11 @@ namespace BrilaZa
             frame_Main.Navigate(m_clKonfig);
         }
 
-        /// <summary> Start der Arbeit mit Baustelle, Gewerk, Rover und Stab der Benutzerkonfiguration </summary>
+        /// <summary> Start der Arbeit mit Baustelle, Gewerk, Rover und Stab der Benutzerkonfiguration; die Seite lädt das Gewerk, wenn sie gezeigt wird </summary>
         private void Navigate_Arbeiten(object sender, EventArgs e)
         {
-            BrilaZa_Tools.StopSplash();
+            BrilaZa_Start.m_bReload = false;
+            frame_Main.Navigate(new BrilaZa_Arbeiten(this));
         }
 
         /// <summary> Anmeldung mit Zugriffsstufe; danach erfahren alle Seiten den Benutzerwechsel </summary>

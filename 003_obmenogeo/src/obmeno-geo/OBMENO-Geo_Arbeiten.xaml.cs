@@ -9,35 +9,19 @@ using System.Windows.Media;
 using System.Windows.Threading;
 
 using gtc.GEO;
-using gtc.IO;
-using gtc.Licensing;
-using gtc.Logfile;
-using gtc.Tools;
-using gtc.Types;
-using gtc.xls;
+using CL_gtcString = aldenor.Tools.CL_aldenorString;
 using gtc.VDRAW;
-using gtc.VD_UI;
 using gtc.DGM;
 using gtc.DGM_VD;
 
-using obmeno.Baugrube;
-using obmeno.BG;
-using obmeno.Common;
 using obmeno.DGM;
-using obmeno.Explorer_WPF;
 using obmeno.PaL;
 using obmeno.PaLSelection;
 using obmeno.Plan;
-using obmeno.Plan_VD;
-using obmeno.Projecting_VD;
 using obmeno.Receiver.GNSS;
-using obmeno.Receiver.GNSS.Time;
-using obmeno.Receiver.Lib;
-using obmeno.Korrektur;
 using obmeno.WPF.OBMENO_Button;
 
 using OBMENOMessageBoxen;
-using OBMENO_Dosenlibelle;
 using OBMENO_LocTabu;
 using OBMENO_Transformation;
 using MiviTro.Actions;

@@ -4,8 +4,6 @@ using gtc.VDRAW;
 using obmeno.PaL;
 using obmeno.PaL.VDTools;
 using obmeno.Receiver;
-using obmeno.Resources;
-using obmeno.Transformation;
 using obmeno.WPF.OBMENO_Button;
 using System;
 using System.Collections.Generic;
@@ -20,11 +18,9 @@ using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using OBMENOMessageBoxen;
 using obmeno.Util;
-using gtc.GEO.GeomTools;
 using MiviTro.Geometry;
 using System.Linq;
 using System.Windows.Forms;
-using MiviTro.Render;
 
 namespace BrilaZa
 {
@@ -804,7 +800,7 @@ namespace BrilaZa
                     // RemoveHighlighting
                     CL_gtcVDRAW.HighLightEntity(m_clVdDocument, m_VdHandleFigure, false);
                     CL_gtcVDRAW.HighLightEntity(m_clVdDocument, m_oldVdHandleFigure, false);
-                    if (m_clParentPage.m_eSelectedFigure != BrilaZa_Arbeiten.eFigureType.eNotSet)
+                    if (m_clParentPage.m_eSelectedFigure != BrilaZa_Arbeiten.eFigureType.None)
                     {
                         ((CL_gtcPolyOffsetParameter)m_clParentPage.m_clRover.SelectedFigure.OffsetParameter).m_clPoly = m_OBMENOLine.Polyline;
 

@@ -47,6 +47,10 @@ namespace MiviTro.Geometry
         public Vertex(double _x, double _y, double _z) : base(_x, _y, _z)
         {
         }
+
+        public Vertex(gPoint _vdPoint) : base(_vdPoint.x, _vdPoint.y, _vdPoint.z)
+        {
+        }
     }
 
     /// <summary>
@@ -54,6 +58,18 @@ namespace MiviTro.Geometry
     /// </summary>
     public class Vertexes : List<Vertex>
     {
+        /// <summary>
+        /// Hängt einen Punkt als Stützpunkt an (ein Vertex wird selbst angehängt)
+        /// </summary>
+        public void Add(gPoint _vdPoint)
+        {
+            base.Add(_vdPoint as Vertex ?? new Vertex(_vdPoint));
+        }
+
+        public void InsertAt(int _nIndex, Vertex _vdVertex)
+        {
+            Insert(_nIndex, _vdVertex);
+        }
     }
 
     /// <summary>
@@ -62,6 +78,15 @@ namespace MiviTro.Geometry
     public class Matrix
     {
         private double[,] m_dWerte = { { 1, 0, 0, 0 }, { 0, 1, 0, 0 }, { 0, 0, 1, 0 }, { 0, 0, 0, 1 } };
+
+        /// <summary>
+        /// Verschiebung (Spalte 3) der Abbildung
+        /// </summary>
+        public gPoint Offset
+        {
+            get { return new gPoint(m_dWerte[0, 3], m_dWerte[1, 3], m_dWerte[2, 3]); }
+            set { m_dWerte[0, 3] = value.x; m_dWerte[1, 3] = value.y; m_dWerte[2, 3] = value.z; }
+        }
 
         /// <summary>
         /// Bildet einen Punkt ab

@@ -1,4 +1,5 @@
-// Stand-in for the maker's gtc library (gtc.DGM): the terrain-model application context handed to CL_gtcDGM_VDRAW.
+// Stand-in for the maker's gtc library (gtc.DGM; newer name aldenor.DGM.CL_aldenorDGM_App): the terrain-model
+// application context handed to CL_gtcDGM_VDRAW.
 namespace gtc.DGM
 {
     /// <summary>

@@ -1,4 +1,5 @@
-// Stand-in for the maker's gtc library (gtc.DGM_VD): a terrain model (DGM, triangle net) in a MiviTro document.
+// Stand-in for the maker's gtc library (gtc.DGM_VD; newer name aldenor.DGM_VD.CL_aldenorDGM_VDRAW): a terrain model
+// (DGM, triangle net) in a MiviTro document.
 // File form of the stand-in (text, invariant culture, one entry a line, blank lines ignored):
 //   P <x> <y> <z>      a point of the model; points are numbered from 0 in file order
 //   D <i> <j> <k>      a triangle given by the numbers of its three points
@@ -36,8 +37,9 @@ namespace gtc.DGM_VD
         /// Lädt das ganze DGM (Punkte und Dreiecke) aus der Datei
         /// </summary>
         /// <param name="_csFilePath">Pfad der DGM-Datei</param>
+        /// <param name="_bAnzeige">wird vom Stand-in nicht ausgewertet</param>
         /// <returns>true, wenn die Datei gelesen wurde</returns>
-        public bool LoadKomplett(string _csFilePath)
+        public bool LoadKomplett(string _csFilePath, bool _bAnzeige = false)
         {
             m_clPunkte.Clear();
             m_nDreiecke.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for the maker's gtc library (gtc.GEO): the 3D point with value equality.
+// Stand-in for the maker's gtc library (gtc.GEO, also aldenor.GEO): the 3D point with value equality.
 using System;
 
 namespace gtc.GEO
@@ -51,6 +51,23 @@ namespace gtc.GEO
         public double Distance2D(Point3D _clPoint)
         {
             return Math.Sqrt((_clPoint.X - X) * (_clPoint.X - X) + (_clPoint.Y - Y) * (_clPoint.Y - Y));
+        }
+
+        /// <summary>
+        /// Räumlicher Abstand in [m]
+        /// </summary>
+        public double Distance3D(Point3D _clPoint)
+        {
+            return Math.Sqrt((_clPoint.X - X) * (_clPoint.X - X) + (_clPoint.Y - Y) * (_clPoint.Y - Y) + (_clPoint.Z - Z) * (_clPoint.Z - Z));
+        }
+
+        /// <summary>
+        /// Identisch, wenn keine Koordinate um mehr als 5 mm abweicht (die mit 2 Nachkommastellen angezeigte Lage gilt
+        /// als dieselbe)
+        /// </summary>
+        public bool IDENT_3D(Point3D _clPoint)
+        {
+            return Math.Abs(_clPoint.X - X) <= 0.005 && Math.Abs(_clPoint.Y - Y) <= 0.005 && Math.Abs(_clPoint.Z - Z) <= 0.005;
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
-// Stand-in for the maker's gtc library (gtc.GEO): the 3D polyline and the 2D perpendicular foot.
+// Stand-in for the maker's gtc library (gtc.GEO, also aldenor.GEO): the 3D polyline, the 2D perpendicular foot,
+// the best-fit circle and plane.
+using System;
 using System.Collections.Generic;
 
 namespace gtc.GEO
@@ -65,6 +67,39 @@ namespace gtc.GEO
             if (_bNurInStrecke && (dT < 0.0 || dT > 1.0))
                 return null;
             return new Point3D(_clA.X + dT * dX, _clA.Y + dT * dY, _clA.Z + dT * (_clB.Z - _clA.Z));
+        }
+    }
+
+    /// <summary>
+    /// Ausgleichender Kreis durch die Punkte einer Polylinie (Mittelpunkt m_dX, m_dY)
+    /// </summary>
+    public class gtcEllipse
+    {
+        public double m_dX, m_dY;
+
+        /// <returns>0, wenn der Mittelpunkt bestimmt wurde</returns>
+        public int Ausgleichung(PolyLine3D _clPoly, bool _bEllipse)
+        {
+            throw new NotImplementedException("issue 10: Kreismittelpunkt abstecken (Ausgleichung)");
+        }
+    }
+
+    /// <summary>
+    /// Ausgleichende Ebene durch die Punkte einer Polylinie
+    /// </summary>
+    public class Ebene
+    {
+        public Ebene(PolyLine3D _clPoly)
+        {
+            throw new NotImplementedException("issue 10: Kreismittelpunkt abstecken (Höhe aus der Ebene)");
+        }
+
+        /// <summary>
+        /// Höhe der Ebene an der Lage X, Y
+        /// </summary>
+        public double Height(double _dX, double _dY)
+        {
+            throw new NotImplementedException("issue 10: Kreismittelpunkt abstecken (Höhe aus der Ebene)");
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the maker's gtc library (gtc.VDRAW): the settings of a parallel (offset) polyline, and the XData type.
+// Stand-in for the maker's gtc library (gtc.VDRAW; newer name CL_aldenorPolyOffsetParameter): the settings of a
+// parallel (offset) polyline, and the XData type.
 using gtc.GEO;
 
 namespace gtc.VDRAW

@@ -1,4 +1,5 @@
-// Stand-in for the maker's gtc library (gtc.VDRAW): CAD helpers that draw into and read from the MiviTro document.
+// Stand-in for the maker's gtc library (gtc.VDRAW, newer name aldenor.VDRAW.CL_aldenorVDRAW): CAD helpers that draw into
+// and read from the MiviTro document. Selections by the user (GetPolygon ...) end at once as cancelled (null).
 using System;
 using System.Drawing;
 using System.IO;
@@ -58,6 +59,21 @@ namespace gtc.VDRAW
         }
 
         /// <summary>
+        /// Zeichnet eine 3D-Polylinie
+        /// </summary>
+        /// <param name="_nColorIndex">ACI-Farbindex</param>
+        /// <returns>Handle der Polylinie</returns>
+        public static vdHandle CreatePolyline3D(vdDocument _vdDocument, PolyLine3D _clPoly, double _dPenWidth, string _csLayer, int _nColorIndex, CL_gtcXData _clXData)
+        {
+            vdPolyline vdPoly = new vdPolyline();
+            foreach (Point3D clPunkt in _clPoly)
+                vdPoly.VertexList.Add(ToGPoint(clPunkt));
+            vdPoly.Flag = _clPoly.Closed ? VdConstPlineFlag.PlFlagCLOSE : VdConstPlineFlag.PlFlagOPEN;
+            vdPoly.PenColor.ColorIndex = _nColorIndex;
+            return Hinzufuegen(_vdDocument, vdPoly, _csLayer, _dPenWidth);
+        }
+
+        /// <summary>
         /// Fügt den Block aus einer Zeichnungsdatei am Einfügepunkt ein. Die Block-Dateien sind im Stand-in leere
         /// Platzhalter: der Block (Name = Dateiname) ist leer.
         /// </summary>
@@ -92,6 +108,14 @@ namespace gtc.VDRAW
         }
 
         /// <summary>
+        /// Handle des zuletzt hinzugefügten Objekts (null bei leerem Dokument)
+        /// </summary>
+        public static vdHandle HandleOfLastEntity(vdDocument _vdDocument)
+        {
+            return _vdDocument.Model.Entities.Count > 0 ? _vdDocument.Model.Entities[_vdDocument.Model.Entities.Count - 1].Handle : null;
+        }
+
+        /// <summary>
         /// Hebt ein Objekt hervor oder nimmt die Hervorhebung zurück
         /// </summary>
         public static void HighLightEntity(vdDocument _vdDocument, vdHandle _vdHandle, bool _bAn)
@@ -115,6 +139,66 @@ namespace gtc.VDRAW
         private static gPoint ToGPoint(Point3D _clPoint)
         {
             return new gPoint(_clPoint.X, _clPoint.Y, _clPoint.Z);
+        }
+        #endregion
+
+        #region Layer
+        /// <summary>
+        /// Löscht alle Objekte des Layers aus dem Dokument
+        /// </summary>
+        public static void DeleteAllEntitiesOfLayer(string _csLayer, vdDocument _vdDocument)
+        {
+            _vdDocument.Model.Entities.RemoveAll(vdFig => string.Equals(vdFig.Layer.Name, _csLayer, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Löscht den Layer mit allen seinen Objekten
+        /// </summary>
+        public static void DeleteLayer(string _csLayer, vdDocument _vdDocument)
+        {
+            DeleteAllEntitiesOfLayer(_csLayer, _vdDocument);
+            _vdDocument.Layers.Remove(_vdDocument.Layers.FindName(_csLayer));
+        }
+
+        /// <summary>
+        /// Friert den Layer ein oder taut ihn auf
+        /// </summary>
+        public static void LayerFreeze(string _csLayer, bool _bFrozen, vdDocument _vdDocument)
+        {
+            _vdDocument.Layers.FindName(_csLayer).Frozen = _bFrozen;
+        }
+        #endregion
+
+        #region Auswahl durch den Benutzer
+        // Der Stand-in hat keine Benutzeraktionen: jede Auswahl endet sofort als abgebrochen (null).
+
+        /// <summary>
+        /// Polylinie (oder Linie) vom Benutzer wählen lassen
+        /// </summary>
+        /// <param name="_clPick">gezeigter Punkt, null bei Abbruch</param>
+        /// <returns>Handle der gewählten Linie, null bei Abbruch</returns>
+        public static vdHandle GetPolygon(vdDocument _vdDocument, string _csAufforderung, out Point3D _clPick)
+        {
+            _clPick = null;
+            return null;
+        }
+
+        /// <summary>
+        /// Polylinie (oder Linie) vom Benutzer wählen lassen
+        /// </summary>
+        /// <returns>Handle der gewählten Linie, null bei Abbruch</returns>
+        public static vdHandle GetPolygon(vdDocument _vdDocument, string _csAufforderung)
+        {
+            return GetPolygon(_vdDocument, _csAufforderung, out Point3D _);
+        }
+
+        /// <summary>
+        /// Linie, Polylinie oder Bogen vom Benutzer wählen lassen
+        /// </summary>
+        /// <returns>Handle des gewählten Objekts, null bei Abbruch</returns>
+        public static vdHandle GetPolygon_LineArc(vdDocument _vdDocument, string _csAufforderung)
+        {
+            return GetPolygon(_vdDocument, _csAufforderung, out Point3D _);
         }
         #endregion
 
@@ -149,6 +233,15 @@ namespace gtc.VDRAW
             else
                 return null;
             return clPoly;
+        }
+
+        /// <summary>
+        /// Stützpunkte der Linie oder Polylinie mit diesem Handle
+        /// </summary>
+        /// <returns>Polylinie, null bei anderen oder fehlenden Objekten</returns>
+        public static PolyLine3D GetPolyVekFromEntity(vdDocument _vdDocument, vdHandle _vdHandle, bool _b3D)
+        {
+            return GetPolyVekFromEntity((vdFigure)_vdDocument.FindFromHandle(_vdHandle, typeof(vdFigure)), _b3D);
         }
 
         /// <summary>

@@ -1,10 +1,12 @@
 // Stand-in for the maker's connection library obmeno.COM_TCP: the link to the GNSS receiver, opened for real with
 // the BCL as a serial port (System.IO.Ports.SerialPort) or a TCP socket (System.Net.Sockets.TcpClient). A reader
-// thread watches the open link: no data within the read timeout gives NoData, a broken link gives ConnectionFehler.
+// thread watches the open link: no data within the read timeout gives NoData, a broken link gives ConnectionFehler;
+// the text it reads is handed on line by line (OnZeile).
 using System;
 using System.IO;
 using System.IO.Ports;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace obmeno.COM_TCP
@@ -34,6 +36,9 @@ namespace obmeno.COM_TCP
 
         /// <summary> Meldet Störungen der offenen Verbindung (im Thread dessen, der sie geöffnet hat) </summary>
         public event EventHandler<ConnectionEventArgs> OnException;
+
+        /// <summary> Eine gelesene Textzeile ohne Zeilenende (im Thread dessen, der die Verbindung geöffnet hat) </summary>
+        public event EventHandler<string> OnZeile;
 
         private IDisposable m_clGerät;
         private volatile Stream m_clStream;
@@ -98,16 +103,29 @@ namespace obmeno.COM_TCP
             m_clGerät = null;
         }
 
-        /// <summary> Liest die Verbindung, bis sie geschlossen wird oder abbricht </summary>
+        /// <summary> Liest die Verbindung, bis sie geschlossen wird oder abbricht, und gibt den Text zeilenweise weiter </summary>
         private void Lesen(object oStream)
         {
             Stream clStream = (Stream)oStream;
             byte[] arPuffer = new byte[1024];
+            StringBuilder clZeile = new StringBuilder();
             while (clStream == m_clStream)
             {
                 try
                 {
-                    if (clStream.Read(arPuffer, 0, arPuffer.Length) == 0) Melden(clStream, eConnectionError.ConnectionFehler);
+                    int nGelesen = clStream.Read(arPuffer, 0, arPuffer.Length);
+                    if (nGelesen == 0) Melden(clStream, eConnectionError.ConnectionFehler);
+                    foreach (char c in Encoding.ASCII.GetString(arPuffer, 0, nGelesen))
+                    {
+                        if (c == '\n')
+                        {
+                            if (clStream == m_clStream) Auslösen(OnZeile, clZeile.ToString());
+                            clZeile.Clear();
+                        }
+                        else if (c != '\r') clZeile.Append(c);
+                    }
+                    // eine Zeile ohne Ende (z. B. Binärdaten des Empfängers) wird verworfen
+                    if (clZeile.Length > 1024) clZeile.Clear();
                 }
                 catch (Exception ex) when (ex is TimeoutException || Zeitüberschreitung(ex.InnerException as SocketException))
                 {
@@ -132,9 +150,13 @@ namespace obmeno.COM_TCP
             if (clStream != m_clStream) return;
             if (eFehler == eConnectionError.ConnectionFehler) CloseConnection();
 
-            EventHandler<ConnectionEventArgs> clHandler = OnException;
+            Auslösen(OnException, new ConnectionEventArgs(eFehler));
+        }
+
+        /// <summary> Ruft die Handler im Thread dessen auf, der die Verbindung geöffnet hat </summary>
+        private void Auslösen<T>(EventHandler<T> clHandler, T clArgs)
+        {
             if (clHandler == null) return;
-            ConnectionEventArgs clArgs = new ConnectionEventArgs(eFehler);
             if (m_clSyncContext != null) m_clSyncContext.Post(o => clHandler(this, clArgs), null);
             else clHandler(this, clArgs);
         }

@@ -1,14 +1,191 @@
-// Stand-in for the maker's obmeno.PaL library (CL_obmenoPointsAndLines): the points and lines of a Gewerk, stored as
-// PointsAndLines.xml in the Gewerk folder. Holds the members the program calls.
+// Stand-in for the maker's obmeno.PaL library (CL_obmenoPointsAndLines): the points, lines and DGM entries of a Gewerk,
+// stored as PointsAndLines.xml in the Gewerk folder (XmlSerializer; elements it does not know are kept as they are),
+// drawn into the document (points as inserts of their symbol's block, lines as 3D polylines on their layer). Each
+// drawn entity's handle is kept in the item's Attributes.VdrawHandle, so that a pick finds the item.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using gtc.DGM;
+using gtc.GEO;
+using gtc.VDRAW;
+using MiviTro.Geometry;
+using MiviTro.Professional.vdFigures;
+using MiviTro.Professional.vdObjects;
+using MiviTro.Professional.vdPrimaries;
+using obmeno.PaL.VDTools;
+using obmeno.Util;
+
 namespace obmeno.PaL
 {
     public class CL_obmenoPointsAndLines
     {
+        #region Inhalt
         /// <summary> Pfad der Datei, aus der gelesen und in die gespeichert wird </summary>
         public string FullFileName { get; set; } = string.Empty;
+
+        public CL_obmenoPoints Points { get; set; } = new CL_obmenoPoints();
+        public CL_obmenoLines Lines { get; set; } = new CL_obmenoLines();
+        public CL_obmenoDgms DGMs { get; set; } = new CL_obmenoDgms();
 
         /// <summary> Der übrige Inhalt der Datei, unverändert weitergegeben </summary>
         [System.Xml.Serialization.XmlAnyElement]
         public System.Xml.XmlElement[] Inhalt { get; set; }
+        #endregion
+
+        #region Laden und Speichern
+        /// <summary>
+        /// Liest den Speicher aus der Datei; fehlt sie, ist er leer. Save schreibt in diese Datei.
+        /// </summary>
+        public static CL_obmenoPointsAndLines Load(string _csFile)
+        {
+            CL_obmenoPointsAndLines clPaL = File.Exists(_csFile) ? Cl_XmlSerDeser<CL_obmenoPointsAndLines>.DeserializeXMLFile(_csFile) : new CL_obmenoPointsAndLines();
+            clPaL.FullFileName = _csFile;
+            foreach (CL_obmenoLine clLine in clPaL.Lines.LineEntries.Values)
+                clLine.Polyline.Closed = clLine.Attributes.Closed;
+            return clPaL;
+        }
+
+        public void Save()
+        {
+            Cl_XmlSerDeser<CL_obmenoPointsAndLines>.SerializeXmlFile(FullFileName, this);
+        }
+
+        public void AddAndSave(CL_obmenoLine _clLine)
+        {
+            Lines.Add(_clLine);
+            Save();
+        }
+
+        public void RemoveAndSave(CL_obmenoPoint _clPoint, vdDocument _vdDocument)
+        {
+            Points.Remove(_clPoint, _vdDocument);
+            Save();
+        }
+
+        public void RemoveAndSave(CL_obmenoLine _clLine, vdDocument _vdDocument)
+        {
+            Lines.Remove(_clLine, _vdDocument);
+            Save();
+        }
+
+        public void UpdateAndSave(CL_obmenoPoint _clPoint, vdDocument _vdDocument, string _csSymbolPathRelative, string _csApplication, string _csSection)
+        {
+            throw new NotImplementedException("issue 12: editor, changing a point");
+        }
+
+        public void UpdateAndSave(CL_obmenoLine _clLine, vdDocument _vdDocument, CL_obmenoLineSymbol _clSymbol, string _csApplication, string _csSection)
+        {
+            throw new NotImplementedException("issue 12: editor, changing a line");
+        }
+
+        /// <summary>
+        /// Schreibt alle Punkte und Linien als CSV-Datei
+        /// </summary>
+        public bool WriteToCsvWithAllItems(string _csFile)
+        {
+            throw new NotImplementedException("issue 12: CSV export");
+        }
+        #endregion
+
+        #region Zeichnen und Auswählen
+        /// <summary>
+        /// Zeichnet alle Punkte (als Einfügung ihres Symbols) und Linien (im Aussehen, das sie selbst tragen)
+        /// </summary>
+        public void DrawAll(vdDocument _vdDocument, CL_obmenoPointSymbols _clPointSymbols, CL_obmenoLineSymbols _clLineSymbols)
+        {
+            foreach (CL_obmenoPoint clPoint in Points.PointEntries.Values)
+                clPoint.Draw(_vdDocument, _clPointSymbols.GetItem_Symbol(clPoint.Attributes.Symbol));
+            foreach (CL_obmenoLine clLine in Lines.LineEntries.Values)
+                clLine.Draw(_vdDocument);
+        }
+
+        /// <summary>
+        /// Lässt den Benutzer einen Punkt oder eine Linie wählen: gespeicherte (auch Fest- und Absteckpunkte) oder
+        /// Objekte des Plans. Das gewählte Objekt wird hervorgehoben.
+        /// </summary>
+        /// <param name="_bIsOBMENO">ein gespeicherter Punkt oder eine gespeicherte Linie</param>
+        /// <param name="_clPoint">Lage des gewählten Punktes (Einfügung)</param>
+        /// <param name="_clPolyline">Stützpunkte der gewählten Linie</param>
+        /// <param name="_bPicked">false bei Abbruch</param>
+        /// <returns>Handle des gewählten Objekts, null bei Abbruch</returns>
+        public vdHandle Select_PointOrLine(vdDocument _vdDocument, string _csPrompt, CL_obmenoFixAndStakeOutPoints _clFixAndStakeOutPoints,
+            out CL_obmenoPoint _clOBMENOPoint, out CL_obmenoLine _clOBMENOLine, out bool _bIsOBMENO, out bool _bIsPoint,
+            out Point3D _clPoint, out PolyLine3D _clPolyline, out bool _bPicked)
+        {
+            vdFigure vdFig = CL_obmenoVDRAW.PickEntity(_vdDocument, out gPoint _);
+            vdHandle vdHandle = vdFig?.Handle;
+            _clOBMENOPoint = Points.PointEntries.Values.Concat(_clFixAndStakeOutPoints.FixPoints.PointEntries.Values).Concat(_clFixAndStakeOutPoints.StakeOutPoints.PointEntries.Values)
+                .FirstOrDefault(clPoint => vdHandle != null && clPoint.Attributes.VdrawHandle == vdHandle);
+            _clOBMENOLine = Lines.LineEntries.Values.FirstOrDefault(clLine => vdHandle != null && clLine.Attributes.VdrawHandle == vdHandle);
+            _bIsOBMENO = _clOBMENOPoint != null || _clOBMENOLine != null;
+            _bIsPoint = vdFig is vdInsert;
+            _clPoint = (vdFig is vdInsert vdIns) ? new Point3D(vdIns.InsertionPoint.x, vdIns.InsertionPoint.y, vdIns.InsertionPoint.z) : null;
+            _clPolyline = (vdFig != null && !_bIsPoint) ? CL_gtcVDRAW.GetPolyVekFromEntity(vdFig, true) : null;
+            _bPicked = vdFig != null;
+            CL_gtcVDRAW.HighLightEntity(_vdDocument, vdHandle, true);
+            return vdHandle;
+        }
+
+        /// <summary>
+        /// Lässt den Benutzer eine gespeicherte Linie wählen
+        /// </summary>
+        /// <returns>Handle der Linie, null bei Abbruch</returns>
+        /// <exception cref="InvalidOperationException">das gewählte Objekt ist keine gespeicherte Linie</exception>
+        public vdHandle Select_Line(vdDocument _vdDocument, string _csPrompt, out CL_obmenoLine _clLine)
+        {
+            return Select_Line(_vdDocument, _csPrompt, out _clLine, out Point3D _);
+        }
+
+        /// <param name="_clPicked">der gezeigte Punkt</param>
+        public vdHandle Select_Line(vdDocument _vdDocument, string _csPrompt, out CL_obmenoLine _clLine, out Point3D _clPicked)
+        {
+            vdFigure vdFig = CL_obmenoVDRAW.PickEntity(_vdDocument, out gPoint vdPick);
+            _clLine = null;
+            _clPicked = null;
+            if (vdFig == null)
+                return null;
+            _clPicked = new Point3D(vdPick.x, vdPick.y, vdPick.z);
+            _clLine = Lines.LineEntries.Values.First(clLine => clLine.Attributes.VdrawHandle == vdFig.Handle);
+            return vdFig.Handle;
+        }
+        #endregion
+
+        #region DGM
+        /// <summary>
+        /// Anzahl der Punkte des DGM-Eintrags: seine Punkte und die Stützpunkte seiner Linien
+        /// </summary>
+        public int CountDgmPoints(int _nKey)
+        {
+            return Points.PointEntries.Values.Count(clPoint => clPoint.KeysOfDedicatedDgms.Contains(_nKey))
+                + Lines.LineEntries.Values.Where(clLine => clLine.KeysOfDedicatedDgms.Contains(_nKey)).Sum(clLine => clLine.Polyline.Count);
+        }
+
+        public void DrawCloseAndSaveDGM(int _nKey, string _csName, vdDocument _vdDocument, CL_obmenoPointSymbols _clPointSymbols, string _csApplication, string _csSection)
+        {
+            throw new NotImplementedException("issue 11: recording a DGM");
+        }
+
+        /// <summary>
+        /// Vermascht die Punkte des DGM-Eintrags und schreibt die DGM-Datei in den Ordner
+        /// </summary>
+        public void CreateDgm(vdDocument _vdDocument, CL_gtcDGM_App _clDgmApp, int _nKey, string _csDgmPath)
+        {
+            throw new NotImplementedException("issue 11: saving a DGM");
+        }
+
+        public void RemoveAndSaveDGM(int _nKey, vdDocument _vdDocument)
+        {
+            throw new NotImplementedException("issue 11: recording a DGM");
+        }
+
+        /// <summary>
+        /// Vermascht die DGMs der Schlüssel neu
+        /// </summary>
+        public void UpdateDGMs(vdDocument _vdDocument, CL_gtcDGM_App _clDgmApp, List<int> _nKeys, string _csDgmPath, CL_obmenoPointSymbols _clPointSymbols)
+        {
+            throw new NotImplementedException("issue 11: updating DGMs");
+        }
+        #endregion
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the maker's GNSS receiver library (obmeno.Receiver.Konfig): the receiver object and its data as the
 // program creates them; the device itself is not rebuilt (the receiver type is not queried, so OnReceiverDatenChange
-// is not raised by the stand-in).
+// is not raised by the stand-in; Tilt_OnOff only keeps the state).
 using System;
 
 #pragma warning disable CS0067 // der Stand-in fragt den Empfängertyp nicht ab und meldet daher keine Empfängerdaten
@@ -23,10 +23,23 @@ namespace obmeno.Receiver.Konfig
         /// <summary> Der Empfänger hat neue Daten gemeldet (z. B. seinen Typ) </summary>
         public event EventHandler<Konfig_Receiver_EventArgs.Receiver_Daten> OnReceiverDatenChange;
 
+        /// <summary> Neigungskompensation (Tilt) eingeschaltet, mit Stabhöhe und Antennenphasenzentrum (APC) in m </summary>
+        public bool Tilt { get; private set; }
+        public double TiltStabhöhe { get; private set; }
+        public double TiltAPC { get; private set; }
+
         public CL_Receiver(ePositionMode ePositionMode, eKorrekturdaten eKorrekturdaten)
         {
             PositionMode = ePositionMode;
             Korrekturdaten = eKorrekturdaten;
+        }
+
+        /// <summary> Schaltet die Neigungskompensation ein oder aus; der Stand-in merkt sich den Zustand, an den Empfänger geht nichts </summary>
+        public void Tilt_OnOff(bool bOn, double dStabhöhe, double dAPC)
+        {
+            Tilt = bOn;
+            TiltStabhöhe = dStabhöhe;
+            TiltAPC = dAPC;
         }
     }
 

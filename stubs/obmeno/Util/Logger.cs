@@ -1,4 +1,5 @@
-// Stand-in for the maker's obmeno.Util library (Logger): appends time-stamped lines to a log file.
+// Stand-in for the maker's obmeno.Util library (Logger): appends time-stamped lines to a log file, which stays open
+// until logClose.
 using System;
 using System.IO;
 
@@ -7,18 +8,44 @@ namespace obmeno.Util
     /// <summary> Schreibt Meldungen mit Zeitstempel in die Logdatei </summary>
     public static class Logger
     {
-        /// <summary> Pfad der Logdatei </summary>
-        public static string LogFile { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", "OBMENO.log");
+        private static readonly object m_clSperre = new object();
+        private static StreamWriter m_clWriter;
+        private static string m_csLogFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", "OBMENO.log");
+
+        /// <summary> Pfad der Logdatei; ein neuer Pfad schließt die bisherige </summary>
+        public static string LogFile
+        {
+            get { return m_csLogFile; }
+            set { logClose(); m_csLogFile = value; }
+        }
 
         public static void writeToLogFile(string csMessage)
         {
-            try
+            lock (m_clSperre)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(LogFile));
-                File.AppendAllText(LogFile, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + csMessage + Environment.NewLine);
+                try
+                {
+                    if (m_clWriter == null)
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(LogFile));
+                        m_clWriter = new StreamWriter(LogFile, true) { AutoFlush = true };
+                    }
+                    m_clWriter.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + csMessage);
+                }
+                catch
+                {
+                }
             }
-            catch
+        }
+
+        /// <summary> Schließt die Logdatei (z.B. bevor ein anderes Programm sie liest); die nächste Meldung öffnet sie wieder </summary>
+        public static void logClose()
+        {
+            lock (m_clSperre)
             {
+                if (m_clWriter != null)
+                    m_clWriter.Dispose();
+                m_clWriter = null;
             }
         }
     }

@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using gtc.GEO;
-using gtc.Tools;
+using CL_gtcString = aldenor.Tools.CL_aldenorString;
 using gtc.VDRAW;
 
 using obmeno.PaL.VDTools;
@@ -15,7 +15,6 @@ using obmeno.WPF;
 using obmeno.WPF.OBMENO_Button;
 
 using OBMENO_LocTabu;
-using OBMENO_Transformation;
 
 using OBMENOLizenz;
 
@@ -28,7 +27,6 @@ using MiviTro.Professional.vdPrimaries;
 using FRM = System.Windows.Forms;
 #endregion
 
-using OBMENO_Sprache;
 
 namespace BrilaZa
 {

@@ -4,6 +4,8 @@ using System.IO;
 using System.Management;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 
 namespace BrilaZa
 {
@@ -36,6 +38,18 @@ namespace BrilaZa
         public static void StopSplash()
         {
             m_wndSplash?.Hide();
+        }
+        #endregion
+
+        #region Messbutton
+        /// <summary> Bilder des Messbuttons: Position genau genug (grün), fast (orange), nicht (rot) </summary>
+        public static ImageSource MessButtonGreen => Bild("Messen_Gruen.png");
+        public static ImageSource MessButtonOrange => Bild("Messen_Orange.png");
+        public static ImageSource MessButtonRed => Bild("Messen_Rot.png");
+
+        private static ImageSource Bild(string csName)
+        {
+            return new BitmapImage(new Uri("pack://application:,,,/Images/Buttons/" + csName));
         }
         #endregion
 

@@ -27,6 +27,12 @@ namespace BrilaZa
         public string DefaultPath => System.IO.Path.Combine(CL_OBMENO_Pilot_Global.m_clUserConfig.Baustelle.Path, "Gewerk");
         public string GewerkPath => System.IO.Path.Combine(DefaultPath, Name);
         public string Medien_Path => System.IO.Path.Combine(GewerkPath, "Medien");
+        /// <summary> Ordner des Plans (Dxf) </summary>
+        public string DXF_Path => Path;
+        public string DGM_Path => System.IO.Path.Combine(GewerkPath, "DGM");
+        public string Ebene_Path => System.IO.Path.Combine(GewerkPath, "Ebene");
+        /// <summary> Zustände der Layer (sichtbar, gesperrt) </summary>
+        public string Layer_FilePath => System.IO.Path.Combine(GewerkPath, "Layer.xml");
         public string Default_PointAndLines => "PointsAndLines.xml";
 
         public CL_Gewerk Clone() { return (CL_Gewerk)MemberwiseClone(); }

@@ -20,6 +20,14 @@ namespace BrilaZa
         public static CL_Rover m_clTmpRover { get; set; } = new CL_Rover();
         public static CL_Stab m_clTmpStab { get; set; } = new CL_Stab();
 
+        /// <summary> Punkt- und Liniensymbole, geladen mit dem Gewerk </summary>
+        public static obmeno.PaL.CL_obmenoPointSymbols m_clPointSymbols { get; set; }
+        public static obmeno.PaL.CL_obmenoLineSymbols m_clLineSymbols { get; set; }
+
+        /// <summary> Codes des Benutzers und ihre Datei (eine Zeile je Code) </summary>
+        public static obmeno.PaL.CL_obmenoCodes m_clCodes { get; set; }
+        public static string m_csUserCodeFile => Path.Combine(m_csPilotData, "Codes.txt");
+
         /// <summary> Konfigurationsseite legt ein neues Element an (true) oder ändert das ausgewählte (false) </summary>
         public static bool m_bNeu = false;
     }
@@ -39,6 +47,11 @@ namespace BrilaZa
         public bool LizenzServer { get; set; }
         /// <summary> Geforderte Genauigkeit der Position [m] </summary>
         public double Precision { get; set; } = 0.03;
+
+        /// <summary> Lokalisierungsprogramm, gestartet für eine Baustelle ohne Lokalisierung </summary>
+        public string LokalisierungsFilePath { get; set; } = string.Empty;
+        /// <summary> Farbe der als Ebene gezeigten DGM </summary>
+        public CL_Farbe Color_DGM_3 { get; set; } = new CL_Farbe { Argb = System.Drawing.Color.Gray.ToArgb() };
 
         /// <summary> Ländercode der Sprache für Meldungen und Tastaturen </summary>
         public string LänderCode => eLanguage.ToString();
@@ -73,5 +86,13 @@ namespace BrilaZa
         {
             return File.Exists(csPath) ? Cl_XmlSerDeser<CL_OBMENO_Pilot_UserConfig>.DeserializeXMLFile(csPath) : new CL_OBMENO_Pilot_UserConfig();
         }
+    }
+
+    /// <summary> Eine Farbe der Benutzerkonfiguration (als ARGB gespeichert) </summary>
+    public class CL_Farbe
+    {
+        public int Argb { get; set; }
+        [System.Xml.Serialization.XmlIgnore]
+        public System.Drawing.Color GetColor => System.Drawing.Color.FromArgb(Argb);
     }
 }

@@ -5,9 +5,6 @@ using System.Windows.Input;
 using System.IO;
 using System.Diagnostics;
 
-using obmeno.Language;
-using obmeno.Receiver.Klasse;
-using obmeno.Klassen.Global;
 using OBMENOTastatur;
 
 

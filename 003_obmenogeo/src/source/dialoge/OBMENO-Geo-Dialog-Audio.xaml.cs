@@ -6,9 +6,6 @@ using System.IO;
 using System.Windows.Media.Animation;
 
 
-using obmeno.Language;
-using obmeno.Receiver.Klasse;
-using obmeno.Klassen.Global;
 using OBMENOTastatur;
 using OBMENOMessageBoxen;
 using System.Runtime.InteropServices;

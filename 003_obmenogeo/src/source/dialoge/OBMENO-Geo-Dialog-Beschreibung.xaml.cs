@@ -4,9 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 
 
-using obmeno.Language;
-using obmeno.Receiver.Klasse;
-using obmeno.Klassen.Global;
 using OBMENOTastatur;
 
 namespace BrilaZa

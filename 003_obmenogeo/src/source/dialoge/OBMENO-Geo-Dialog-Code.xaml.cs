@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 
 
-using obmeno.Language;
-using obmeno.Receiver.Klasse;
-using obmeno.Klassen.Global;
 using OBMENOTastatur;
 using obmeno.PaL;
 

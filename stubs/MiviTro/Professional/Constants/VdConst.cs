@@ -18,4 +18,13 @@ namespace MiviTro.Professional.Constants
         PlFlagOPEN = 0,
         PlFlagCLOSE = 1
     }
+
+    /// <summary>
+    /// Drehsinn der Winkel
+    /// </summary>
+    public enum VdConstAngDir
+    {
+        CounterClockwise = 0,
+        Clockwise = 1
+    }
 }

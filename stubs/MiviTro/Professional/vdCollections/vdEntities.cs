@@ -19,14 +19,14 @@ namespace MiviTro.Professional.vdCollections
         }
 
         /// <summary>
-        /// Fügt ein Objekt hinzu; ohne Layer kommt es auf Layer "0"
+        /// Fügt ein Objekt hinzu; ohne Layer kommt es auf den aktiven Layer
         /// </summary>
         public void AddItem(vdFigure _vdFigure)
         {
             if (m_vdDocument != null)
             {
                 if (_vdFigure.Handle == null) _vdFigure.Handle = m_vdDocument.NeuerHandle();
-                if (_vdFigure.Layer == null) _vdFigure.Layer = m_vdDocument.Layers.FindName("0");
+                if (_vdFigure.Layer == null) _vdFigure.Layer = m_vdDocument.ActiveLayer;
             }
             Add(_vdFigure);
         }

@@ -15,6 +15,11 @@ namespace MiviTro.Professional.vdFigures
     {
         public gPoint StartPoint = new gPoint();
         public gPoint EndPoint = new gPoint();
+
+        internal override IEnumerable<gPoint> Ausdehnung()
+        {
+            return new[] { StartPoint, EndPoint };
+        }
     }
 
     /// <summary>
@@ -24,6 +29,11 @@ namespace MiviTro.Professional.vdFigures
     {
         public Vertexes VertexList = new Vertexes();
         public VdConstPlineFlag Flag = VdConstPlineFlag.PlFlagOPEN;
+
+        internal override IEnumerable<gPoint> Ausdehnung()
+        {
+            return VertexList;
+        }
     }
 
     /// <summary>
@@ -45,6 +55,11 @@ namespace MiviTro.Professional.vdFigures
             vdEnts.AddRange(Block.Entities);
             return vdEnts;
         }
+
+        internal override IEnumerable<gPoint> Ausdehnung()
+        {
+            return new[] { InsertionPoint };
+        }
     }
 
     /// <summary>
@@ -54,6 +69,11 @@ namespace MiviTro.Professional.vdFigures
     {
         public gPoint Center = new gPoint();
         public double Radius;
+
+        internal override IEnumerable<gPoint> Ausdehnung()
+        {
+            return new[] { new gPoint(Center.x - Radius, Center.y - Radius, Center.z), new gPoint(Center.x + Radius, Center.y + Radius, Center.z) };
+        }
     }
 
     /// <summary>
@@ -70,5 +90,10 @@ namespace MiviTro.Professional.vdFigures
     {
         public List<gPoint> VertexList = new List<gPoint>();
         public List<int> FaceList = new List<int>();
+
+        internal override IEnumerable<gPoint> Ausdehnung()
+        {
+            return VertexList;
+        }
     }
 }

@@ -1,7 +1,11 @@
 // Stand-in for the VectorDraw engine (MiviTro): a layout with its entities and view (centre, size, display size).
+using System;
+using System.Linq;
 using MiviTro.Geometry;
 using MiviTro.Professional.vdCollections;
 using MiviTro.Professional.vdObjects;
+using MiviTro.Professional.vdPrimaries;
+using MiviTro.Render;
 
 namespace MiviTro.Professional.vdLayOut
 {
@@ -16,6 +20,7 @@ namespace MiviTro.Professional.vdLayOut
         internal vdLayout(vdDocument _vdDocument)
         {
             m_vdEntities = new vdEntities(_vdDocument);
+            Render = new vdRender(_vdDocument.GlobalRenderProperties);
         }
 
         public vdEntities Entities
@@ -24,7 +29,7 @@ namespace MiviTro.Professional.vdLayOut
         }
 
         /// <summary>
-        /// Abbildung Welt -> Ansicht (Draufsicht ohne Drehung: Einheitsmatrix)
+        /// Abbildung Welt -> Ansicht (Draufsicht ohne Drehung: Einheitsmatrix, ggf. verschoben)
         /// </summary>
         public Matrix World2ViewMatrix
         {
@@ -42,8 +47,50 @@ namespace MiviTro.Professional.vdLayOut
         public double ViewSize = 100.0;
 
         /// <summary>
-        /// Größe der Anzeige in Pixel
+        /// Größe der Anzeige in Pixel (das Steuerelement setzt sie bei jeder Größenänderung)
         /// </summary>
         public int DisplayWidth = 1024, DisplayHeight = 768;
+
+        public vdRender Render { get; }
+
+        /// <summary>
+        /// Druckeinstellungen des Layouts
+        /// </summary>
+        public vdPrint Printer { get; } = new vdPrint();
+
+        /// <summary>
+        /// Setzt das Benutzerkoordinatensystem; der Stand-in kennt nur "WORLD"
+        /// </summary>
+        /// <returns>true, wenn das System bekannt ist</returns>
+        public bool UCS(string _csName)
+        {
+            return _csName == "WORLD";
+        }
+
+        /// <summary>
+        /// Bildausschnitt auf die Ausdehnung aller (nicht gelöschten) Objekte
+        /// </summary>
+        public void ZoomExtents()
+        {
+            gPoint[] vdPunkte = m_vdEntities.Where(f => !f.Deleted).SelectMany(f => f.Ausdehnung()).Select(p => m_vdWorld2View.Transform(p)).ToArray();
+            if (vdPunkte.Length == 0)
+                return;
+            double dMinX = vdPunkte.Min(p => p.x), dMaxX = vdPunkte.Max(p => p.x), dMinY = vdPunkte.Min(p => p.y), dMaxY = vdPunkte.Max(p => p.y);
+            ViewCenter = new gPoint((dMinX + dMaxX) / 2, (dMinY + dMaxY) / 2, 0);
+            double dGroesse = Math.Max(dMaxY - dMinY, (dMaxX - dMinX) * DisplayHeight / DisplayWidth);
+            if (dGroesse > 0)
+                ViewSize = dGroesse;
+        }
+
+        /// <summary>
+        /// Bildpunkt (Pixel der Anzeige, Ursprung oben links) in Weltkoordinaten (Z = 0)
+        /// </summary>
+        internal gPoint PixelToWorld(int _nX, int _nY)
+        {
+            double dMassstab = ViewSize / DisplayHeight;
+            gPoint vdOffset = m_vdWorld2View.Offset;
+            return new gPoint(ViewCenter.x + (_nX - DisplayWidth / 2.0) * dMassstab - vdOffset.x,
+                              ViewCenter.y - (_nY - DisplayHeight / 2.0) * dMassstab - vdOffset.y, 0);
+        }
     }
 }

@@ -1,4 +1,6 @@
 // Stand-in for the VectorDraw engine (MiviTro): the drawable object, the layer and the block of MiviTro.Professional.vdPrimaries.
+using System.Collections.Generic;
+using MiviTro.Geometry;
 using MiviTro.Professional.vdCollections;
 using MiviTro.Professional.vdObjects;
 
@@ -31,6 +33,11 @@ namespace MiviTro.Professional.vdPrimaries
         public void Invalidate()
         {
         }
+
+        /// <summary>
+        /// Punkte, die die Ausdehnung des Objekts bestimmen (für Zoom auf die Ausdehnung)
+        /// </summary>
+        internal abstract IEnumerable<gPoint> Ausdehnung();
     }
 
     /// <summary>
@@ -39,6 +46,9 @@ namespace MiviTro.Professional.vdPrimaries
     public class vdLayer
     {
         public string Name;
+        public bool On = true;          // sichtbar
+        public bool Frozen;             // eingefroren
+        public bool Lock;               // gesperrt
     }
 
     /// <summary>

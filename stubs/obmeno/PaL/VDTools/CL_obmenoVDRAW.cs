@@ -1,12 +1,16 @@
 // Stand-in for the maker's obmeno library (obmeno.PaL.VDTools): copies of 3D polylines and parallel (offset) polylines
-// drawn into the MiviTro document.
+// drawn into the MiviTro document, the side of a point to a polyline, screen to plan coordinates, and the pick of an
+// entity (the user shows a point through the engine; the nearest insert, line or polyline within 10 pixels is taken).
 using System;
+using System.Linq;
 using gtc.GEO;
 using gtc.VDRAW;
+using MiviTro.Actions;
 using MiviTro.Geometry;
 using MiviTro.Professional.Constants;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
+using MiviTro.Professional.vdPrimaries;
 
 namespace obmeno.PaL.VDTools
 {
@@ -83,6 +87,81 @@ namespace obmeno.PaL.VDTools
         {
             double dLaenge = _clA.Distance2D(_clB);
             return new[] { -(_clB.Y - _clA.Y) / dLaenge, (_clB.X - _clA.X) / dLaenge };
+        }
+
+        /// <summary>
+        /// Seite des Punktes zur Polylinie, bezogen auf die Richtung der nächstgelegenen Strecke
+        /// </summary>
+        /// <param name="_bIsLeft">true = links, false = rechts</param>
+        /// <returns>false, wenn die Polylinie keine Strecke hat</returns>
+        public static bool GetSideOfPoly(Point3D _clPoint, PolyLine3D _clPoly, out bool _bIsLeft)
+        {
+            return CL_gtcVDRAW.GetSideOfPoly(_clPoint, _clPoly, out _bIsLeft);
+        }
+
+        /// <summary>
+        /// Bildpunkt der CAD-Ansicht (Pixel, Ursprung oben links) in Plankoordinaten
+        /// </summary>
+        public static gPoint MouseToPlan(int _nX, int _nY, vdDocument _vdDocument)
+        {
+            return _vdDocument.CursorPosCCS(new System.Drawing.Point(_nX, _nY));
+        }
+
+        /// <summary>
+        /// Schnittpunkt zweier Polylinien, der dem Punkt am nächsten liegt (höchstens im Abstand _dMaxDist)
+        /// </summary>
+        public static bool SchnittpunktEX(PolyLine3D _clPoly1, PolyLine3D _clPoly2, Point3D _clNear, double _dMaxDist, out Point3D _clSchnittpunkt)
+        {
+            throw new NotImplementedException("issue 10: intersection point to stake out");
+        }
+
+        /// <summary>
+        /// Zeichnet die Markierung des aktuellen Stützpunktes (nur in der Anzeige)
+        /// </summary>
+        public static void GrDrawCircle(vdDocument _vdDocument, gPoint _vdCenter)
+        {
+            throw new NotImplementedException("issue 12: editor, marker of the current vertex");
+        }
+
+        /// <summary>
+        /// Nimmt die OBMENO-Daten vor dem DXF-Export aus dem Dokument
+        /// </summary>
+        public static void DXF_Export_OBMENO_Bereinigung(ref vdDocument _vdDocument)
+        {
+            throw new NotImplementedException("issue 12: DXF export");
+        }
+
+        /// <summary>
+        /// Lässt den Benutzer einen Punkt zeigen und gibt das sichtbare Objekt (Einfügung, Linie, Polylinie), das ihm
+        /// am nächsten liegt, höchstens 10 Bildpunkte entfernt
+        /// </summary>
+        /// <param name="_vdPick">der gezeigte Punkt, null bei Abbruch</param>
+        /// <returns>null bei Abbruch oder ohne Objekt in der Nähe</returns>
+        internal static vdFigure PickEntity(vdDocument _vdDocument, out gPoint _vdPick)
+        {
+            if (_vdDocument.ActionUtility.getUserPoint(out _vdPick) != StatusCode.Success)
+                return null;
+            Point3D clPick = new Point3D(_vdPick.x, _vdPick.y, 0.0);
+            double dFang = 10.0 * _vdDocument.ActiveLayOut.ViewSize / _vdDocument.ActiveLayOut.DisplayHeight;
+            return _vdDocument.Model.Entities.Where(vdFig => !vdFig.Deleted && vdFig.Layer.On && !vdFig.Layer.Frozen)
+                .Select(vdFig => new { vdFig, dAbstand = Abstand(vdFig, clPick) })
+                .Where(clFig => clFig.dAbstand <= dFang).OrderBy(clFig => clFig.dAbstand).Select(clFig => clFig.vdFig).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Horizontaler Abstand des Punktes zu einer Einfügung, Linie oder Polylinie (Lotfußpunkte auf den Strecken und
+        /// Stützpunkte); unendlich bei anderen Objekten und Polylinien ohne Stützpunkt
+        /// </summary>
+        private static double Abstand(vdFigure _vdFig, Point3D _clPoint)
+        {
+            if (_vdFig is vdInsert vdIns)
+                return _clPoint.Distance2D(new Point3D(vdIns.InsertionPoint.x, vdIns.InsertionPoint.y, 0.0));
+            PolyLine3D clPoly = CL_gtcVDRAW.GetPolyVekFromEntity(_vdFig, false);
+            if (clPoly == null || clPoly.Count == 0)
+                return double.PositiveInfinity;
+            int nStrecken = clPoly.Closed ? clPoly.Count : clPoly.Count - 1;
+            return Enumerable.Range(0, nStrecken).Select(i => gtcGeo.LotPntLine2D(_clPoint, clPoly[i], clPoly[(i + 1) % clPoly.Count], true))
+                .Where(clFuss => clFuss != null).Concat(clPoly).Select(clNah => _clPoint.Distance2D(clNah)).Min();
         }
     }
 }

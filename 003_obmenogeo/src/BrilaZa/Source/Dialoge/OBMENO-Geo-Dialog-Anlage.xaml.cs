@@ -7,8 +7,6 @@ using OBMENO_Explorer_WPF;
 
 using OBMENOMessageBoxen;
 using System.IO;
-using AForge.Video.DirectShow;
-using AForge.Video;
 using System.Drawing.Imaging;
 
 namespace BrilaZa

@@ -5,8 +5,6 @@ using System.Windows.Input;
 using System.IO;
 using System.Media;
 using System.Windows.Threading;
-using AForge.Video.DirectShow;
-using AForge.Video;
 using System.Windows.Controls;
 
 namespace BrilaZa
@@ -34,43 +32,43 @@ namespace BrilaZa
             System.IO.File.Copy(m_csFilePath, m_csTempFilePath, true);
 
 
-            BrilaZa.Visibility = System.Windows.Visibility.Hidden;
+            Image_Interface.Visibility = System.Windows.Visibility.Hidden;
             Web_Interface.Visibility = System.Windows.Visibility.Hidden;
 
             switch (System.IO.Path.GetExtension(m_csTempFilePath))
             {
                 case ".png":
                 case ".jpg":
-                    BrilaZa.Visibility = System.Windows.Visibility.Visible;
+                    Image_Interface.Visibility = System.Windows.Visibility.Visible;
                     System.Windows.Media.Imaging.BitmapImage src = new System.Windows.Media.Imaging.BitmapImage();
                     src.BeginInit();
                     src.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
                     src.UriSource = new Uri(m_csTempFilePath);
                     src.EndInit();
-                    BrilaZa.Source = src;
+                    Image_Interface.Source = src;
                     break;
                 case ".wav":
-                    BrilaZa.Visibility = System.Windows.Visibility.Visible;
+                    Image_Interface.Visibility = System.Windows.Visibility.Visible;
                     System.Windows.Media.Imaging.BitmapImage audioSrc = new System.Windows.Media.Imaging.BitmapImage();
                     audioSrc.BeginInit();
                     audioSrc.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
                     audioSrc.UriSource = new Uri("pack://application:,,,/Images/Buttons/Audio.png");
                     audioSrc.EndInit();
-                    BrilaZa.Source = audioSrc;
+                    Image_Interface.Source = audioSrc;
                     SoundPlayer player = new SoundPlayer(m_csTempFilePath);
                     player.Play();
                     break;
                 case ".avi":
                 case ".wmv":
 
-                    BrilaZa.Visibility = System.Windows.Visibility.Visible;
+                    Image_Interface.Visibility = System.Windows.Visibility.Visible;
                     System.Windows.Media.Imaging.BitmapImage videoSrc = new System.Windows.Media.Imaging.BitmapImage();
                     videoSrc.BeginInit();
                     videoSrc.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
                     videoSrc.UriSource = new Uri("pack://application:,,,/Images/Buttons/Video.png");
                     videoSrc.EndInit();
 
-                    BrilaZa.Source = videoSrc;
+                    Image_Interface.Source = videoSrc;
 
                     Web_Interface.Navigate(new Uri(m_csTempFilePath, UriKind.RelativeOrAbsolute));
                     break;

@@ -36,7 +36,7 @@ namespace BrilaZa
                         {
                             using (OBMENOMessageBoxen.ObmenoMessageBox msg = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Information,
                                 OBMENOMessageBoxen.ButLayout.Ok,
-                                gtc.Tools.CL_gtcString.DefLinesCrLf(App.Translate("WARN_WertUngültig", "Der eingegebene Wert ist nicht gültig. \n\nBitte anderen Wert eingeben!")),
+                                aldenor.Tools.CL_aldenorString.DefLinesCrLf(App.Translate("WARN_WertUngültig", "Der eingegebene Wert ist nicht gültig. \n\nBitte anderen Wert eingeben!")),
                                 new System.Drawing.Point(0, 0),
                                 new System.Drawing.Size(720, 560),
                                 CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
@@ -156,7 +156,7 @@ namespace BrilaZa
             {
                 using (OBMENOMessageBoxen.ObmenoMessageBox msg = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Fehler,
                     OBMENOMessageBoxen.ButLayout.Ok,
-                    gtc.Tools.CL_gtcString.DefLinesCrLf(App.Translate("OBMENO-Geo_Arbeiten_MSG_MeasurementActive", "Messmodus aktiv. ||Bitte Messmodus verlassen und Vorgang wiederholen.")),
+                    aldenor.Tools.CL_aldenorString.DefLinesCrLf(App.Translate("OBMENO-Geo_Arbeiten_MSG_MeasurementActive", "Messmodus aktiv. ||Bitte Messmodus verlassen und Vorgang wiederholen.")),
                     new System.Drawing.Point(0, 0),
                     new System.Drawing.Size(720, 560),
                     CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
@@ -199,7 +199,7 @@ namespace BrilaZa
             {
                 using (OBMENOMessageBoxen.ObmenoMessageBox msg = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Fehler,
                     OBMENOMessageBoxen.ButLayout.Ok,
-                    gtc.Tools.CL_gtcString.DefLinesCrLf(App.Translate("OBMENO-Geo_Arbeiten_MSG_MeasurementActive", "Messmodus aktiv. \n \nBitte Messmodus verlassen und Vorgang wiederholen.")),
+                    aldenor.Tools.CL_aldenorString.DefLinesCrLf(App.Translate("OBMENO-Geo_Arbeiten_MSG_MeasurementActive", "Messmodus aktiv. \n \nBitte Messmodus verlassen und Vorgang wiederholen.")),
                     new System.Drawing.Point(0, 0),
                     new System.Drawing.Size(720, 560),
                     CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))

@@ -10,7 +10,6 @@ namespace BrilaZa
     using obmeno.PaLSelection;
     using obmeno.WPF.OBMENO_Button;
 
-    using OBMENO_Pilot.Source;
     using App = OBMENO_Pilot.App;
     using OBMENOMessageBoxen;
 

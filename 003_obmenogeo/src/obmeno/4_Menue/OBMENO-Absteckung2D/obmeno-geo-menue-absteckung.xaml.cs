@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-using gtc.Tools;
+using CL_gtcString = aldenor.Tools.CL_aldenorString;
 using gtc.VDRAW;
 using gtc.GEO;
 

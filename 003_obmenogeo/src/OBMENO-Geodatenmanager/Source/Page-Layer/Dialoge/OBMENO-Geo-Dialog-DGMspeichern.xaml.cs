@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Input;
 using gtc;
-using gtc.Tools;
+using aldenor.Tools;
 using OBMENOMessageBoxen;
 using OBMENOTastatur;
 

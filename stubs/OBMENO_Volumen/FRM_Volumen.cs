@@ -1,0 +1,111 @@
+// Stand-in for the maker's volume assistant OBMENO_Volumen: a plain WinForms form listing the terrain model files it
+// is given; its buttons raise the events with which the work page captures the outline (Umring). The volume
+// calculation itself belongs to issue 13.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using gtc.GEO;
+using MiviTro.Professional.vdObjects;
+
+namespace OBMENO_Volumen
+{
+    /// <summary> Volumenassistent: DGM-Dateien, Umring erfassen, Volumen berechnen </summary>
+    public class FRM_Volumen : Form
+    {
+        #region ==========Members==========
+
+        private readonly ListBox m_lstDGM = new ListBox { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericSansSerif, 12f) };
+        private readonly FlowLayoutPanel m_pnlTasten = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 140, FlowDirection = FlowDirection.LeftToRight };
+        private string m_csLaendercode = "DE";
+        private List<string> m_liDGMDateien = new List<string>();
+
+        #endregion
+
+        #region ==========Events==========
+
+        /// <summary> Umring erfassen beginnen </summary>
+        public event EventHandler Umring_Start_Click;
+        /// <summary> Umring erfassen beenden; danach setzt der Aufrufer UmringPolyLinie3D </summary>
+        public event EventHandler Umring_Stop_Click;
+        /// <summary> erfassten Umring löschen </summary>
+        public event EventHandler Umring_Loeschen_Click;
+
+        #endregion
+
+        #region ==========Initialization==========
+
+        public FRM_Volumen()
+        {
+            this.Text = "OBMENO Volumen";
+            this.ClientSize = new Size(420, 480);
+            this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            this.Controls.Add(m_lstDGM);
+            this.Controls.Add(m_pnlTasten);
+            TastenAnlegen();
+        }
+
+        #endregion
+
+        #region ==========Properties==========
+
+        /// <summary> Ländercode der Texte (DE: deutsch) </summary>
+        public string Laendercode
+        {
+            get { return m_csLaendercode; }
+            set { m_csLaendercode = value; TastenAnlegen(); }
+        }
+
+        /// <summary> Umring beim Schließen löschen </summary>
+        public bool UmringLoeschen { get; set; }
+
+        /// <summary> DGM aus dem Plan laden statt aus den Dateien </summary>
+        public bool DGMausPlanLaden { get; set; }
+
+        /// <summary> eigene Lizenz prüfen </summary>
+        public bool LizenzPruefen { get; set; }
+
+        /// <summary> Plan, in dem der Umring erfasst wird </summary>
+        public vdDocument Plan { get; set; }
+
+        /// <summary> DGM- und Ebenendateien, die zur Wahl stehen </summary>
+        public List<string> DGMDateiListe
+        {
+            get { return m_liDGMDateien; }
+            set
+            {
+                m_liDGMDateien = value;
+                m_lstDGM.Items.Clear();
+                foreach (string csDatei in value)
+                    m_lstDGM.Items.Add(System.IO.Path.GetFileName(csDatei));
+            }
+        }
+
+        /// <summary> erfasster Umring </summary>
+        public PolyLine3D UmringPolyLinie3D { get; set; }
+
+        #endregion
+
+        #region ==========Functions==========
+
+        /// <summary> Legt die Tasten in der Sprache des Ländercodes an </summary>
+        private void TastenAnlegen()
+        {
+            bool bDeutsch = m_csLaendercode != null && m_csLaendercode.ToUpperInvariant().StartsWith("DE");
+            m_pnlTasten.Controls.Clear();
+            NeueTaste(bDeutsch ? "Umring Start" : "Outline start").Click += (s, e) => Umring_Start_Click?.Invoke(this, EventArgs.Empty);
+            NeueTaste(bDeutsch ? "Umring Stop" : "Outline stop").Click += (s, e) => Umring_Stop_Click?.Invoke(this, EventArgs.Empty);
+            NeueTaste(bDeutsch ? "Umring löschen" : "Delete outline").Click += (s, e) => { UmringPolyLinie3D = null; Umring_Loeschen_Click?.Invoke(this, EventArgs.Empty); };
+            NeueTaste(bDeutsch ? "Volumen berechnen" : "Compute volume").Click += (s, e) => { throw new NotImplementedException("issue 13: volume calculation"); };
+        }
+
+        private Button NeueTaste(string csText)
+        {
+            Button btnTaste = new Button { Text = csText, Size = new Size(200, 60), Font = new Font(FontFamily.GenericSansSerif, 12f) };
+            m_pnlTasten.Controls.Add(btnTaste);
+            return btnTaste;
+        }
+
+        #endregion
+    }
+}
