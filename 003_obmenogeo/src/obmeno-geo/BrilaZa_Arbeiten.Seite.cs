@@ -101,6 +101,7 @@ namespace BrilaZa
         internal OBMENO_Receiver_WPF.Rover.UC_RoverTilt m_ucRoverTilt_Button;
         internal object m_clBubble;
         internal string m_csDeviceInfo = string.Empty, m_csPunktGenauigkeit = string.Empty;
+        private System.Drawing.Point m_ptMausGedrückt;
 
         /// <summary> Geländemodelle: DGM1, DGM2, Ebene (3) und das aktive </summary>
         internal CL_gtcDGM_VDRAW m_clGtcDGM_VD_1, m_clGtcDGM_VD_2, m_clGtcDGM_VD_3, m_clGtcDGM_VD_Akt;
@@ -303,14 +304,16 @@ namespace BrilaZa
             UpdateValues();
         }
 
-        /// <summary> Simulation: ein Klick in die CAD-Ansicht setzt den Rover dorthin </summary>
+        /// <summary> Simulation: ein Klick in die CAD-Ansicht (Drücken und Loslassen an derselben Stelle, kein Verschieben) setzt den Rover dorthin </summary>
         private void On_VdDoc_vdMouseDown(System.Windows.Forms.MouseEventArgs e, ref bool cancel)
         {
+            m_ptMausGedrückt = e.Location;
         }
 
         private void On_VdDoc_vdMouseUp(System.Windows.Forms.MouseEventArgs e, ref bool cancel)
         {
             if (m_eWorkingMode != eWorkingMode.Simulation || m_bMouseEventOff || e.Button != System.Windows.Forms.MouseButtons.Left) return;
+            if (Math.Abs(e.X - m_ptMausGedrückt.X) > 4 || Math.Abs(e.Y - m_ptMausGedrückt.Y) > 4) return;
             gPoint ptMouse = CL_obmenoVDRAW.MouseToPlan(e.X, e.Y, m_vdDokument);
             double dHöhe = m_clRover.Ground_Pos.Z + m_clRover.APC + m_clRover.RodLenght;
             m_clRover.DataChange(new Point3D(ptMouse.x, ptMouse.y, dHöhe), new WGS84Point());
