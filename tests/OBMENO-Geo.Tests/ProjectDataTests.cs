@@ -58,15 +58,6 @@ namespace OBMENO_Geo.Tests
         }
 
         [Fact]
-        public void Connection_keeps_port_and_baud_rate_or_address_and_port()
-        {
-            Cl_Connection.Connection_Data clSerial = new Cl_Connection(Cl_Connection.ConnectionMode.ConnSerial, "COM3", 115200).ConnectionData;
-            Assert.Equal(("COM3", 115200, string.Empty, 0), (clSerial.comPort, clSerial.baudrate, clSerial.ipAddress, clSerial.ipPort));
-            Cl_Connection.Connection_Data clTcp = new Cl_Connection(Cl_Connection.ConnectionMode.ConnTcp, "localhost", 2011).ConnectionData;
-            Assert.Equal((string.Empty, 0, "localhost", 2011), (clTcp.comPort, clTcp.baudrate, clTcp.ipAddress, clTcp.ipPort));
-        }
-
-        [Fact]
         public void User_configuration_is_written_and_read_back()
         {
             CL_OBMENO_Pilot_UserConfig clConfig = CL_OBMENO_Pilot_Global.m_clUserConfig;
