@@ -10,7 +10,6 @@ using MiviTro.Professional.vdObjects;
 
 namespace OBMENO_Volumen
 {
-    /// <summary> Volumenassistent: DGM-Dateien, Umring erfassen, Volumen berechnen </summary>
     public class FRM_Volumen : Form
     {
         #region ==========Members==========
@@ -96,7 +95,6 @@ namespace OBMENO_Volumen
             NeueTaste(bDeutsch ? "Umring Start" : "Outline start").Click += (s, e) => Umring_Start_Click?.Invoke(this, EventArgs.Empty);
             NeueTaste(bDeutsch ? "Umring Stop" : "Outline stop").Click += (s, e) => Umring_Stop_Click?.Invoke(this, EventArgs.Empty);
             NeueTaste(bDeutsch ? "Umring löschen" : "Delete outline").Click += (s, e) => { UmringPolyLinie3D = null; Umring_Loeschen_Click?.Invoke(this, EventArgs.Empty); };
-            NeueTaste(bDeutsch ? "Volumen berechnen" : "Compute volume").Click += (s, e) => { throw new NotImplementedException("issue 13: volume calculation"); };
         }
 
         private Button NeueTaste(string csText)
