@@ -279,6 +279,16 @@ namespace BrilaZa
         private void Event_GNSS_GGA(object sender, GGA_EventArgs e)
         {
             m_clLastGGA = e.GGA;
+            if (GetMessureBTNState() != eMessButtonState.NotVisible && !m_bMessung)
+            {
+                switch (e.GGA.PositionType)
+                {
+                    case e_POSITION_TYPE.RTKfixed: SetMessureBTNState(eMessButtonState.Green); break;
+                    case e_POSITION_TYPE.RTKfloat: SetMessureBTNState(eMessButtonState.Orange); break;
+                    default: SetMessureBTNState(eMessButtonState.Red); break;
+                }
+            }
+            if (e.GGA.PositionType == e_POSITION_TYPE.Invalid) return;
             if (!m_bLokalisierung)
             {
                 if (!m_bNoLocAktiv) Command_NoLoc(e.GGA.Latitude_Decimal, e.GGA.Longitude_Decimal);
@@ -291,16 +301,6 @@ namespace BrilaZa
                 m_clRover.DataChange(new Point3D(clPos.X, clPos.Y, clPos.Z + m_clRover.APC + m_clRover.RodLenght), clPos, clWGS84);
             else
                 m_clRover.DataChange(clPos, clWGS84);
-
-            if (GetMessureBTNState() != eMessButtonState.NotVisible && !m_bMessung)
-            {
-                switch (e.GGA.PositionType)
-                {
-                    case e_POSITION_TYPE.RTKfixed: SetMessureBTNState(eMessButtonState.Green); break;
-                    case e_POSITION_TYPE.RTKfloat: SetMessureBTNState(eMessButtonState.Orange); break;
-                    default: SetMessureBTNState(eMessButtonState.Red); break;
-                }
-            }
             UpdateValues();
         }
 
