@@ -39,7 +39,7 @@ namespace obmeno.DGM
         /// Constructor of Auswahl: lists the DGM entries and the files of the Gewerk's DGM folder
         /// </summary>
         /// <param name="clParentPage">Parent window, gets the result</param>
-        /// <param name="csGewerk_Path">Path to Gewerk (the DGM files lie in its folder "DGM")</param>
+        /// <param name="csGewerk_Path">Path to Gewerk (the DGM files *.dg1 lie in its folder "DGM")</param>
         /// <param name="ShowOK">Shows the OK-Button</param>
         public Auswahl(OBMENO_DGM_Window clParentPage, string csGewerk_Path, bool ShowOK)
         {
@@ -55,7 +55,7 @@ namespace obmeno.DGM
             btn_Abbrechen.Content = OBMENO_DGM_Window.Translate("ID_Button_Cancel", "Abbrechen");
 
             string csDgmPath = Path.Combine(csGewerk_Path, "DGM");
-            List<string> csFiles = Directory.Exists(csDgmPath) ? Directory.GetFiles(csDgmPath).ToList() : new List<string>();
+            List<string> csFiles = Directory.Exists(csDgmPath) ? Directory.GetFiles(csDgmPath, "*.dg1").ToList() : new List<string>();
 
             foreach (KeyValuePair<int, CL_obmenoDgm> clDgm in m_clParentPage.m_clDGM)
             {

@@ -1,4 +1,5 @@
-// Stand-in for AForge.NET (AForge.Video.FFMPEG): writing a video file. FFmpeg is not served here.
+// Stand-in for AForge.NET (AForge.Video.FFMPEG): writing a video file. FFmpeg is not served here, so no file can be
+// opened (and no camera delivers frames: the device list of AForge.Video.DirectShow is empty).
 using System;
 using System.Drawing;
 
@@ -6,22 +7,27 @@ namespace AForge.Video.FFMPEG
 {
     public enum VideoCodec { MPEG4 }
 
-    /// <summary> Schreibt Bilder als Video in eine Datei </summary>
+    /// <summary> Schreibt Bilder als Video in eine Datei; ohne FFmpeg schlägt jeder Aufruf fehl </summary>
     public class VideoFileWriter
     {
         public void Open(string csFileName, int nWidth, int nHeight, int nFrameRate, VideoCodec eCodec)
         {
-            throw new NotImplementedException("issue 9: webcam video recording");
+            throw KeinFFmpeg();
         }
 
         public void WriteVideoFrame(Bitmap clFrame)
         {
-            throw new NotImplementedException("issue 9: webcam video recording");
+            throw KeinFFmpeg();
         }
 
         public void Close()
         {
-            throw new NotImplementedException("issue 9: webcam video recording");
+            throw KeinFFmpeg();
+        }
+
+        private static Exception KeinFFmpeg()
+        {
+            return new InvalidOperationException("FFmpeg is not available: no video file can be written.");
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the maker's excavation assistant OBMENO_Baugrube: a plain WinForms form whose buttons raise the events
 // the work page handles (record points, pick the cut line, height reference, excavator on/off, delete point) and that
-// lists the points the page hands back. The excavation calculation itself belongs to issue 13.
+// lists the points the page hands back. The excavation calculation of the maker's assistant is not part of the stand-in.
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -1,6 +1,6 @@
 // Stand-in for the maker's volume assistant OBMENO_Volumen: a plain WinForms form listing the terrain model files it
-// is given; its buttons raise the events with which the work page captures the outline (Umring). The volume
-// calculation itself belongs to issue 13.
+// is given; its buttons raise the events with which the work page captures the outline (Umring), and it shows the
+// outline handed back (points and area). The volume calculation of the maker's assistant is not part of the stand-in.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,9 +15,11 @@ namespace OBMENO_Volumen
         #region ==========Members==========
 
         private readonly ListBox m_lstDGM = new ListBox { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericSansSerif, 12f) };
+        private readonly Label m_lblUmring = new Label { Dock = DockStyle.Top, Height = 30, Font = new Font(FontFamily.GenericSansSerif, 12f) };
         private readonly FlowLayoutPanel m_pnlTasten = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 140, FlowDirection = FlowDirection.LeftToRight };
         private string m_csLaendercode = "DE";
         private List<string> m_liDGMDateien = new List<string>();
+        private PolyLine3D m_clUmring;
 
         #endregion
 
@@ -40,6 +42,7 @@ namespace OBMENO_Volumen
             this.ClientSize = new Size(420, 480);
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.Controls.Add(m_lstDGM);
+            this.Controls.Add(m_lblUmring);
             this.Controls.Add(m_pnlTasten);
             TastenAnlegen();
         }
@@ -80,8 +83,19 @@ namespace OBMENO_Volumen
             }
         }
 
-        /// <summary> erfasster Umring </summary>
-        public PolyLine3D UmringPolyLinie3D { get; set; }
+        /// <summary> erfasster Umring; angezeigt mit Punktzahl und Fläche </summary>
+        public PolyLine3D UmringPolyLinie3D
+        {
+            get { return m_clUmring; }
+            set
+            {
+                m_clUmring = value;
+                double dFläche = 0.0;
+                for (int i = 0; value != null && i < value.Count; i++)
+                    dFläche += value[i].X * value[(i + 1) % value.Count].Y - value[(i + 1) % value.Count].X * value[i].Y;
+                m_lblUmring.Text = value == null ? string.Empty : string.Format("Umring: {0} Punkte, {1:F2} m²", value.Count, Math.Abs(dFläche) / 2);
+            }
+        }
 
         #endregion
 

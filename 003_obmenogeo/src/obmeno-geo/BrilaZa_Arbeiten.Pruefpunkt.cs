@@ -1,7 +1,8 @@
 using System;
-using System.Windows;
+using System.IO;
 using System.Windows.Controls;
-using gtc.GEO;
+using System.Windows.Media;
+using obmeno.CheckPoint;
 
 namespace BrilaZa
 {
@@ -10,6 +11,41 @@ namespace BrilaZa
     /// </summary>
     public partial class BrilaZa_Arbeiten : Page
     {
-        private void Check_CheckPointClosing(object sender, EventArgs e) { throw new NotImplementedException("issue 13: check points"); }
+        #region Prüfpunkt
+
+        /// <summary>
+        /// Prüfpunkt messen (Hauptmenü "Prüfpunkt"): den Prüfpunkt im Plan wählen und mit RTK fixed messen (Messtaste); die Messung
+        /// kommt in CheckPoints.xml der Baustelle. Ein zweiter Klick beendet den Prüfpunktmodus.
+        /// </summary>
+        internal void Command_Prüfpunkt()
+        {
+            if (m_eMeasurementMode == eMeasurementMode.CheckPoint)
+            {
+                Check_CheckPointClosing(this, EventArgs.Empty);
+                return;
+            }
+            if (m_eMeasurementMode != eMeasurementMode.None) return;
+
+            CL_Baustelle clBaustelle = CL_OBMENO_Pilot_Global.m_clUserConfig.Baustelle;
+            m_clPrüfpunkt = new CL_CheckPoint(Path.Combine(clBaustelle.BaustellenPath, clBaustelle.Default_CheckPoints));
+            m_eMeasurementMode = eMeasurementMode.CheckPoint;
+            SetMessureBTNState(eMessButtonState.Red);
+            SetAnweisung(App.Translate("REQ_PruefpunktMessen", "Prüfpunkt im Plan wählen und mit RTK fixed messen"), Brushes.Green);
+
+            Command_DeSelectFigure();
+            Command_SelectFigure();
+        }
+
+        /// <summary> Die Prüfpunktmessung ist gespeichert oder der Modus beendet: zurück zum normalen Arbeiten </summary>
+        private void Check_CheckPointClosing(object sender, EventArgs e)
+        {
+            m_clPrüfpunkt = null;
+            m_eMeasurementMode = eMeasurementMode.None;
+            SetMessureBTNState(eMessButtonState.NotVisible);
+            ClearAnweisung();
+            Command_DeSelectFigure();
+        }
+
+        #endregion
     }
 }

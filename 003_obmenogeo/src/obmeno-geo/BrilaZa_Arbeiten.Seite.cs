@@ -216,6 +216,7 @@ namespace BrilaZa
             if (!string.IsNullOrEmpty(clBaustelle.Festpunkte))
                 m_clFixAndStakeOutPoints.LoadKoo(Path.Combine(clBaustelle.Path, clBaustelle.Festpunkte));
             m_clLayerStates = OBMENO_VD_UserInterface.gespeicherteLayer.Deserialize(clGewerk.Layer_FilePath);
+            Directory.CreateDirectory(clGewerk.Medien_Path);
         }
 
         /// <summary>
@@ -234,6 +235,8 @@ namespace BrilaZa
             m_clPointsAndLines.DrawAll(m_vdDokument, CL_OBMENO_Pilot_Global.m_clPointSymbols, CL_OBMENO_Pilot_Global.m_clLineSymbols);
             m_clFixAndStakeOutPoints.Draw(m_vdDokument, CL_OBMENO_Pilot_Global.m_clPointSymbols);
             m_clLayerStates?.Apply(m_vdDokument);
+            // aktiver Layer der Seite: der Layerdialog setzt ihn nach jeder Auswahl wieder (Command_Layer)
+            m_vdDokument.SetActiveLayer(m_vdDokument.Layers.FindName(m_csLayerAktiv) ?? m_vdDokument.Layers.Add(m_csLayerAktiv));
 
             string csSymbole = Path.Combine(m_csStartupPath, "Symbole");
             m_clRover.Initialize(CL_OBMENO_Pilot_Global.m_clUserConfig.Rover.APC, CL_OBMENO_Pilot_Global.m_clTmpStab.Hoehe, m_vdDokument,
@@ -289,11 +292,7 @@ namespace BrilaZa
                 }
             }
             if (e.GGA.PositionType == e_POSITION_TYPE.Invalid) return;
-            if (!m_bLokalisierung)
-            {
-                if (!m_bNoLocAktiv) Command_NoLoc(e.GGA.Latitude_Decimal, e.GGA.Longitude_Decimal);
-                return;
-            }
+            if (!m_bLokalisierung && !Lokalisierung_Position(e.GGA)) return;
             sLocal clLocal = m_clTranformation.WGS84ToLocal(new sWGS84 { Latitude = e.GGA.Latitude_Decimal, Longitude = e.GGA.Longitude_Decimal, Altitude = e.GGA.Altitude });
             Point3D clPos = new Point3D(clLocal.X, clLocal.Y, clLocal.Z);
             WGS84Point clWGS84 = new WGS84Point { B = e.GGA.Latitude_Decimal, L = e.GGA.Longitude_Decimal, H = e.GGA.Altitude };
@@ -301,6 +300,8 @@ namespace BrilaZa
                 m_clRover.DataChange(new Point3D(clPos.X, clPos.Y, clPos.Z + m_clRover.APC + m_clRover.RodLenght), clPos, clWGS84);
             else
                 m_clRover.DataChange(clPos, clWGS84);
+            Höhenbezug_Baugrube_Position();
+            Messung_Position();
             UpdateValues();
         }
 
@@ -317,6 +318,7 @@ namespace BrilaZa
             gPoint ptMouse = CL_obmenoVDRAW.MouseToPlan(e.X, e.Y, m_vdDokument);
             double dHöhe = m_clRover.Ground_Pos.Z + m_clRover.APC + m_clRover.RodLenght;
             m_clRover.DataChange(new Point3D(ptMouse.x, ptMouse.y, dHöhe), new WGS84Point());
+            Messung_Position();
             if (GetMessureBTNState() != eMessButtonState.NotVisible && !m_bMessung) SetMessureBTNState(eMessButtonState.Green);
             UpdateValues();
         }

@@ -654,8 +654,8 @@ namespace BrilaZa
             var T = m_clTranformation.LocalToWGS84( clLocal );
 
             WGS84Point pt = new WGS84Point();
-            pt.L = T.Latitude;
-            pt.B = T.Longitude;
+            pt.L = T.Longitude;
+            pt.B = T.Latitude;
             pt.H = T.Altitude;
             return pt;
         }

@@ -516,6 +516,7 @@ namespace BrilaZa
                 m_clParentPage.m_vdDokument.CommandAction.Cancel1();
             }
             m_bWindowClosed = true;
+            m_bCancel = true;
 
             if (m_OBMENOPoint != null) CL_gtcVDRAW.HighLightEntity(m_clVdDocument, m_OBMENOPoint.Attributes.VdrawHandle, false);
             if (m_OBMENOLine != null) CL_gtcVDRAW.HighLightEntity(m_clVdDocument, m_OBMENOLine.Attributes.VdrawHandle, false);
@@ -711,6 +712,7 @@ namespace BrilaZa
             {
                 BrilaZa_Tools.Dateihandling.CurrentToDeleted(item);
             }
+            LiToDel.Clear();
         }
 
         #endregion

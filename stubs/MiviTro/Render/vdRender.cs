@@ -1,4 +1,9 @@
-// Stand-in for the VectorDraw engine (MiviTro): the render settings of MiviTro.Render (nothing is rendered).
+// Stand-in for the VectorDraw engine (MiviTro): the render settings of MiviTro.Render (nothing is rendered) and the
+// circles drawn into the display only (not into the drawing), which the next Redraw takes away.
+using System.Collections.Generic;
+using MiviTro.Geometry;
+using MiviTro.Professional.vdFigures;
+
 namespace MiviTro.Render
 {
     /// <summary>
@@ -34,6 +39,19 @@ namespace MiviTro.Render
         /// Einstellungen, die für alle Layouts des Dokuments gelten
         /// </summary>
         public vdRenderGlobalProperties GlobalProperties { get; }
+
+        /// <summary>
+        /// Kreise, die nur in der Anzeige stehen (keine Objekte der Zeichnung); das nächste Neuzeichnen nimmt sie weg
+        /// </summary>
+        public List<vdCircle> AnzeigeKreise { get; } = new List<vdCircle>();
+
+        /// <summary>
+        /// Zeichnet einen Kreis nur in die Anzeige (bis zum nächsten Neuzeichnen)
+        /// </summary>
+        public void DrawCircle(gPoint _vdMitte, double _dRadius)
+        {
+            AnzeigeKreise.Add(new vdCircle { Center = _vdMitte, Radius = _dRadius });
+        }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the maker's gtc library (gtc.VDRAW, newer name aldenor.VDRAW.CL_aldenorVDRAW): CAD helpers that draw into
-// and read from the MiviTro document. Selections by the user (GetPolygon ...) end at once as cancelled (null).
+// and read from the MiviTro document. Selections by the user (GetPolygon ...) go through the engine's pick: the line or
+// polyline nearest to the point the user shows (within 10 pixels) is taken.
 using System;
 using System.Drawing;
 using System.IO;
@@ -170,17 +171,38 @@ namespace gtc.VDRAW
         #endregion
 
         #region Auswahl durch den Benutzer
-        // Der Stand-in hat keine Benutzeraktionen: jede Auswahl endet sofort als abgebrochen (null).
-
         /// <summary>
-        /// Polylinie (oder Linie) vom Benutzer wählen lassen
+        /// Polylinie (oder Linie) vom Benutzer wählen lassen: der Benutzer zeigt einen Punkt (Aktion der Engine), die
+        /// sichtbare Linie oder Polylinie, die ihm am nächsten liegt (höchstens 10 Bildpunkte), ist gewählt
         /// </summary>
         /// <param name="_clPick">gezeigter Punkt, null bei Abbruch</param>
-        /// <returns>Handle der gewählten Linie, null bei Abbruch</returns>
+        /// <returns>Handle der gewählten Linie, null bei Abbruch oder ohne Linie in der Nähe</returns>
         public static vdHandle GetPolygon(vdDocument _vdDocument, string _csAufforderung, out Point3D _clPick)
         {
             _clPick = null;
-            return null;
+            if (_vdDocument.ActionUtility.getUserPoint(out gPoint vdPick) != MiviTro.Actions.StatusCode.Success)
+                return null;
+            _clPick = new Point3D(vdPick.x, vdPick.y, vdPick.z);
+            double dMin = 10.0 * _vdDocument.ActiveLayOut.ViewSize / _vdDocument.ActiveLayOut.DisplayHeight;
+            vdHandle vdGewählt = null;
+            foreach (vdFigure vdFig in _vdDocument.Model.Entities)
+            {
+                if (vdFig.Deleted || !vdFig.Layer.On || vdFig.Layer.Frozen || !Is3DLineObject(vdFig))
+                    continue;
+                PolyLine3D clPoly = GetPolyVekFromEntity(vdFig, false);
+                int nStrecken = clPoly.Closed ? clPoly.Count : clPoly.Count - 1;
+                for (int i = 0; i < clPoly.Count; i++)
+                {
+                    Point3D clFuss = (i < nStrecken) ? gtcGeo.LotPntLine2D(_clPick, clPoly[i], clPoly[(i + 1) % clPoly.Count], true) : null;
+                    double dAbstand = Math.Min(_clPick.Distance2D(clPoly[i]), clFuss != null ? _clPick.Distance2D(clFuss) : double.MaxValue);
+                    if (dAbstand <= dMin)
+                    {
+                        dMin = dAbstand;
+                        vdGewählt = vdFig.Handle;
+                    }
+                }
+            }
+            return vdGewählt;
         }
 
         /// <summary>

@@ -1,9 +1,12 @@
 // Stand-in for the maker's obmeno.PaL library (CL_obmenoLine, CL_obmenoLines): a stored line, drawn as a 3D polyline
-// on its layer in its own look (pen width, line type, colour), and the line collection of the store.
-using System;
+// on its layer in its own look (pen width, line type, colour), with its measured points (the vertices measured with the
+// rover, numbered like points; each drawn as a small sphere of the line's colour at its place), and the line
+// collection of the store. The description ends in an automatic part: the length of a line, the area of an area.
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using gtc.GEO;
 using gtc.VDRAW;
 using MiviTro.Geometry;
@@ -23,12 +26,19 @@ namespace obmeno.PaL
         public CL_obmenoLineAttributes Attributes { get; set; } = new CL_obmenoLineAttributes();
         /// <summary> Schlüssel der DGM-Einträge, zu denen die Linie gehört </summary>
         public List<int> KeysOfDedicatedDgms { get; set; } = new List<int>();
+        /// <summary> Gemessene Stützpunkte (Nummer, Genauigkeit, Gerät) </summary>
+        public List<CL_obmenoPoint> MeasuredPoints { get; set; } = new List<CL_obmenoPoint>();
+
+        /// <summary> Radius der Kugel, die einen gemessenen Punkt zeigt [m] </summary>
+        private const double m_dRadiusMesspunkt = 0.05;
 
         /// <summary>
-        /// Zeichnet die Linie (neu): eine zuvor gezeichnete Polylinie wird ersetzt
+        /// Zeichnet die Linie und ihre gemessenen Punkte (neu): zuvor gezeichnete werden ersetzt; erneuert die Beschreibung
         /// </summary>
         internal void Draw(vdDocument _vdDocument)
         {
+            UpdateLineDescription(_vdDocument);
+            DrawAllMeasuredPoints(_vdDocument, string.Empty, string.Empty);
             CL_gtcVDRAW.DeleteEntitiy(_vdDocument, Attributes.VdrawHandle);
             vdPolyline vdPoly = new vdPolyline();
             foreach (Point3D clPunkt in Polyline)
@@ -90,19 +100,49 @@ namespace obmeno.PaL
         }
 
         /// <summary>
-        /// Erneuert den automatischen Teil der Beschreibung
+        /// Erneuert den automatischen Teil der Beschreibung: "[L = 12.345 m]" (Länge, 3D, mit Schlussstrecke) oder bei
+        /// einer Fläche "[A = 12.34 m²]" (Fläche in der Lage); der Text davor bleibt
         /// </summary>
         public void UpdateLineDescription(vdDocument _vdDocument)
         {
-            throw new NotImplementedException("issue 9: description of a measured line");
+            double dLaenge = 0.0, dFlaeche = 0.0;
+            bool bGeschlossen = Attributes.Closed || Attributes.IsArea;
+            for (int i = 0; i < Polyline.Count; i++)
+            {
+                if (i == Polyline.Count - 1 && !bGeschlossen)
+                    break;
+                Point3D clA = Polyline[i], clB = Polyline[(i + 1) % Polyline.Count];
+                dLaenge += clA.Distance3D(clB);
+                dFlaeche += clA.X * clB.Y - clB.X * clA.Y;
+            }
+            string csAuto = Attributes.IsArea ? string.Format(CultureInfo.InvariantCulture, "[A = {0:F2} m²]", System.Math.Abs(dFlaeche) / 2.0)
+                                              : string.Format(CultureInfo.InvariantCulture, "[L = {0:F3} m]", dLaenge);
+            string csText = Regex.Replace(Attributes.Description ?? string.Empty, @"\s*\[[LA] = [^\]]*\]$", string.Empty);
+            Attributes.Description = csText.Length == 0 ? csAuto : csText + " " + csAuto;
         }
 
         /// <summary>
-        /// Zeichnet die gemessenen Punkte der Linie
+        /// Zeichnet die gemessenen Punkte der Linie (neu)
         /// </summary>
         public void DrawAllMeasuredPoints(vdDocument _vdDocument, string _csApplication, string _csSection)
         {
-            throw new NotImplementedException("issue 9: measured points of a line");
+            foreach (CL_obmenoPoint clPoint in MeasuredPoints)
+            {
+                CL_gtcVDRAW.DeleteEntitiy(_vdDocument, clPoint.Attributes.VdrawHandle);
+                clPoint.Attributes.VdrawHandle = CL_gtcVDRAW.CreateSphere(_vdDocument, clPoint.obmenoPoint, m_dRadiusMesspunkt, Attributes.Layername, Color.FromArgb(Attributes.gtcColor.Argb), null);
+            }
+        }
+
+        /// <summary>
+        /// Löscht die Kugeln der gemessenen Punkte aus dem Dokument
+        /// </summary>
+        internal void DropAllMeasuredPoints(vdDocument _vdDocument)
+        {
+            foreach (CL_obmenoPoint clPoint in MeasuredPoints)
+            {
+                CL_gtcVDRAW.DeleteEntitiy(_vdDocument, clPoint.Attributes.VdrawHandle);
+                clPoint.Attributes.VdrawHandle = null;
+            }
         }
     }
 
@@ -119,10 +159,11 @@ namespace obmeno.PaL
         }
 
         /// <summary>
-        /// Nimmt die Linie heraus und löscht ihre Polylinie
+        /// Nimmt die Linie heraus und löscht ihre Polylinie und ihre gemessenen Punkte
         /// </summary>
         public void Remove(CL_obmenoLine _clLine, vdDocument _vdDocument)
         {
+            _clLine.DropAllMeasuredPoints(_vdDocument);
             CL_gtcVDRAW.DeleteEntitiy(_vdDocument, _clLine.Attributes.VdrawHandle);
             LineEntries.Remove(LineEntries.First(Eintrag => Eintrag.Value == _clLine).Key);
         }
@@ -132,7 +173,8 @@ namespace obmeno.PaL
         /// </summary>
         public void DropAllMeasuredPoints(vdDocument _vdDocument)
         {
-            throw new NotImplementedException("issue 9: measured points of a line");
+            foreach (CL_obmenoLine clLine in LineEntries.Values)
+                clLine.DropAllMeasuredPoints(_vdDocument);
         }
 
         /// <summary>
@@ -140,7 +182,8 @@ namespace obmeno.PaL
         /// </summary>
         public void DrawAllMeasuredPoints(vdDocument _vdDocument, string _csApplication, string _csSection)
         {
-            throw new NotImplementedException("issue 9: measured points of a line");
+            foreach (CL_obmenoLine clLine in LineEntries.Values)
+                clLine.DrawAllMeasuredPoints(_vdDocument, _csApplication, _csSection);
         }
     }
 }

@@ -30,6 +30,8 @@ namespace obmeno.PaL
         public CL_obmenoPointAttributes Attributes { get; set; } = new CL_obmenoPointAttributes();
         /// <summary> Schlüssel der DGM-Einträge, zu denen der Punkt gehört </summary>
         public List<int> KeysOfDedicatedDgms { get; set; } = new List<int>();
+        /// <summary> Lage der Messung in WGS84 (nicht gesetzt bei Punkten, die nicht gemessen wurden) </summary>
+        public WGS84Point WGS84 { get; set; }
 
         /// <summary>
         /// Zeichnet den Punkt als Einfügung des Symbolblocks, auf seinem Layer oder sonst dem des Symbols

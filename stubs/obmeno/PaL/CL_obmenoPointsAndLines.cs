@@ -1,15 +1,18 @@
 // Stand-in for the maker's obmeno.PaL library (CL_obmenoPointsAndLines): the points, lines and DGM entries of a Gewerk,
 // stored as PointsAndLines.xml in the Gewerk folder (XmlSerializer; elements it does not know are kept as they are),
 // drawn into the document (points as inserts of their symbol's block, lines as 3D polylines on their layer). Each
-// drawn entity's handle is kept in the item's Attributes.VdrawHandle, so that a pick finds the item.
+// drawn entity's handle is kept in the item's Attributes.VdrawHandle, so that a pick finds the item; a changed item is
+// drawn again at its entity (the handle stays). CSV export of all points and line vertices.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using gtc.DGM;
 using gtc.GEO;
 using gtc.VDRAW;
 using MiviTro.Geometry;
+using MiviTro.Professional.Constants;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
@@ -69,22 +72,82 @@ namespace obmeno.PaL
             Save();
         }
 
+        /// <summary>
+        /// Zeichnet den geänderten Punkt neu (seine Einfügung behält den Handle: Lage, Layer, Symbolblock) und speichert
+        /// </summary>
+        /// <param name="_csSymbolPathRelative">Block-Datei des Symbols relativ zum Symbolordner</param>
+        /// <param name="_csApplication">Programm und Datei (FullFileName ist schon gesetzt)</param>
         public void UpdateAndSave(CL_obmenoPoint _clPoint, vdDocument _vdDocument, string _csSymbolPathRelative, string _csApplication, string _csSection)
         {
-            throw new NotImplementedException("issue 12: editor, changing a point");
-        }
-
-        public void UpdateAndSave(CL_obmenoLine _clLine, vdDocument _vdDocument, CL_obmenoLineSymbol _clSymbol, string _csApplication, string _csSection)
-        {
-            throw new NotImplementedException("issue 12: editor, changing a line");
+            vdInsert vdIns = (vdInsert)_vdDocument.FindFromHandle(_clPoint.Attributes.VdrawHandle, typeof(vdInsert));
+            if (vdIns != null)
+            {
+                vdIns.Block = _vdDocument.Blocks.FindName(Path.GetFileNameWithoutExtension(_csSymbolPathRelative)) ?? vdIns.Block;
+                vdIns.InsertionPoint = new gPoint(_clPoint.obmenoPoint.X, _clPoint.obmenoPoint.Y, _clPoint.obmenoPoint.Z);
+                if (!string.IsNullOrEmpty(_clPoint.Attributes.Layername))
+                    vdIns.Layer = _vdDocument.Layers.FindName(_clPoint.Attributes.Layername) ?? _vdDocument.Layers.Add(_clPoint.Attributes.Layername);
+            }
+            Save();
         }
 
         /// <summary>
-        /// Schreibt alle Punkte und Linien als CSV-Datei
+        /// Übernimmt das Aussehen des Symbols (Stiftbreite, Linienart, Farbe; null: das bisherige), zeichnet die Linie an
+        /// ihrer Polylinie neu (der Handle bleibt) und ihre gemessenen Punkte, und speichert
         /// </summary>
+        public void UpdateAndSave(CL_obmenoLine _clLine, vdDocument _vdDocument, CL_obmenoLineSymbol _clSymbol, string _csApplication, string _csSection)
+        {
+            if (_clSymbol != null)
+            {
+                _clLine.Attributes.Width = _clSymbol.Width;
+                _clLine.Attributes.Symbol = _clSymbol.Symbol;
+                _clLine.Attributes.gtcColor.Argb = _clSymbol.Argb;
+            }
+            vdPolyline vdPoly = (vdPolyline)_vdDocument.FindFromHandle(_clLine.Attributes.VdrawHandle, typeof(vdPolyline));
+            if (vdPoly == null)
+                _clLine.Draw(_vdDocument);
+            else
+            {
+                vdPoly.VertexList.Clear();
+                foreach (Point3D clPunkt in _clLine.Polyline)
+                    vdPoly.VertexList.Add(new Vertex(clPunkt.X, clPunkt.Y, clPunkt.Z));
+                vdPoly.Flag = (_clLine.Attributes.Closed || _clLine.Attributes.IsArea) ? VdConstPlineFlag.PlFlagCLOSE : VdConstPlineFlag.PlFlagOPEN;
+                vdPoly.LineType = _clLine.Attributes.Symbol;
+                vdPoly.PenColor.SystemColor = System.Drawing.Color.FromArgb(_clLine.Attributes.gtcColor.Argb);
+                vdPoly.PenWidth = _clLine.Attributes.Width;
+                vdPoly.Layer = _vdDocument.Layers.FindName(_clLine.Attributes.Layername) ?? _vdDocument.Layers.Add(_clLine.Attributes.Layername);
+                _clLine.DrawAllMeasuredPoints(_vdDocument, _csApplication, _csSection);
+            }
+            Save();
+        }
+
+        /// <summary>
+        /// Schreibt alle Punkte und die Stützpunkte aller Linien als CSV-Datei (Trennzeichen ";", Punkt als
+        /// Dezimalzeichen): Typ;Nummer;X;Y;Z;Code;Beschreibung;Layer;Anhang. Nummer einer Linie: Schlüssel-Stützpunkt.
+        /// </summary>
+        /// <returns>false, wenn die Datei nicht geschrieben werden kann</returns>
         public bool WriteToCsvWithAllItems(string _csFile)
         {
-            throw new NotImplementedException("issue 12: CSV export");
+            List<string> csZeilen = new List<string> { "Typ;Nummer;X;Y;Z;Code;Beschreibung;Layer;Anhang" };
+            foreach (CL_obmenoPoint clPoint in Points.PointEntries.Values)
+                csZeilen.Add(CsvZeile("Punkt", clPoint.Attributes.PointNo, clPoint.obmenoPoint, clPoint.Attributes));
+            foreach (KeyValuePair<int, CL_obmenoLine> clEintrag in Lines.LineEntries)
+                for (int i = 0; i < clEintrag.Value.Polyline.Count; i++)
+                    csZeilen.Add(CsvZeile("Linie", clEintrag.Key + "-" + (i + 1), clEintrag.Value.Polyline[i], clEintrag.Value.Attributes));
+            try
+            {
+                File.WriteAllLines(_csFile, csZeilen);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        private static string CsvZeile(string _csTyp, string _csNummer, Point3D _clPunkt, CL_PaL_BaseAttributes _clAttribute)
+        {
+            return string.Join(";", _csTyp, _csNummer, _clPunkt.X.ToString("F3", CultureInfo.InvariantCulture), _clPunkt.Y.ToString("F3", CultureInfo.InvariantCulture),
+                _clPunkt.Z.ToString("F3", CultureInfo.InvariantCulture), _clAttribute.Code, _clAttribute.Description, _clAttribute.Layername, _clAttribute.Attachment);
         }
         #endregion
 

@@ -274,6 +274,12 @@ namespace BrilaZa
       m_clParentPage.Command_SelectFigure();
     }
 
+    /// <summary> Prüfpunkt messen ein oder aus </summary>
+    private void button08_Click(object sender, RoutedEventArgs e)
+    {
+      m_clParentPage.Command_Prüfpunkt();
+    }
+
     private void btn_Seite_Click(object sender, RoutedEventArgs e)
     {
       if (m_clParentPage == null)
@@ -524,6 +530,8 @@ namespace BrilaZa
       List<string> ds = new List<string>();
 
       // Dateiliste
+      Directory.CreateDirectory(CL_OBMENO_Pilot_Global.m_clUserConfig.Gewerk.Ebene_Path);
+      Directory.CreateDirectory(CL_OBMENO_Pilot_Global.m_clUserConfig.Gewerk.DGM_Path);
       string[] Datei_Pfad1 = Directory.GetFiles(CL_OBMENO_Pilot_Global.m_clUserConfig.Gewerk.Ebene_Path);
 
       foreach (string s in Datei_Pfad1)

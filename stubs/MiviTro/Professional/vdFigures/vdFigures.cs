@@ -1,5 +1,5 @@
 // Stand-in for the VectorDraw engine (MiviTro): the entities of MiviTro.Professional.vdFigures
-// (line, polyline, block insert, circle, sphere, polyface mesh).
+// (line, polyline, block insert, text, circle, sphere, polyface mesh).
 using System.Collections.Generic;
 using MiviTro.Geometry;
 using MiviTro.Professional.Constants;
@@ -55,6 +55,21 @@ namespace MiviTro.Professional.vdFigures
             vdEnts.AddRange(Block.Entities);
             return vdEnts;
         }
+
+        internal override IEnumerable<gPoint> Ausdehnung()
+        {
+            return new[] { InsertionPoint };
+        }
+    }
+
+    /// <summary>
+    /// Einzeiliger Text ab dem Einfügepunkt (links unten) in der Texthöhe Height
+    /// </summary>
+    public class vdText : vdFigure
+    {
+        public string TextString = string.Empty;
+        public gPoint InsertionPoint = new gPoint();
+        public double Height = 1.0;
 
         internal override IEnumerable<gPoint> Ausdehnung()
         {

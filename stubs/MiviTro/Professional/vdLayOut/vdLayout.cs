@@ -21,6 +21,7 @@ namespace MiviTro.Professional.vdLayOut
         {
             m_vdEntities = new vdEntities(_vdDocument);
             Render = new vdRender(_vdDocument.GlobalRenderProperties);
+            Printer = new vdPrint(this);
         }
 
         public vdEntities Entities
@@ -56,7 +57,7 @@ namespace MiviTro.Professional.vdLayOut
         /// <summary>
         /// Druckeinstellungen des Layouts
         /// </summary>
-        public vdPrint Printer { get; } = new vdPrint();
+        public vdPrint Printer { get; }
 
         /// <summary>
         /// Setzt das Benutzerkoordinatensystem; der Stand-in kennt nur "WORLD"

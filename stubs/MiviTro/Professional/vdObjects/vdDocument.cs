@@ -140,10 +140,11 @@ namespace MiviTro.Professional.vdObjects
         }
 
         /// <summary>
-        /// Neu zeichnen (der Stand-in zeichnet nicht)
+        /// Neu zeichnen (der Stand-in zeichnet nicht): was nur in der Anzeige stand (Render.DrawCircle), ist danach weg
         /// </summary>
         public void Redraw(bool _bMitHintergrund)
         {
+            m_vdActiveLayout.Render.AnzeigeKreise.Clear();
         }
 
         public vdPalette Palette { get; } = new vdPalette();

@@ -2,11 +2,13 @@
 // The stand-in has ONE plain text form, whatever the extension (.dxf, .dwg, .pdf, ...): UTF-8, invariant culture,
 // fields separated by tabs, a point written as "x y z":
 //   MiviTro-Stand-in 1                                       first line (header)
+//   SHEET     <paper w h [mm]>  <margins l t r b>  <scale paper drawing>  [<print window min>  <max>]   (.pdf only)
 //   LAYER     <name>  <on 0|1>  <frozen 0|1>  <lock 0|1>      a layer (in order; layer "0" always exists)
 //   LINE      <handle>  <layer>  <start>  <end>
 //   POLYLINE  <handle>  <layer>  <closed 0|1>  <vertex>  <vertex> ...
 //   INSERT    <handle>  <layer>  <block>  <insertion point>  <xscale yscale zscale rotation>
 //   CIRCLE    <handle>  <layer>  <centre>  <radius>           (SPHERE the same)
+//   TEXT      <handle>  <layer>  <insertion point>  <height>  <text>
 //   POLYFACE  <handle>  <layer>  <i j k i j k ...>  <vertex>  <vertex> ...   (faces: three vertex numbers, from 0)
 // Blocks are empty in the stand-in: an INSERT's block is created (empty) by its name. A file that does not start with
 // the header line (a real DXF, DWG, ...) opens as an empty document and Open returns false.
@@ -48,7 +50,7 @@ namespace MiviTro.Professional.vdObjects
             string[] csZeilen = File.ReadAllLines(_csDatei);
             if (csZeilen.Length == 0 || csZeilen[0] != csKopf)
                 return false;
-            foreach (string[] csF in csZeilen.Skip(1).Where(z => z.Length > 0).Select(z => z.Split('\t')))
+            foreach (string[] csF in csZeilen.Skip(1).Where(z => z.Length > 0 && !z.StartsWith("SHEET")).Select(z => z.Split('\t')))
             {
                 if (csF[0] == "LAYER")
                 {
@@ -80,6 +82,10 @@ namespace MiviTro.Professional.vdObjects
                 csZeilen.Add(string.Join("\t", "LAYER", vdLay.Name, vdLay.On ? "1" : "0", vdLay.Frozen ? "1" : "0", vdLay.Lock ? "1" : "0"));
             foreach (vdFigure vdFig in m_vdModel.Entities.Where(f => !f.Deleted))
                 csZeilen.Add(Schreiben(vdFig));
+            vdPrint vdDruck = m_vdActiveLayout.Printer;
+            if (Path.GetExtension(_csDatei).ToLowerInvariant() == ".pdf")
+                csZeilen.Insert(1, string.Join("\t", "SHEET", Zahlen(vdDruck.PaperWidth, vdDruck.PaperHeight), Zahlen(vdDruck.margins.Left, vdDruck.margins.Top, vdDruck.margins.Right, vdDruck.margins.Bottom),
+                    Zahlen(vdDruck.PrintScale.Papier, vdDruck.PrintScale.Zeichnung)) + (vdDruck.PrintWindow == null ? "" : "\t" + Punkt(vdDruck.PrintWindow[0]) + "\t" + Punkt(vdDruck.PrintWindow[1])));
             try
             {
                 File.WriteAllLines(_csDatei, csZeilen);
@@ -112,6 +118,8 @@ namespace MiviTro.Professional.vdObjects
                     return "POLYLINE\t" + csAnfang + (vdPoly.Flag == VdConstPlineFlag.PlFlagCLOSE ? "1" : "0") + string.Concat(vdPoly.VertexList.Select(v => "\t" + Punkt(v)));
                 case vdInsert vdIns:
                     return "INSERT\t" + csAnfang + vdIns.Block.Name + "\t" + Punkt(vdIns.InsertionPoint) + "\t" + Zahlen(vdIns.Xscale, vdIns.Yscale, vdIns.Zscale, vdIns.Rotation);
+                case vdText vdTxt:
+                    return "TEXT\t" + csAnfang + Punkt(vdTxt.InsertionPoint) + "\t" + Zahlen(vdTxt.Height) + "\t" + vdTxt.TextString;
                 case vdCircle vdCirc:
                     return (vdCirc is vdSphere ? "SPHERE\t" : "CIRCLE\t") + csAnfang + Punkt(vdCirc.Center) + "\t" + Zahlen(vdCirc.Radius);
                 case vdPolyface vdNetz:
@@ -137,6 +145,8 @@ namespace MiviTro.Professional.vdObjects
                         m_vdBlocks.Add(vdBlk = new vdBlock { Name = _csF[3] });
                     double[] dW = Zahlen(_csF[5]);
                     return new vdInsert { Block = vdBlk, InsertionPoint = Punkt(_csF[4]), Xscale = dW[0], Yscale = dW[1], Zscale = dW[2], Rotation = dW[3] };
+                case "TEXT":
+                    return new vdText { InsertionPoint = Punkt(_csF[3]), Height = Zahlen(_csF[4])[0], TextString = _csF[5] };
                 case "CIRCLE":
                 case "SPHERE":
                     vdCircle vdCirc = _csF[0] == "SPHERE" ? new vdSphere() : new vdCircle();

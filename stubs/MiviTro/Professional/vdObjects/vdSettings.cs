@@ -2,6 +2,8 @@
 // (zoom and view commands, palette, angle units, printer and PDF settings). Nothing is rendered or printed.
 using System;
 using System.Drawing;
+using System.Linq;
+using MiviTro.Geometry;
 
 namespace MiviTro.Professional.vdObjects
 {
@@ -34,16 +36,18 @@ namespace MiviTro.Professional.vdObjects
 
         /// <summary>
         /// Ansicht: der Stand-in kennt nur die Draufsicht ("TOP", "VTOP"); "VROT" (Drehen mit der Maus) wartet auf den
-        /// Benutzer und ist im Stand-in sofort abgebrochen
+        /// Benutzer: im Stand-in läuft die Oberfläche kurz, dann ist es abgebrochen
         /// </summary>
         /// <returns>true für die Draufsicht, sonst false</returns>
         public bool View3D(string _csAnsicht)
         {
+            if (_csAnsicht == "VROT")
+                MiviTro.Professional.ActionUtilities.vdActionUtility.Warten();
             return _csAnsicht == "TOP" || _csAnsicht == "VTOP";
         }
 
         /// <summary>
-        /// Bricht die laufende Benutzeraktion ab (im Stand-in läuft nie eine: jede endet sofort)
+        /// Bricht die laufende Benutzeraktion ab (im Stand-in läuft nie eine: jede endet nach kurzem Warten von selbst)
         /// </summary>
         public void Cancel1()
         {
@@ -116,34 +120,58 @@ namespace MiviTro.Professional.vdObjects
     }
 
     /// <summary>
-    /// Druckeinstellungen eines Layouts. Der Stand-in druckt nicht: SaveAs schreibt auch ".pdf" in seiner Textform,
-    /// die kein Blatt kennt; Vorschau, Druckbereich und Einpassen haben daher nichts einzustellen.
+    /// Druckeinstellungen eines Layouts (Blatt A4). Der Stand-in druckt nicht: SaveAs schreibt ".pdf" in seiner Textform,
+    /// mit einer Zeile SHEET für Blatt, Ränder, Maßstab und Druckbereich.
     /// </summary>
     public class vdPrint
     {
+        private readonly vdLayOut.vdLayout m_vdLayout;
+
+        internal vdPrint(vdLayOut.vdLayout _vdLayout)
+        {
+            m_vdLayout = _vdLayout;
+        }
+
         public PrinterScale PrintScale = new PrinterScale(1.0, 1.0);
         public bool LandScape;
         public MARGINS margins;
+        /// <summary> Druckbereich (links unten, rechts oben); null = der Bildausschnitt </summary>
+        public gPoint[] PrintWindow;
+        /// <summary> Was das Vorschaufenster anbietet: Drucker, Papier, Ränder, Bereich (der Stand-in zeigt keines) </summary>
+        public bool[] PreviewFormProperties = new bool[4];
+
+        /// <summary> Blattgröße in [mm] (A4, quer oder hoch) </summary>
+        public double PaperWidth => LandScape ? 297.0 : 210.0;
+        public double PaperHeight => LandScape ? 210.0 : 297.0;
 
         /// <summary>
-        /// Legt fest, was das Vorschaufenster anbietet (der Stand-in hat keines)
+        /// Legt fest, was das Vorschaufenster anbietet
         /// </summary>
         public void InitializePreviewFormProperties(bool _bDrucker, bool _bPapier, bool _bRaender, bool _bBereich)
         {
+            PreviewFormProperties = new[] { _bDrucker, _bPapier, _bRaender, _bBereich };
         }
 
         /// <summary>
-        /// Druckbereich = Ausdehnung der Zeichnung (die Textform enthält ohnehin alle Objekte)
+        /// Druckbereich = Ausdehnung der (nicht gelöschten) Objekte
         /// </summary>
         public void PrintExtents()
         {
+            gPoint[] vdPunkte = m_vdLayout.Entities.Where(f => !f.Deleted).SelectMany(f => f.Ausdehnung()).ToArray();
+            if (vdPunkte.Length > 0)
+                PrintWindow = new[] { new gPoint(vdPunkte.Min(p => p.x), vdPunkte.Min(p => p.y), 0), new gPoint(vdPunkte.Max(p => p.x), vdPunkte.Max(p => p.y), 0) };
         }
 
         /// <summary>
-        /// Maßstab so, dass der Druckbereich auf das Blatt passt (die Textform kennt kein Blatt)
+        /// Maßstab so, dass der Druckbereich in das Blatt innerhalb der Ränder passt (mm Papier je Zeichnungseinheit)
         /// </summary>
         public void PrintScaleToFit()
         {
+            double dBreite = PrintWindow == null ? m_vdLayout.ViewSize * m_vdLayout.DisplayWidth / m_vdLayout.DisplayHeight : PrintWindow[1].x - PrintWindow[0].x;
+            double dHoehe = PrintWindow == null ? m_vdLayout.ViewSize : PrintWindow[1].y - PrintWindow[0].y;
+            double dMassstab = Math.Min((PaperWidth - margins.Left - margins.Right) / dBreite, (PaperHeight - margins.Top - margins.Bottom) / dHoehe);
+            if (!double.IsInfinity(dMassstab) && dMassstab > 0)
+                PrintScale = new PrinterScale(dMassstab, 1.0);
         }
     }
 

@@ -1,6 +1,8 @@
 // Stand-in for the maker's obmeno library (obmeno.PaL.VDTools): copies of 3D polylines and parallel (offset) polylines
-// drawn into the MiviTro document, the side of a point to a polyline, screen to plan coordinates, and the pick of an
-// entity (the user shows a point through the engine; the nearest insert, line or polyline within 10 pixels is taken).
+// drawn into the MiviTro document, the side of a point to a polyline, the intersection of two polylines, screen to
+// plan coordinates, and the pick of an entity (the user shows a point through the engine; the nearest insert, line or
+// polyline within 10 pixels is taken),
+// the editor's marker of the current vertex and the clean-up before the DXF export.
 using System;
 using System.Linq;
 using gtc.GEO;
@@ -108,27 +110,68 @@ namespace obmeno.PaL.VDTools
         }
 
         /// <summary>
-        /// Schnittpunkt zweier Polylinien, der dem Punkt am nächsten liegt (höchstens im Abstand _dMaxDist)
+        /// Schnittpunkt zweier Polylinien (XY), der dem Punkt am nächsten liegt (höchstens im Abstand _dMaxDist). Die
+        /// End-Strecken offener Polylinien zählen über ihr Ende hinaus verlängert; Z ist die Höhe auf der ersten Polylinie.
         /// </summary>
+        /// <returns>false, wenn es keinen Schnittpunkt in diesem Abstand gibt</returns>
         public static bool SchnittpunktEX(PolyLine3D _clPoly1, PolyLine3D _clPoly2, Point3D _clNear, double _dMaxDist, out Point3D _clSchnittpunkt)
         {
-            throw new NotImplementedException("issue 10: intersection point to stake out");
+            _clSchnittpunkt = null;
+            double dMin = _dMaxDist;
+            int nStrecken1 = _clPoly1.Closed ? _clPoly1.Count : _clPoly1.Count - 1;
+            int nStrecken2 = _clPoly2.Closed ? _clPoly2.Count : _clPoly2.Count - 1;
+            for (int i = 0; i < nStrecken1; i++)
+                for (int j = 0; j < nStrecken2; j++)
+                {
+                    // A + t·(B - A) = C + u·(D - C)
+                    Point3D clA = _clPoly1[i], clB = _clPoly1[(i + 1) % _clPoly1.Count];
+                    Point3D clC = _clPoly2[j], clD = _clPoly2[(j + 1) % _clPoly2.Count];
+                    double dRx = clB.X - clA.X, dRy = clB.Y - clA.Y, dSx = clD.X - clC.X, dSy = clD.Y - clC.Y;
+                    double dQx = clC.X - clA.X, dQy = clC.Y - clA.Y;
+                    double dNenner = dRx * dSy - dRy * dSx;
+                    if (Math.Abs(dNenner) <= 1e-12 * clA.Distance2D(clB) * clC.Distance2D(clD))
+                        continue; // parallel oder Strecke ohne Länge
+                    double dT = (dQx * dSy - dQy * dSx) / dNenner;
+                    double dU = (dQx * dRy - dQy * dRx) / dNenner;
+                    if (!AufStrecke(_clPoly1, i, nStrecken1, dT) || !AufStrecke(_clPoly2, j, nStrecken2, dU))
+                        continue;
+                    Point3D clSchnitt = new Point3D(clA.X + dT * dRx, clA.Y + dT * dRy, clA.Z + dT * (clB.Z - clA.Z));
+                    if (clSchnitt.Distance2D(_clNear) <= dMin)
+                    {
+                        dMin = clSchnitt.Distance2D(_clNear);
+                        _clSchnittpunkt = clSchnitt;
+                    }
+                }
+            return _clSchnittpunkt != null;
         }
 
         /// <summary>
-        /// Zeichnet die Markierung des aktuellen Stützpunktes (nur in der Anzeige)
+        /// Liegt der Parameter t (0 = Anfang, 1 = Ende) auf der Strecke i, bei offener Polylinie auch vor ihrem Anfang
+        /// (erste Strecke) oder hinter ihrem Ende (letzte Strecke)?
+        /// </summary>
+        private static bool AufStrecke(PolyLine3D _clPoly, int i, int nStrecken, double dT)
+        {
+            return (dT >= 0.0 || (i == 0 && !_clPoly.Closed)) && (dT <= 1.0 || (i == nStrecken - 1 && !_clPoly.Closed));
+        }
+
+        /// <summary>
+        /// Zeichnet die Markierung des aktuellen Stützpunktes (nur in der Anzeige): einen Kreis von 10 Bildpunkten
+        /// Radius; eine vorige Markierung verschwindet mit dem Neuzeichnen
         /// </summary>
         public static void GrDrawCircle(vdDocument _vdDocument, gPoint _vdCenter)
         {
-            throw new NotImplementedException("issue 12: editor, marker of the current vertex");
+            _vdDocument.Redraw(true);
+            _vdDocument.ActiveLayOut.Render.DrawCircle(new gPoint(_vdCenter.x, _vdCenter.y, _vdCenter.z), 10.0 * _vdDocument.ActiveLayOut.ViewSize / _vdDocument.ActiveLayOut.DisplayHeight);
         }
 
         /// <summary>
-        /// Nimmt die OBMENO-Daten vor dem DXF-Export aus dem Dokument
+        /// Nimmt die OBMENO-Daten vor dem DXF-Export aus dem Dokument: die Hilfsobjekte der Arbeitsseite (Rover,
+        /// Gummiband und Richtungslinien beim Abstecken), die nicht zum Aufmaß gehören. Sie werden mit der nächsten
+        /// Position wieder gezeichnet.
         /// </summary>
         public static void DXF_Export_OBMENO_Bereinigung(ref vdDocument _vdDocument)
         {
-            throw new NotImplementedException("issue 12: DXF export");
+            _vdDocument.Model.Entities.RemoveAll(vdFig => vdFig.Layer.Name.StartsWith("OBMENO-Maschine") || vdFig.Layer.Name.StartsWith("OBMENO_Pilot_"));
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace BrilaZa
                 if (m_bDGMaufnahme)
                 {
                     m_bActionIsCanceled = true;
-                    Command_DGM_aufnehmen(false);
+                    Command_DGM_speichern();
                 }
                 else
                 {
@@ -706,7 +706,7 @@ namespace BrilaZa
                 {
                 }
                 UpdateValues();
-                m_vdDokument.Redraw(true);
+                m_vdDokument?.Redraw(true);
                 m_bMouseEventOff = false;
                 if (m_bPanActive) Command_Pan(true);
             }

@@ -54,6 +54,7 @@ namespace BrilaZa
 
 			LocalWebCamsCollection = new FilterInfoCollection(FilterCategory.VideoInputDevice);
 			m_CamIndex = LocalWebCamsCollection.Count - 1;
+			if (m_CamIndex < 0) return;
 
 			LocalWebCam = new VideoCaptureDevice(LocalWebCamsCollection[m_CamIndex].MonikerString);
 			LocalWebCam.NewFrame += new NewFrameEventHandler(Cam_NewFrame);
@@ -91,6 +92,13 @@ namespace BrilaZa
 
 		private void Window_Loaded(object sender, RoutedEventArgs e) 
 		{
+			if (LocalWebCam == null)
+			{
+				using (OBMENOMessageBoxen.ObmenoMessageBox dlg = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Info, OBMENOMessageBoxen.ButLayout.OK, App.Translate("MSG_KeineKamera", "Keine Kamera gefunden."), new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+					dlg.ShowDialog();
+				this.DialogResult = false;
+				return;
+			}
 
 			LocalWebCam.Start();
 
@@ -151,7 +159,7 @@ namespace BrilaZa
 
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			LocalWebCam.Stop();
+			if (LocalWebCam != null) LocalWebCam.Stop();
 		}
 		
 

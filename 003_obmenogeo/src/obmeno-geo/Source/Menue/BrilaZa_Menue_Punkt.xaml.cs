@@ -686,7 +686,7 @@ namespace BrilaZa
             BrilaZa_Dialog_Anlage Dlg =
                 new BrilaZa_Dialog_Anlage(m_clParentPage, string.Empty);
 
-            Dlg.ShowDialog();
+            if (Dlg.ShowDialog() == true) m_clParentPage.m_csAnhang = Dlg.m_FilePath;
         }
 
         /// <summary>

@@ -338,7 +338,7 @@ namespace BrilaZa
                             ErweiterteAbsteckungBeenden();
                         else
                             ButtonsSetActiveOff();
-                        if (hdl1!=null) gtc.VDRAW.CL_gtcVDRAW.HighLightEntity(m_clParentPage.m_vdDokument, hdl1, false);
+                        if (hdl1!=null && !m_clParentPage.m_bBacktoStart) gtc.VDRAW.CL_gtcVDRAW.HighLightEntity(m_clParentPage.m_vdDokument, hdl1, false);
                         if (hdl2!=null) gtc.VDRAW.CL_gtcVDRAW.HighLightEntity(m_clParentPage.m_vdDokument, hdl2, false);
                     }
                     else
@@ -408,7 +408,7 @@ namespace BrilaZa
 
         private void btn_Mittelpunkt_Click(object sender, RoutedEventArgs e)
         {
-            if (!btn_Mittelpunkt.GetIsActive())
+            if (!btn_Mittelpunkt.GetIsSelect() && !btn_Mittelpunkt.GetIsSelected())
             {
                 ButtonSetSelect(btn_Mittelpunkt);
 
