@@ -27,9 +27,6 @@ namespace OBMENO_LocTabu
 
     #endregion
 
-    /// <summary> Start des Höhenbezugs; das Programm hält nur ein Feld dieses Typs </summary>
-    public class DialogHoehenbezugStart : Page { }
-
     /// <summary> Panel Höhenbezug: Sollhöhe eingeben, Höhe messen, Mittel und Verschiebung </summary>
     public class DialogPanelLocTabuMeasurement : Page
     {

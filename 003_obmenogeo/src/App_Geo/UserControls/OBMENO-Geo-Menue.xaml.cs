@@ -58,7 +58,6 @@ namespace BrilaZa
     internal bool m_bEinsichSelected = false;
 
     internal DialogPanelLocTabuMeasurement m_clHöhenbezugDialog = null;
-    internal DialogHoehenbezugStart m_clHöhenbezugStart = null;
     internal obmeno.PaL.CL_obmenoPoint m_clPunktHöhenbezug = new obmeno.PaL.CL_obmenoPoint();
 
     FileVersionInfo Fvi_Baugrube;
