@@ -6,7 +6,6 @@ namespace obmeno.DGM
     using System.Windows;
     using System.Windows.Controls;
     using obmeno.PaL;
-    using obmeno.PaL.extensions;
 
     /// <summary>
     /// Page for selecting a DGM of the Gewerk: extend it, show it, use it (OK), or start a new one

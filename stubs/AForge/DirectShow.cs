@@ -14,16 +14,9 @@ namespace AForge.Video.DirectShow
         public static readonly Guid VideoInputDevice = new Guid("860BB310-5D01-11d0-BD3B-00A0C911CE86");
     }
 
-    /// <summary> Ein Gerät: Name und Moniker </summary>
+    /// <summary> Ein Gerät: sein Moniker </summary>
     public class FilterInfo
     {
-        public FilterInfo(string csName, string csMonikerString)
-        {
-            Name = csName;
-            MonikerString = csMonikerString;
-        }
-
-        public string Name { get; }
         public string MonikerString { get; }
     }
 
@@ -39,12 +32,6 @@ namespace AForge.Video.DirectShow
     /// <summary> Bildgröße und Bildrate, die ein Gerät liefern kann </summary>
     public class VideoCapabilities
     {
-        public VideoCapabilities(Size clFrameSize, int nAverageFrameRate)
-        {
-            FrameSize = clFrameSize;
-            AverageFrameRate = nAverageFrameRate;
-        }
-
         public Size FrameSize { get; }
         public int AverageFrameRate { get; }
     }

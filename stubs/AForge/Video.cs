@@ -7,11 +7,6 @@ namespace AForge.Video
     /// <summary> Neues Bild einer Videoquelle </summary>
     public class NewFrameEventArgs : EventArgs
     {
-        public NewFrameEventArgs(Bitmap clFrame)
-        {
-            Frame = clFrame;
-        }
-
         public Bitmap Frame { get; }
     }
 

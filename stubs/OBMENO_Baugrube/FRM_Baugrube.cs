@@ -20,7 +20,6 @@ namespace OBMENO_Baugrube
         private readonly Label m_lblHoehenbezug = new Label { Dock = DockStyle.Top, Height = 30, Font = new Font(FontFamily.GenericSansSerif, 12f) };
         private readonly CheckBox m_chkHoehenbezug;
         private readonly bool m_bDeutsch;
-        private double m_dHoehenbezug;
 
         #endregion
 
@@ -50,10 +49,10 @@ namespace OBMENO_Baugrube
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 
             FlowLayoutPanel pnlTasten = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 260 };
-            Schalter(pnlTasten, m_bDeutsch ? "Punkte aufnehmen" : "Record points", PunktAufnehmenStart_, PunktAufnehmenEnde_);
-            Schalter(pnlTasten, m_bDeutsch ? "Einstich" : "Cut line", EinstichStart_, EinstichStop_);
-            m_chkHoehenbezug = Schalter(pnlTasten, m_bDeutsch ? "Höhenbezug" : "Height reference", HoehenbezugStart_, HoehenbezugEnde_);
-            Schalter(pnlTasten, m_bDeutsch ? "Bagger" : "Excavator", BaggerEin_, BaggerAus_);
+            Schalter(pnlTasten, m_bDeutsch ? "Punkte aufnehmen" : "Record points", () => PunktAufnehmenStart, () => PunktAufnehmenEnde);
+            Schalter(pnlTasten, m_bDeutsch ? "Einstich" : "Cut line", () => EinstichStart, () => EinstichStop);
+            m_chkHoehenbezug = Schalter(pnlTasten, m_bDeutsch ? "Höhenbezug" : "Height reference", () => HoehenbezugStart, () => HoehenbezugEnde);
+            Schalter(pnlTasten, m_bDeutsch ? "Bagger" : "Excavator", () => BaggerEin, () => BaggerAus);
             Taste(pnlTasten, m_bDeutsch ? "DGM wählen" : "Choose DTM").Click += (s, e) => DGMWaehlen?.Invoke(this, EventArgs.Empty);
             Taste(pnlTasten, m_bDeutsch ? "Punkt löschen" : "Delete point").Click += (s, e) =>
             {
@@ -87,10 +86,8 @@ namespace OBMENO_Baugrube
         /// <summary> Höhenbezug (Höhenverschiebung), wird angezeigt </summary>
         public double Hoehenbezug
         {
-            get { return m_dHoehenbezug; }
             set
             {
-                m_dHoehenbezug = value;
                 m_lblHoehenbezug.Text = (m_bDeutsch ? "Höhenbezug: " : "Height reference: ") + value.ToString("F3");
             }
         }
@@ -111,20 +108,11 @@ namespace OBMENO_Baugrube
             m_lstPunkte.Items.Add(string.Format("{0:F3}  {1:F3}  {2:F3}  {3}", clPunkt.X, clPunkt.Y, clPunkt.Z, bGemessen ? (m_bDeutsch ? "gemessen" : "measured") : (m_bDeutsch ? "gewählt" : "picked")));
         }
 
-        private void PunktAufnehmenStart_() { PunktAufnehmenStart?.Invoke(this, EventArgs.Empty); }
-        private void PunktAufnehmenEnde_() { PunktAufnehmenEnde?.Invoke(this, EventArgs.Empty); }
-        private void EinstichStart_() { EinstichStart?.Invoke(this, EventArgs.Empty); }
-        private void EinstichStop_() { EinstichStop?.Invoke(this, EventArgs.Empty); }
-        private void HoehenbezugStart_() { HoehenbezugStart?.Invoke(this, EventArgs.Empty); }
-        private void HoehenbezugEnde_() { HoehenbezugEnde?.Invoke(this, EventArgs.Empty); }
-        private void BaggerEin_() { BaggerEin?.Invoke(this, EventArgs.Empty); }
-        private void BaggerAus_() { BaggerAus?.Invoke(this, EventArgs.Empty); }
-
-        /// <summary> Ein-/Aus-Schalter: ein Klick, der einschaltet, löst aEin aus, einer, der ausschaltet, aAus </summary>
-        private CheckBox Schalter(FlowLayoutPanel pnlTasten, string csText, Action aEin, Action aAus)
+        /// <summary> Ein-/Aus-Schalter: ein Klick, der einschaltet, löst das Ereignis aus fEin aus, einer, der ausschaltet, das aus fAus </summary>
+        private CheckBox Schalter(FlowLayoutPanel pnlTasten, string csText, Func<EventHandler> fEin, Func<EventHandler> fAus)
         {
             CheckBox chkSchalter = new CheckBox { Text = csText, Appearance = Appearance.Button, Size = new Size(200, 50), TextAlign = ContentAlignment.MiddleCenter, Font = new Font(FontFamily.GenericSansSerif, 12f) };
-            chkSchalter.Click += (s, e) => { if (chkSchalter.Checked) aEin(); else aAus(); };
+            chkSchalter.Click += (s, e) => (chkSchalter.Checked ? fEin() : fAus())?.Invoke(this, EventArgs.Empty);
             pnlTasten.Controls.Add(chkSchalter);
             return chkSchalter;
         }

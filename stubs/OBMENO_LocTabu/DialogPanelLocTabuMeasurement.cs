@@ -22,8 +22,6 @@ namespace OBMENO_LocTabu
 
     public delegate void HeightInputFinished_delegate(bool bOkay);
     public delegate void DialogFinished_delegate(bool bOkay);
-    public delegate void StartPointToSelect_delegate();
-    public delegate void Instruction_delegate(eInstruction eAnweisung);
 
     #endregion
 
@@ -40,9 +38,9 @@ namespace OBMENO_LocTabu
         /// <summary> Das Panel ist fertig (true) oder abgebrochen </summary>
         public DialogFinished_delegate DialogFinished;
         /// <summary> Der Benutzer soll den Höhenfestpunkt im Plan wählen </summary>
-        public StartPointToSelect_delegate StartPointToSelect;
+        public Action StartPointToSelect;
         /// <summary> Anweisung für den Benutzer </summary>
-        public Instruction_delegate Instruction;
+        public Action<eInstruction> Instruction;
 
         private readonly TextBox m_txtSollhöhe = new TextBox { FontSize = 22, Margin = new Thickness(5) };
         private readonly TextBlock m_lblStand = new TextBlock { FontSize = 18, Margin = new Thickness(5), TextWrapping = TextWrapping.Wrap };

@@ -52,7 +52,7 @@ namespace OBMENO_Transformation
 
         private eLocType m_eTyp;
         private eHeightMode m_eHoehe;
-        /// <summary> UTM-Zone; 0: noch keine, sie folgt aus der ersten Position </summary>
+        /// <summary> UTM-Zone; 0: noch keine Lokalisierung </summary>
         private int m_nZone;
         private bool m_bNord;
         private double m_dMeridian;
@@ -73,13 +73,12 @@ namespace OBMENO_Transformation
 
         /// <summary>
         /// Legt die Lokalisierung fest und schreibt sie in die Datei csBaustelle + ".utm" (Baustellenordner\Name); csBaustelle ist
-        /// danach der Dateipfad. nZone 0: Zone aus clWGS84; dVTranslation: Höhe lokal - ellipsoidische Höhe; dStdDev wird nicht gebraucht.
+        /// danach der Dateipfad. dVTranslation: Höhe lokal - ellipsoidische Höhe; dStdDev wird nicht gebraucht.
         /// </summary>
         public void Initialize(eLocType eType, int nZone, double dVTranslation, double dStdDev, sWGS84 clWGS84, ref string csBaustelle, eAngleFormat eFormat, eHeightMode eHeight)
         {
-            int nUTM = nZone > 0 ? nZone : Zone(clWGS84.Latitude, clWGS84.Longitude);
-            double dMeridian = eType == eLocType.LocTabuMetricNoZone ? clWGS84.Longitude : 6 * nUTM - 183;
-            Setzen(eType, nUTM, clWGS84.Latitude >= 0, dMeridian, dVTranslation, eHeight);
+            double dMeridian = eType == eLocType.LocTabuMetricNoZone ? clWGS84.Longitude : 6 * nZone - 183;
+            Setzen(eType, nZone, clWGS84.Latitude >= 0, dMeridian, dVTranslation, eHeight);
 
             string csDatei = csBaustelle + ".utm";
             File.WriteAllLines(csDatei, new[]
@@ -117,22 +116,16 @@ namespace OBMENO_Transformation
             return true;
         }
 
-        /// <summary> WGS84 nach lokal; ohne Lokalisierung legt die erste gültige Position die UTM-Zone fest </summary>
+        /// <summary> WGS84 nach lokal (nach Initialize oder Load) </summary>
         public sLocal WGS84ToLocal(sWGS84 clWGS84)
         {
             if (double.IsNaN(clWGS84.Latitude) || double.IsNaN(clWGS84.Longitude)) return new sLocal { X = double.NaN, Y = double.NaN, Z = double.NaN };
-            if (m_nZone == 0)
-            {
-                int nZone = Zone(clWGS84.Latitude, clWGS84.Longitude);
-                Setzen(eLocType.UTM, nZone, clWGS84.Latitude >= 0, 6 * nZone - 183, m_dVTranslation, eHeightMode.Relative);
-            }
-
             double dX = clWGS84.Longitude, dY = clWGS84.Latitude;
             m_clZuLokal.MathTransform.Transform(ref dX, ref dY);
             return new sLocal { X = dX, Y = dY, Z = clWGS84.Altitude + m_dVTranslation };
         }
 
-        /// <summary> Lokal nach WGS84; ohne Lokalisierung und Position ist die Lage unbekannt (NaN) </summary>
+        /// <summary> Lokal nach WGS84; ohne Lokalisierung ist die Lage unbekannt (NaN) </summary>
         public sWGS84 LocalToWGS84(sLocal clLocal)
         {
             double dLon = double.NaN, dLat = double.NaN;
@@ -178,13 +171,6 @@ namespace OBMENO_Transformation
             CoordinateTransformationFactory clFabrik = new CoordinateTransformationFactory();
             m_clZuLokal = clFabrik.CreateFromCoordinateSystems(GeographicCoordinateSystem.WGS84, clLokal);
             m_clZuWGS84 = clFabrik.CreateFromCoordinateSystems(clLokal, GeographicCoordinateSystem.WGS84);
-        }
-
-        /// <summary> UTM-Zone der Position (mit der Ausnahme für Südnorwegen) </summary>
-        private static int Zone(double dLat, double dLon)
-        {
-            if (dLat >= 56 && dLat < 64 && dLon >= 3 && dLon < 12) return 32;
-            return (int)Math.Floor((dLon + 180) / 6) % 60 + 1;
         }
 
         #endregion

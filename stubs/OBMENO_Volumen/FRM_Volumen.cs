@@ -17,9 +17,6 @@ namespace OBMENO_Volumen
         private readonly ListBox m_lstDGM = new ListBox { Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericSansSerif, 12f) };
         private readonly Label m_lblUmring = new Label { Dock = DockStyle.Top, Height = 30, Font = new Font(FontFamily.GenericSansSerif, 12f) };
         private readonly FlowLayoutPanel m_pnlTasten = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 140, FlowDirection = FlowDirection.LeftToRight };
-        private string m_csLaendercode = "DE";
-        private List<string> m_liDGMDateien = new List<string>();
-        private PolyLine3D m_clUmring;
 
         #endregion
 
@@ -44,7 +41,7 @@ namespace OBMENO_Volumen
             this.Controls.Add(m_lstDGM);
             this.Controls.Add(m_lblUmring);
             this.Controls.Add(m_pnlTasten);
-            TastenAnlegen();
+            TastenAnlegen("DE");
         }
 
         #endregion
@@ -54,8 +51,7 @@ namespace OBMENO_Volumen
         /// <summary> Ländercode der Texte (DE: deutsch) </summary>
         public string Laendercode
         {
-            get { return m_csLaendercode; }
-            set { m_csLaendercode = value; TastenAnlegen(); }
+            set { TastenAnlegen(value); }
         }
 
         /// <summary> Umring beim Schließen löschen </summary>
@@ -73,10 +69,8 @@ namespace OBMENO_Volumen
         /// <summary> DGM- und Ebenendateien, die zur Wahl stehen </summary>
         public List<string> DGMDateiListe
         {
-            get { return m_liDGMDateien; }
             set
             {
-                m_liDGMDateien = value;
                 m_lstDGM.Items.Clear();
                 foreach (string csDatei in value)
                     m_lstDGM.Items.Add(System.IO.Path.GetFileName(csDatei));
@@ -86,10 +80,8 @@ namespace OBMENO_Volumen
         /// <summary> erfasster Umring; angezeigt mit Punktzahl und Fläche </summary>
         public PolyLine3D UmringPolyLinie3D
         {
-            get { return m_clUmring; }
             set
             {
-                m_clUmring = value;
                 double dFläche = 0.0;
                 for (int i = 0; value != null && i < value.Count; i++)
                     dFläche += value[i].X * value[(i + 1) % value.Count].Y - value[(i + 1) % value.Count].X * value[i].Y;
@@ -102,9 +94,9 @@ namespace OBMENO_Volumen
         #region ==========Functions==========
 
         /// <summary> Legt die Tasten in der Sprache des Ländercodes an </summary>
-        private void TastenAnlegen()
+        private void TastenAnlegen(string csLaendercode)
         {
-            bool bDeutsch = m_csLaendercode != null && m_csLaendercode.ToUpperInvariant().StartsWith("DE");
+            bool bDeutsch = csLaendercode != null && csLaendercode.ToUpperInvariant().StartsWith("DE");
             m_pnlTasten.Controls.Clear();
             NeueTaste(bDeutsch ? "Umring Start" : "Outline start").Click += (s, e) => Umring_Start_Click?.Invoke(this, EventArgs.Empty);
             NeueTaste(bDeutsch ? "Umring Stop" : "Outline stop").Click += (s, e) => Umring_Stop_Click?.Invoke(this, EventArgs.Empty);

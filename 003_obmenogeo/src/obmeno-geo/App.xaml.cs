@@ -17,7 +17,7 @@ namespace OBMENO_Pilot
         internal static string m_csTranslationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sprache", "OBMENO-Geo_Sprache.txt");
 
         /// <summary> Die Texte der eingestellten Sprache </summary>
-        public static CL_aldenorLanguageSettings m_cl_gtcLanguageSettings { get; private set; } = Translation.Instance.Init("OBMENO-Geo", "Key", eAldenorLanguage.DE);
+        public static CL_aldenorLanguageSettings m_cl_gtcLanguageSettings { get; private set; } = new CL_aldenorLanguageSettings();
 
         /// <summary> Sprache des Programms, wie sie die Bibliotheken erwarten (gtc ist der ältere Name von aldenor) </summary>
         public static eAldenorLanguage m_eAldenorLanguage => CL_OBMENO_Pilot_Global.m_clUserConfig.eLanguage;

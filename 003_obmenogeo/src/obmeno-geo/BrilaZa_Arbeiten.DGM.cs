@@ -53,10 +53,14 @@ namespace BrilaZa
         {
             string csDgmPath = CL_OBMENO_Pilot_Global.m_clUserConfig.Gewerk.DGM_Path;
             string[] csDateien = Directory.Exists(csDgmPath) ? Directory.GetFiles(csDgmPath, "*.dg1").OrderBy(cs => cs).ToArray() : new string[0];
-            if (nIndex >= csDateien.Length) return null;
+            return nIndex < csDateien.Length ? DGM_Zeichnen(csDateien[nIndex], csLayer, clFarbe) : null;
+        }
 
+        /// <summary> Lädt die DGM-Datei und zeichnet sie als Netz auf den Layer (eingefroren) </summary>
+        private CL_gtcDGM_VDRAW DGM_Zeichnen(string csDatei, string csLayer, System.Drawing.Color clFarbe)
+        {
             CL_gtcDGM_VDRAW clDgm = new CL_gtcDGM_VDRAW(m_clDgmApp, m_vdDokument);
-            clDgm.LoadKomplett(csDateien[nIndex]);
+            clDgm.LoadKomplett(csDatei);
             clDgm.DrawAsPNetz(clFarbe, 125, csLayer);
             CL_gtcVDRAW.LayerFreeze(csLayer, true, m_vdDokument);
             return clDgm;
@@ -69,10 +73,7 @@ namespace BrilaZa
         internal void SetEbene(string csDatei)
         {
             CL_gtcVDRAW.DeleteAllEntitiesOfLayer(m_csLayerDGM3, m_vdDokument);
-            m_clGtcDGM_VD_3 = new CL_gtcDGM_VDRAW(m_clDgmApp, m_vdDokument);
-            m_clGtcDGM_VD_3.LoadKomplett(csDatei);
-            m_clGtcDGM_VD_3.DrawAsPNetz(CL_OBMENO_Pilot_Global.m_clUserConfig.Color_DGM_3.GetColor, 125, m_csLayerDGM3);
-            CL_gtcVDRAW.LayerFreeze(m_csLayerDGM3, true, m_vdDokument);
+            m_clGtcDGM_VD_3 = DGM_Zeichnen(csDatei, m_csLayerDGM3, CL_OBMENO_Pilot_Global.m_clUserConfig.Color_DGM_3.GetColor);
             SetAktDGM(eDgm.Plane);
             m_clMainMenu.btn_DgmEbene.SetIsActive(true);
             m_clMainMenu.btn_DGM1.SetIsActive(false);

@@ -583,14 +583,15 @@ namespace BrilaZa
         /// <summary> Versatz (Höhe) für Punkte und Linien </summary>
         private void txt_Maßeingabe_Click(object sender, RoutedEventArgs e)
         {
-            m_dVerticalOffsetPointOrLine = Zahl_Eingabe(m_dVerticalOffsetPointOrLine);
+            Zahl_Eingabe(ref m_dVerticalOffsetPointOrLine);
             txt_Maßeingabe.Content = string.Format(cultInfo, "{0}", m_dVerticalOffsetPointOrLine);
         }
 
         /// <summary> Meterstab: Maß 1 (0 bis unter die Gesamtlänge) </summary>
         private void txt_Maßeingabe_Meterstab1_Click(object sender, RoutedEventArgs e)
         {
-            double dWert = Zahl_Eingabe(m_dMeterstab_1);
+            double dWert = m_dMeterstab_1;
+            if (!Zahl_Eingabe(ref dWert)) return;
             if (dWert < 0.0 || dWert >= m_dMeterstab_2)
             {
                 Meldung("WARN_WertUngültig", "Der eingegebene Wert ist nicht gültig.");
@@ -602,13 +603,17 @@ namespace BrilaZa
             m_Dlg_Geo_Hilfe.SetActualTheme(eMeasurementMode.Punkt_Meterstab);
         }
 
-        /// <summary> Zahl über die Zifferntastatur; ohne gültige Eingabe bleibt der alte Wert </summary>
-        private double Zahl_Eingabe(double dWert)
+        /// <summary> Zahl über die Zifferntastatur (auch für die Dialoge der Seite); ohne gültige Eingabe bleibt der alte Wert </summary>
+        /// <returns>true, wenn eine Zahl eingegeben wurde</returns>
+        internal bool Zahl_Eingabe(ref double dWert)
         {
             System.Windows.Forms.TextBox clText = new System.Windows.Forms.TextBox { Text = string.Format(cultInfo, "{0:F3}", dWert) };
-            OBMENOTastatur.TastaturNum.Eingabe(clText, true, false, false, CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode);
             double dNeu;
-            return double.TryParse(clText.Text, NumForm, cultInfo, out dNeu) ? dNeu : dWert;
+            if (OBMENOTastatur.TastaturNum.Eingabe(clText, true, false, false, CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode) != System.Windows.Forms.DialogResult.OK
+                || !double.TryParse(clText.Text, NumForm, cultInfo, out dNeu))
+                return false;
+            dWert = dNeu;
+            return true;
         }
 
         private void Meldung(string csKey, string csText)

@@ -34,7 +34,7 @@ namespace BrilaZa
         /// <summary> Hauptfenster, in dem die Seite gezeigt wird </summary>
         internal BrilaZa_Main m_clParentPage;
 
-        /// <summary> Die Menüs melden einen Benutzerwechsel hierüber weiter </summary>
+        /// <summary> Die Menüs legen hier ihre Antwort auf einen Benutzerwechsel ab (sie lesen die Zugriffsstufe beim Anlegen; angemeldet wird auf der Startseite) </summary>
         internal static EventHandler Benutzer_change;
 
         internal eMeasurementMode m_eMeasurementMode = eMeasurementMode.None;

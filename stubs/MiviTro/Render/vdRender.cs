@@ -1,8 +1,5 @@
-// Stand-in for the VectorDraw engine (MiviTro): the render settings of MiviTro.Render (nothing is rendered) and the
-// circles drawn into the display only (not into the drawing), which the next Redraw takes away.
-using System.Collections.Generic;
+// Stand-in for the VectorDraw engine (MiviTro): the render settings of MiviTro.Render (nothing is rendered).
 using MiviTro.Geometry;
-using MiviTro.Professional.vdFigures;
 
 namespace MiviTro.Render
 {
@@ -26,7 +23,6 @@ namespace MiviTro.Render
         /// </summary>
         public enum RenderingQualityMode
         {
-            Default = 0,
             HighQuality = 1
         }
 
@@ -41,16 +37,10 @@ namespace MiviTro.Render
         public vdRenderGlobalProperties GlobalProperties { get; }
 
         /// <summary>
-        /// Kreise, die nur in der Anzeige stehen (keine Objekte der Zeichnung); das nächste Neuzeichnen nimmt sie weg
-        /// </summary>
-        public List<vdCircle> AnzeigeKreise { get; } = new List<vdCircle>();
-
-        /// <summary>
-        /// Zeichnet einen Kreis nur in die Anzeige (bis zum nächsten Neuzeichnen)
+        /// Zeichnet einen Kreis nur in die Anzeige, nicht in die Zeichnung (der Stand-in zeichnet nicht)
         /// </summary>
         public void DrawCircle(gPoint _vdMitte, double _dRadius)
         {
-            AnzeigeKreise.Add(new vdCircle { Center = _vdMitte, Radius = _dRadius });
         }
     }
 

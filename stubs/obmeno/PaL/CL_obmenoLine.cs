@@ -33,14 +33,16 @@ namespace obmeno.PaL
         private const double m_dRadiusMesspunkt = 0.05;
 
         /// <summary>
-        /// Zeichnet die Linie und ihre gemessenen Punkte (neu): zuvor gezeichnete werden ersetzt; erneuert die Beschreibung
+        /// Zeichnet die Linie und ihre gemessenen Punkte (neu): zuvor gezeichnete Punkte werden ersetzt, eine schon
+        /// gezeichnete Polylinie wird erneuert (ihr Handle bleibt); erneuert die Beschreibung
         /// </summary>
         internal void Draw(vdDocument _vdDocument)
         {
             UpdateLineDescription(_vdDocument);
             DrawAllMeasuredPoints(_vdDocument, string.Empty, string.Empty);
-            CL_gtcVDRAW.DeleteEntitiy(_vdDocument, Attributes.VdrawHandle);
-            vdPolyline vdPoly = new vdPolyline();
+            vdPolyline vdPoly = (vdPolyline)_vdDocument.FindFromHandle(Attributes.VdrawHandle, typeof(vdPolyline)) ?? new vdPolyline();
+            _vdDocument.Model.Entities.RemoveItem(vdPoly);
+            vdPoly.VertexList.Clear();
             foreach (Point3D clPunkt in Polyline)
                 vdPoly.VertexList.Add(new Vertex(clPunkt.X, clPunkt.Y, clPunkt.Z));
             vdPoly.Flag = (Attributes.Closed || Attributes.IsArea) ? VdConstPlineFlag.PlFlagCLOSE : VdConstPlineFlag.PlFlagOPEN;

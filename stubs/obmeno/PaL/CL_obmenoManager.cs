@@ -43,28 +43,29 @@ namespace obmeno.PaL
         }
 
         /// <summary> Nummer, die der nächste Punkt bekommt </summary>
-        public string PreviewOfNextPointNo
-        {
-            get
-            {
-                string csName = PunktNo_Auto ? string.Empty : PointName;
-                int nIndex = PunktNo_Auto ? 1 : PunktNo;
-                VerifyPointNo(csName, ref nIndex);
-                return csName + nIndex;
-            }
-        }
+        public string PreviewOfNextPointNo => NaechstePointNo(out int _);
 
         /// <summary>
         /// Vergibt die Nummer des nächsten Punktes (PreviewOfNextPointNo); von Hand vorgegeben zählt PunktNo weiter
         /// </summary>
         public string NextPointNo()
         {
-            string csName = PunktNo_Auto ? string.Empty : PointName;
-            int nIndex = PunktNo_Auto ? 1 : PunktNo;
-            VerifyPointNo(csName, ref nIndex);
+            string csPointNo = NaechstePointNo(out int nIndex);
             if (!PunktNo_Auto)
                 PunktNo = nIndex + 1;
-            return csName + nIndex;
+            return csPointNo;
+        }
+
+        /// <summary>
+        /// Erste freie Nummer: automatisch ab 1, sonst PointName ab PunktNo
+        /// </summary>
+        /// <param name="_nIndex">ihr Index</param>
+        private string NaechstePointNo(out int _nIndex)
+        {
+            string csName = PunktNo_Auto ? string.Empty : PointName;
+            _nIndex = PunktNo_Auto ? 1 : PunktNo;
+            VerifyPointNo(csName, ref _nIndex);
+            return csName + _nIndex;
         }
 
         /// <summary>
@@ -249,9 +250,7 @@ namespace obmeno.PaL
         /// </summary>
         public CL_obmenoLine CreatePoly3DOffset(vdDocument _vdDocument, CL_obmenoLineSymbol _clSymbol, CL_gtcPolyOffsetParameter _clPar, string _csApplication, string _csSection)
         {
-            _clPar.m_csLayer = DoAutoLayer ? _clSymbol.Layername : Layername;
-            CL_gtcVDRAW.DeleteEntitiy(_vdDocument, CL_obmenoVDRAW.CreatePoly3DOffset(_vdDocument, _clPar, out PolyLine3D clParallele));
-            return CreateLine(_vdDocument, _clSymbol, clParallele);
+            return CreateLine(_vdDocument, _clSymbol, CL_obmenoVDRAW.Parallele(_clPar));
         }
 
         /// <summary>

@@ -8,11 +8,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using gtc.DGM;
 using gtc.GEO;
 using gtc.VDRAW;
 using MiviTro.Geometry;
-using MiviTro.Professional.Constants;
 using MiviTro.Professional.vdFigures;
 using MiviTro.Professional.vdObjects;
 using MiviTro.Professional.vdPrimaries;
@@ -102,21 +100,7 @@ namespace obmeno.PaL
                 _clLine.Attributes.Symbol = _clSymbol.Symbol;
                 _clLine.Attributes.gtcColor.Argb = _clSymbol.Argb;
             }
-            vdPolyline vdPoly = (vdPolyline)_vdDocument.FindFromHandle(_clLine.Attributes.VdrawHandle, typeof(vdPolyline));
-            if (vdPoly == null)
-                _clLine.Draw(_vdDocument);
-            else
-            {
-                vdPoly.VertexList.Clear();
-                foreach (Point3D clPunkt in _clLine.Polyline)
-                    vdPoly.VertexList.Add(new Vertex(clPunkt.X, clPunkt.Y, clPunkt.Z));
-                vdPoly.Flag = (_clLine.Attributes.Closed || _clLine.Attributes.IsArea) ? VdConstPlineFlag.PlFlagCLOSE : VdConstPlineFlag.PlFlagOPEN;
-                vdPoly.LineType = _clLine.Attributes.Symbol;
-                vdPoly.PenColor.SystemColor = System.Drawing.Color.FromArgb(_clLine.Attributes.gtcColor.Argb);
-                vdPoly.PenWidth = _clLine.Attributes.Width;
-                vdPoly.Layer = _vdDocument.Layers.FindName(_clLine.Attributes.Layername) ?? _vdDocument.Layers.Add(_clLine.Attributes.Layername);
-                _clLine.DrawAllMeasuredPoints(_vdDocument, _csApplication, _csSection);
-            }
+            _clLine.Draw(_vdDocument);
             Save();
         }
 

@@ -61,14 +61,15 @@ namespace obmeno.PaL
             }
         }
 
+        /// <summary> Die Symbole des Programms, dann die des Benutzers </summary>
+        internal IEnumerable<CL_obmenoPointSymbol> Alle => UserSymbolTableExists ? Items.Values.Concat(UserSymbolTable.Items.Values) : Items.Values;
+
         /// <summary>
         /// Symbol mit dem Namen, aus den Symbolen des Programms oder des Benutzers; ein unbekannter Name gibt das DefaultSymbol
         /// </summary>
         public CL_obmenoPointSymbol GetItem_Symbol(string _csName)
         {
-            if (Items.TryGetValue(_csName, out CL_obmenoPointSymbol clSymbol) || (UserSymbolTableExists && UserSymbolTable.Items.TryGetValue(_csName, out clSymbol)))
-                return clSymbol;
-            return DefaultSymbol;
+            return Alle.FirstOrDefault(clSymbol => clSymbol.Name == _csName) ?? DefaultSymbol;
         }
     }
 
@@ -114,13 +115,15 @@ namespace obmeno.PaL
                 Entries.Add(clSymbol.Name, clSymbol);
         }
 
+        /// <summary> Die Symbole des Programms, dann die des Benutzers </summary>
+        internal IEnumerable<CL_obmenoLineSymbol> Alle => UserSymbolTableExists ? Entries.Values.Concat(UserSymbolTable.Entries.Values) : Entries.Values;
+
         /// <summary>
         /// Das erste Symbol (des Programms, dann des Benutzers) mit dem Code; null, wenn keines ihn hat
         /// </summary>
         public CL_obmenoLineSymbol GetItem(string _csCode)
         {
-            IEnumerable<CL_obmenoLineSymbol> clAlle = UserSymbolTableExists ? Entries.Values.Concat(UserSymbolTable.Entries.Values) : Entries.Values;
-            return clAlle.FirstOrDefault(clSymbol => clSymbol.Code == _csCode);
+            return Alle.FirstOrDefault(clSymbol => clSymbol.Code == _csCode);
         }
 
         /// <summary>

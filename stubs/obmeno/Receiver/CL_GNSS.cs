@@ -10,8 +10,8 @@ namespace obmeno.Receiver.GNSS.RegEx.Parser
 {
     #region ==========Enums==========
 
-    /// <summary> Art der Position: die Qualität der Lösung im GGA-Satz </summary>
-    public enum e_POSITION_TYPE { Invalid = 0, GPS = 1, DGPS = 2, PPS = 3, RTKfixed = 4, RTKfloat = 5, Estimated = 6, Manual = 7, Simulation = 8 }
+    /// <summary> Art der Position: die Qualität der Lösung im GGA-Satz (die übrigen Werte, z. B. 1 GPS, 2 DGPS, bleiben ohne Namen) </summary>
+    public enum e_POSITION_TYPE { Invalid = 0, RTKfixed = 4, RTKfloat = 5 }
 
     #endregion
 

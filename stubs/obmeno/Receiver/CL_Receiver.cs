@@ -1,6 +1,7 @@
 // Stand-in for the maker's GNSS receiver library (obmeno.Receiver.Konfig): the receiver object and its data as the
 // program creates them; the device itself is not rebuilt (the receiver type is not queried, so OnReceiverDatenChange
-// is not raised by the stand-in; Tilt_OnOff only keeps the state).
+// is not raised by the stand-in, and nothing is sent to it: neither the position mode and correction source nor the
+// tilt switch).
 using System;
 
 #pragma warning disable CS0067 // der Stand-in fragt den Empfängertyp nicht ab und meldet daher keine Empfängerdaten
@@ -17,29 +18,17 @@ namespace obmeno.Receiver.Konfig
     /// <summary> Der GNSS-Empfänger mit Positionsmodus und Quelle der Korrekturdaten </summary>
     public class CL_Receiver
     {
-        public ePositionMode PositionMode { get; }
-        public eKorrekturdaten Korrekturdaten { get; }
-
         /// <summary> Der Empfänger hat neue Daten gemeldet (z. B. seinen Typ) </summary>
         public event EventHandler<Konfig_Receiver_EventArgs.Receiver_Daten> OnReceiverDatenChange;
 
-        /// <summary> Neigungskompensation (Tilt) eingeschaltet, mit Stabhöhe und Antennenphasenzentrum (APC) in m </summary>
-        public bool Tilt { get; private set; }
-        public double TiltStabhöhe { get; private set; }
-        public double TiltAPC { get; private set; }
-
+        /// <summary> Empfänger mit Positionsmodus und Quelle der Korrekturdaten (der Stand-in stellt sie am Gerät nicht ein) </summary>
         public CL_Receiver(ePositionMode ePositionMode, eKorrekturdaten eKorrekturdaten)
         {
-            PositionMode = ePositionMode;
-            Korrekturdaten = eKorrekturdaten;
         }
 
-        /// <summary> Schaltet die Neigungskompensation ein oder aus; der Stand-in merkt sich den Zustand, an den Empfänger geht nichts </summary>
+        /// <summary> Schaltet die Neigungskompensation (Tilt) mit Stabhöhe und Antennenphasenzentrum (APC) in m ein oder aus; der Stand-in sendet nichts an den Empfänger </summary>
         public void Tilt_OnOff(bool bOn, double dStabhöhe, double dAPC)
         {
-            Tilt = bOn;
-            TiltStabhöhe = dStabhöhe;
-            TiltAPC = dAPC;
         }
     }
 

@@ -10,14 +10,8 @@ namespace obmeno.Util
     {
         private static readonly object m_clSperre = new object();
         private static StreamWriter m_clWriter;
-        private static string m_csLogFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", "OBMENO.log");
-
-        /// <summary> Pfad der Logdatei; ein neuer Pfad schließt die bisherige </summary>
-        public static string LogFile
-        {
-            get { return m_csLogFile; }
-            set { logClose(); m_csLogFile = value; }
-        }
+        /// <summary> Pfad der Logdatei </summary>
+        private static readonly string m_csLogFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", "OBMENO.log");
 
         public static void writeToLogFile(string csMessage)
         {
@@ -27,8 +21,8 @@ namespace obmeno.Util
                 {
                     if (m_clWriter == null)
                     {
-                        Directory.CreateDirectory(Path.GetDirectoryName(LogFile));
-                        m_clWriter = new StreamWriter(LogFile, true) { AutoFlush = true };
+                        Directory.CreateDirectory(Path.GetDirectoryName(m_csLogFile));
+                        m_clWriter = new StreamWriter(m_csLogFile, true) { AutoFlush = true };
                     }
                     m_clWriter.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + csMessage);
                 }

@@ -6,7 +6,6 @@ namespace MiviTro.Professional.Constants
     /// </summary>
     public enum VdConstFill
     {
-        VdFillNo = 0,
         VdFillYes = 1
     }
 
@@ -24,7 +23,6 @@ namespace MiviTro.Professional.Constants
     /// </summary>
     public enum VdConstAngDir
     {
-        CounterClockwise = 0,
         Clockwise = 1
     }
 }

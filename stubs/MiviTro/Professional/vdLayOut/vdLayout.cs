@@ -4,7 +4,6 @@ using System.Linq;
 using MiviTro.Geometry;
 using MiviTro.Professional.vdCollections;
 using MiviTro.Professional.vdObjects;
-using MiviTro.Professional.vdPrimaries;
 using MiviTro.Render;
 
 namespace MiviTro.Professional.vdLayOut
@@ -73,14 +72,27 @@ namespace MiviTro.Professional.vdLayOut
         /// </summary>
         public void ZoomExtents()
         {
-            gPoint[] vdPunkte = m_vdEntities.Where(f => !f.Deleted).SelectMany(f => f.Ausdehnung()).Select(p => m_vdWorld2View.Transform(p)).ToArray();
-            if (vdPunkte.Length == 0)
+            gPoint[] vdBereich = Ausdehnung();
+            if (vdBereich == null)
                 return;
-            double dMinX = vdPunkte.Min(p => p.x), dMaxX = vdPunkte.Max(p => p.x), dMinY = vdPunkte.Min(p => p.y), dMaxY = vdPunkte.Max(p => p.y);
-            ViewCenter = new gPoint((dMinX + dMaxX) / 2, (dMinY + dMaxY) / 2, 0);
-            double dGroesse = Math.Max(dMaxY - dMinY, (dMaxX - dMinX) * DisplayHeight / DisplayWidth);
+            // die Abbildung Welt -> Ansicht verschiebt nur: die Ecken des Bereichs bleiben die Ecken
+            gPoint vdMin = m_vdWorld2View.Transform(vdBereich[0]), vdMax = m_vdWorld2View.Transform(vdBereich[1]);
+            ViewCenter = new gPoint((vdMin.x + vdMax.x) / 2, (vdMin.y + vdMax.y) / 2, 0);
+            double dGroesse = Math.Max(vdMax.y - vdMin.y, (vdMax.x - vdMin.x) * DisplayHeight / DisplayWidth);
             if (dGroesse > 0)
                 ViewSize = dGroesse;
+        }
+
+        /// <summary>
+        /// Ausdehnung aller (nicht gelöschten) Objekte in Weltkoordinaten
+        /// </summary>
+        /// <returns>links unten und rechts oben (Z = 0); null ohne Objekte</returns>
+        internal gPoint[] Ausdehnung()
+        {
+            gPoint[] vdPunkte = m_vdEntities.Where(f => !f.Deleted).SelectMany(f => f.Ausdehnung()).ToArray();
+            if (vdPunkte.Length == 0)
+                return null;
+            return new[] { new gPoint(vdPunkte.Min(p => p.x), vdPunkte.Min(p => p.y), 0), new gPoint(vdPunkte.Max(p => p.x), vdPunkte.Max(p => p.y), 0) };
         }
 
         /// <summary>

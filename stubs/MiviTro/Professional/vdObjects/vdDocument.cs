@@ -26,7 +26,7 @@ namespace MiviTro.Professional.vdObjects
         /// <summary>
         /// Einheit eingefügter Blöcke
         /// </summary>
-        public enum InsUnitsEnum { Unitless = 0, Milimeter = 4 }
+        public enum InsUnitsEnum { Milimeter = 4 }
 
         private ulong m_nLetzterHandle = 0;
         private vdLayout m_vdModel;
@@ -127,7 +127,7 @@ namespace MiviTro.Professional.vdObjects
         public vdCommandAction CommandAction { get; }
 
         /// <summary>
-        /// Aktionen, die auf den Benutzer warten (im Stand-in sofort abgebrochen)
+        /// Aktionen, die auf den Benutzer warten (im Stand-in nach kurzem Warten abgebrochen)
         /// </summary>
         public vdActionUtility ActionUtility { get; } = new vdActionUtility();
 
@@ -140,11 +140,10 @@ namespace MiviTro.Professional.vdObjects
         }
 
         /// <summary>
-        /// Neu zeichnen (der Stand-in zeichnet nicht): was nur in der Anzeige stand (Render.DrawCircle), ist danach weg
+        /// Neu zeichnen (der Stand-in zeichnet nicht)
         /// </summary>
         public void Redraw(bool _bMitHintergrund)
         {
-            m_vdActiveLayout.Render.AnzeigeKreise.Clear();
         }
 
         public vdPalette Palette { get; } = new vdPalette();

@@ -2,7 +2,6 @@
 // (zoom and view commands, palette, angle units, printer and PDF settings). Nothing is rendered or printed.
 using System;
 using System.Drawing;
-using System.Linq;
 using MiviTro.Geometry;
 
 namespace MiviTro.Professional.vdObjects
@@ -54,7 +53,7 @@ namespace MiviTro.Professional.vdObjects
         }
 
         /// <summary>
-        /// Bricht die laufende Benutzeraktion ab (im Stand-in läuft nie eine: jede endet sofort)
+        /// Bricht die laufende Benutzeraktion ab (im Stand-in läuft nie eine: jede endet nach kurzem Warten von selbst)
         /// </summary>
         public void Cancel()
         {
@@ -70,7 +69,7 @@ namespace MiviTro.Professional.vdObjects
     }
 
     /// <summary>
-    /// Anzeige von Winkeln
+    /// Anzeige von Winkeln (der Stand-in zeigt keine an)
     /// </summary>
     public class AUnits
     {
@@ -79,14 +78,7 @@ namespace MiviTro.Professional.vdObjects
 
         public AUnits(AUnitType _eTyp, int _nStellen, AZeroSuppression _eNullen)
         {
-            Typ = _eTyp;
-            Stellen = _nStellen;
-            Nullen = _eNullen;
         }
-
-        public AUnitType Typ { get; }
-        public int Stellen { get; }
-        public AZeroSuppression Nullen { get; }
     }
 
     /// <summary>
@@ -137,29 +129,24 @@ namespace MiviTro.Professional.vdObjects
         public MARGINS margins;
         /// <summary> Druckbereich (links unten, rechts oben); null = der Bildausschnitt </summary>
         public gPoint[] PrintWindow;
-        /// <summary> Was das Vorschaufenster anbietet: Drucker, Papier, Ränder, Bereich (der Stand-in zeigt keines) </summary>
-        public bool[] PreviewFormProperties = new bool[4];
 
         /// <summary> Blattgröße in [mm] (A4, quer oder hoch) </summary>
         public double PaperWidth => LandScape ? 297.0 : 210.0;
         public double PaperHeight => LandScape ? 210.0 : 297.0;
 
         /// <summary>
-        /// Legt fest, was das Vorschaufenster anbietet
+        /// Legt fest, was das Vorschaufenster anbietet: Drucker, Papier, Ränder, Bereich (der Stand-in zeigt keines)
         /// </summary>
         public void InitializePreviewFormProperties(bool _bDrucker, bool _bPapier, bool _bRaender, bool _bBereich)
         {
-            PreviewFormProperties = new[] { _bDrucker, _bPapier, _bRaender, _bBereich };
         }
 
         /// <summary>
-        /// Druckbereich = Ausdehnung der (nicht gelöschten) Objekte
+        /// Druckbereich = Ausdehnung der (nicht gelöschten) Objekte; ohne Objekte bleibt er
         /// </summary>
         public void PrintExtents()
         {
-            gPoint[] vdPunkte = m_vdLayout.Entities.Where(f => !f.Deleted).SelectMany(f => f.Ausdehnung()).ToArray();
-            if (vdPunkte.Length > 0)
-                PrintWindow = new[] { new gPoint(vdPunkte.Min(p => p.x), vdPunkte.Min(p => p.y), 0), new gPoint(vdPunkte.Max(p => p.x), vdPunkte.Max(p => p.y), 0) };
+            PrintWindow = m_vdLayout.Ausdehnung() ?? PrintWindow;
         }
 
         /// <summary>
@@ -183,7 +170,6 @@ namespace MiviTro.Professional.vdObjects
         [Flags]
         public enum PDFExportPropertiesFlags
         {
-            None = 0,
             ExportExtents = 1
         }
 

@@ -47,7 +47,7 @@ namespace obmeno.PaLSelection
         public event SymbolAuswahl_delegate LineSymbolAuswahl;
 
         public LineSelection(CL_obmenoLineSymbols _clSymbols, eProgramm _eProgramm)
-            : base(_clSymbols.UserSymbolTableExists ? _clSymbols.Entries.Values.Concat(_clSymbols.UserSymbolTable.Entries.Values) : _clSymbols.Entries.Values)
+            : base(_clSymbols.Alle)
         {
         }
 
@@ -73,8 +73,7 @@ namespace obmeno.PaLSelection
         public event SymbolAuswahl_delegate PointSymbolAuswahl;
 
         public PointSelection(CL_obmenoPointSymbols _clSymbols, eProgramm _eProgramm)
-            : base((_clSymbols.UserSymbolTableExists ? _clSymbols.Items.Values.Concat(_clSymbols.UserSymbolTable.Items.Values) : _clSymbols.Items.Values)
-                .Where(clSymbol => clSymbol.Code != "Reference" && clSymbol.Code != "StakeOut"))
+            : base(_clSymbols.Alle.Where(clSymbol => clSymbol.Code != "Reference" && clSymbol.Code != "StakeOut"))
         {
         }
 

@@ -41,13 +41,24 @@ namespace obmeno.PaL.VDTools
         }
 
         /// <summary>
-        /// Erstellt und zeichnet die Parallele zu m_clPoly: im Abstand m_dHorizDist auf der Seite, die
-        /// m_bDoLinksVomPolygon nennt, um m_dVertDist angehoben. An den Ecken schneiden sich die parallelen Strecken.
+        /// Erstellt (Parallele) und zeichnet die Parallele zu m_clPoly
         /// </summary>
         /// <param name="_clPar">Parameter der Parallelen</param>
         /// <param name="_clOffsetPoly">die Parallele</param>
         /// <returns>Handle der gezeichneten Parallelen</returns>
         public static vdHandle CreatePoly3DOffset(vdDocument _vdDocument, CL_gtcPolyOffsetParameter _clPar, out PolyLine3D _clOffsetPoly)
+        {
+            _clOffsetPoly = Parallele(_clPar);
+            vdHandle vdHandle = CopyPoly3D(_vdDocument, _clOffsetPoly, _clPar.m_csLayer, _clPar.m_dPenWidth, _clPar.m_csLineStyle, _clPar.m_dLineScale, _clPar.m_nColorIndex);
+            CL_gtcVDRAW.HighLightEntity(_vdDocument, vdHandle, _clPar.m_bAutoHighlight);
+            return vdHandle;
+        }
+
+        /// <summary>
+        /// Die Parallele zu m_clPoly: im Abstand m_dHorizDist auf der Seite, die m_bDoLinksVomPolygon nennt, um
+        /// m_dVertDist angehoben. An den Ecken schneiden sich die parallelen Strecken.
+        /// </summary>
+        internal static PolyLine3D Parallele(CL_gtcPolyOffsetParameter _clPar)
         {
             // doppelte Stützpunkte (gleiche Lage) entfernen
             PolyLine3D clPoly = new PolyLine3D { Closed = _clPar.m_clPoly.Closed };
@@ -59,7 +70,7 @@ namespace obmeno.PaL.VDTools
 
             double dAbstand = _clPar.m_bDoLinksVomPolygon ? _clPar.m_dHorizDist : -_clPar.m_dHorizDist;
             int nAnz = clPoly.Count;
-            _clOffsetPoly = new PolyLine3D { Closed = clPoly.Closed };
+            PolyLine3D clParallele = new PolyLine3D { Closed = clPoly.Closed };
             for (int i = 0; i < nAnz; i++)
             {
                 // Normalen (nach links) der ankommenden und der abgehenden Strecke
@@ -74,12 +85,9 @@ namespace obmeno.PaL.VDTools
                     dX = (dN1[0] + dN2[0]) / dNenner;
                     dY = (dN1[1] + dN2[1]) / dNenner;
                 }
-                _clOffsetPoly.Add(new Point3D(clPoly[i].X + dAbstand * dX, clPoly[i].Y + dAbstand * dY, clPoly[i].Z + _clPar.m_dVertDist));
+                clParallele.Add(new Point3D(clPoly[i].X + dAbstand * dX, clPoly[i].Y + dAbstand * dY, clPoly[i].Z + _clPar.m_dVertDist));
             }
-
-            vdHandle vdHandle = CopyPoly3D(_vdDocument, _clOffsetPoly, _clPar.m_csLayer, _clPar.m_dPenWidth, _clPar.m_csLineStyle, _clPar.m_dLineScale, _clPar.m_nColorIndex);
-            CL_gtcVDRAW.HighLightEntity(_vdDocument, vdHandle, _clPar.m_bAutoHighlight);
-            return vdHandle;
+            return clParallele;
         }
 
         /// <summary>

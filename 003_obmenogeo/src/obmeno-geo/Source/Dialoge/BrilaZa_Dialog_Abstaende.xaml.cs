@@ -58,15 +58,20 @@ namespace BrilaZa
 
         #region Button
 
+        /// <summary>
+        /// Eingegebene Abstände gelten statt eines gewählten Punktes
+        /// </summary>
         private void txt_Horizontal_Click(object sender, RoutedEventArgs e)
         {
-            HorizontalDistance = Eingabe(HorizontalDistance);
+            if (m_clParentPage.Zahl_Eingabe(ref HorizontalDistance))
+                PointPicked = null;
             ShowValues();
         }
 
         private void txt_Vertikal_Click(object sender, RoutedEventArgs e)
         {
-            VerticalDistance = Eingabe(VerticalDistance);
+            if (m_clParentPage.Zahl_Eingabe(ref VerticalDistance))
+                PointPicked = null;
             ShowValues();
         }
 
@@ -135,29 +140,6 @@ namespace BrilaZa
         #endregion
 
         #region Methods
-
-        /// <summary>
-        /// Zahl über die Bildschirmtastatur; ohne gültige Eingabe bleibt der alte Wert
-        /// </summary>
-        private double Eingabe(double dWert)
-        {
-            System.Windows.Forms.TextBox clTextBox = new System.Windows.Forms.TextBox();
-            clTextBox.Text = string.Format(m_clParentPage.cultInfo, "{0:F3}", dWert);
-
-            using (OBMENOTastatur.TastaturNum clTastatur = new OBMENOTastatur.TastaturNum(clTextBox))
-            {
-                clTastatur.ShowDialog();
-
-                double dNeu;
-                if (clTastatur.DialogResult == System.Windows.Forms.DialogResult.OK &&
-                    double.TryParse(clTextBox.Text, m_clParentPage.NumForm, m_clParentPage.cultInfo, out dNeu))
-                {
-                    PointPicked = null;
-                    return dNeu;
-                }
-            }
-            return dWert;
-        }
 
         private void ShowValues()
         {
