@@ -12,6 +12,10 @@ namespace obmeno.WPF.OBMENO_Button
         public static readonly DependencyProperty IsSelectedProperty =
             DependencyProperty.RegisterAttached("IsSelected", typeof(bool), typeof(obmenoButtonExtension), new PropertyMetadata(false));
 
+        /// <summary> Button wartet auf eine Auswahl (z.B. eine Figur im Plan wird gewählt) </summary>
+        public static readonly DependencyProperty IsSelectProperty =
+            DependencyProperty.RegisterAttached("IsSelect", typeof(bool), typeof(obmenoButtonExtension), new PropertyMetadata(false));
+
         /// <summary> Funktion des Buttons ist aktiv (eingeschaltet) </summary>
         public static readonly DependencyProperty IsActiveProperty =
             DependencyProperty.RegisterAttached("IsActive", typeof(bool), typeof(obmenoButtonExtension), new PropertyMetadata(false));
@@ -23,8 +27,8 @@ namespace obmeno.WPF.OBMENO_Button
         public static void SetIsSelected(this Control clControl, bool bValue = true) { clControl.SetValue(IsSelectedProperty, bValue); }
         public static bool GetIsSelected(this Control clControl) { return (bool)clControl.GetValue(IsSelectedProperty); }
 
-        public static void SetIsSelect(this Control clControl, bool bValue = true) { SetIsSelected(clControl, bValue); }
-        public static bool GetIsSelect(this Control clControl) { return GetIsSelected(clControl); }
+        public static void SetIsSelect(this Control clControl, bool bValue = true) { clControl.SetValue(IsSelectProperty, bValue); }
+        public static bool GetIsSelect(this Control clControl) { return (bool)clControl.GetValue(IsSelectProperty); }
 
         public static void SetIsActive(this Control clControl, bool bValue = true) { clControl.SetValue(IsActiveProperty, bValue); }
         public static bool GetIsActive(this Control clControl) { return (bool)clControl.GetValue(IsActiveProperty); }

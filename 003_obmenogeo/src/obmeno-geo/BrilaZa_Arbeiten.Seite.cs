@@ -163,10 +163,10 @@ namespace BrilaZa
             BrilaZa_Main.CheckLizenz(this, EventArgs.Empty);
         }
 
-        /// <summary> Stabhöhe dieser Sitzung, Simulation oder Empfänger, Lokalisierung der Baustelle </summary>
+        /// <summary> Stabhöhe dieser Sitzung (ein Gewerkwechsel behält sie, das Hauptmenü zeigt sie), Simulation oder Empfänger, Lokalisierung der Baustelle </summary>
         private void SetRoverAndStab()
         {
-            CL_OBMENO_Pilot_Global.m_clTmpStab = CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.Clone();
+            if (m_clMainMenu == null) CL_OBMENO_Pilot_Global.m_clTmpStab = CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.Clone();
             CL_Baustelle clBaustelle = CL_OBMENO_Pilot_Global.m_clUserConfig.Baustelle;
             m_bLokalisierung = !string.IsNullOrEmpty(clBaustelle.Lokalisierung) && m_clTranformation.Load(Path.Combine(clBaustelle.Path, clBaustelle.Lokalisierung));
             SetDeviceInfo();
@@ -241,6 +241,9 @@ namespace BrilaZa
             string csSymbole = Path.Combine(m_csStartupPath, "Symbole");
             m_clRover.Initialize(CL_OBMENO_Pilot_Global.m_clUserConfig.Rover.APC, CL_OBMENO_Pilot_Global.m_clTmpStab.Hoehe, m_vdDokument,
                 Path.Combine(csSymbole, "Rover_Normal.dwg"), Path.Combine(csSymbole, "Rover_Ground.dwg"), Path.Combine(csSymbole, "Rover_Tilt.dwg"));
+            // Gewerkwechsel: das Hauptmenü bleibt; es zeigt das neue Gewerk, und der Abstand, den es zeigt, gilt weiter
+            m_clMainMenu.txt_btn_Gewerk.Text = clGewerk.Name;
+            if (m_clMainMenu.btn_Distance.GetIsActive()) m_clRover.Set_Offset(m_dHorizDist_Save, m_dVertDist_Save);
 
             m_vdBaseControl.vdMouseDown += On_VdDoc_vdMouseDown;
             m_vdBaseControl.vdMouseUp += On_VdDoc_vdMouseUp;

@@ -258,12 +258,14 @@ namespace gtc.VDRAW
         }
 
         /// <summary>
-        /// Stützpunkte der Linie oder Polylinie mit diesem Handle
+        /// Stützpunkte der Linie oder Polylinie mit diesem Handle, stets mit Höhe (das Linienbündel hebt sie um den
+        /// vertikalen Abstand)
         /// </summary>
+        /// <param name="_b3D">wird vom Stand-in nicht ausgewertet</param>
         /// <returns>Polylinie, null bei anderen oder fehlenden Objekten</returns>
         public static PolyLine3D GetPolyVekFromEntity(vdDocument _vdDocument, vdHandle _vdHandle, bool _b3D)
         {
-            return GetPolyVekFromEntity((vdFigure)_vdDocument.FindFromHandle(_vdHandle, typeof(vdFigure)), _b3D);
+            return GetPolyVekFromEntity((vdFigure)_vdDocument.FindFromHandle(_vdHandle, typeof(vdFigure)), true);
         }
 
         /// <summary>

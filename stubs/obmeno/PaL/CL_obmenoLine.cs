@@ -52,23 +52,35 @@ namespace obmeno.PaL
         }
 
         /// <summary>
-        /// Setzt die Höhe aller Stützpunkte
+        /// Setzt die Höhe aller Stützpunkte und ihrer gemessenen Punkte
         /// </summary>
         public void Update_Z_Value(double _dZ)
         {
-            foreach (Point3D clPunkt in Polyline)
+            foreach (Point3D clPunkt in Polyline.Concat(MeasuredPoints.Select(clPoint => clPoint.obmenoPoint)))
                 clPunkt.Z = _dZ;
         }
 
+        /// <summary> Verschiebt den Stützpunkt und seinen gemessenen Punkt </summary>
         public void UpdatePoint(Point3D _clPoint, int _nIndex)
         {
+            Gemessen(_nIndex)?.obmenoPoint.Set(_clPoint);
             Polyline[_nIndex].Set(_clPoint);
         }
 
+        /// <summary> Entfernt den Stützpunkt und seinen gemessenen Punkt (seine Nummer wird frei) </summary>
         public void RemovePoint(int _nIndex, vdDocument _vdDocument)
         {
+            CL_obmenoPoint clGemessen = Gemessen(_nIndex);
+            CL_gtcVDRAW.DeleteEntitiy(_vdDocument, clGemessen?.Attributes.VdrawHandle);
+            MeasuredPoints.Remove(clGemessen);
             Polyline.RemoveAt(_nIndex);
             Draw(_vdDocument);
+        }
+
+        /// <summary> Der gemessene Punkt am Stützpunkt (gleiche Lage); null, wenn er nicht gemessen ist </summary>
+        private CL_obmenoPoint Gemessen(int _nIndex)
+        {
+            return MeasuredPoints.LastOrDefault(clPoint => clPoint.obmenoPoint.Equals(Polyline[_nIndex]));
         }
 
         /// <summary>

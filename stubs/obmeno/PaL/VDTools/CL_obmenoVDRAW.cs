@@ -174,8 +174,8 @@ namespace obmeno.PaL.VDTools
 
         /// <summary>
         /// Nimmt die OBMENO-Daten vor dem DXF-Export aus dem Dokument: die Hilfsobjekte der Arbeitsseite (Rover,
-        /// Gummiband und Richtungslinien beim Abstecken), die nicht zum Aufmaß gehören. Sie werden mit der nächsten
-        /// Position wieder gezeichnet.
+        /// Gummiband und Richtungslinien beim Abstecken), die nicht zum Aufmaß gehören. Der Rover wird mit der nächsten
+        /// Position wieder gezeichnet, die Marken der Absteckung mit der nächsten Wahl der Figur.
         /// </summary>
         public static void DXF_Export_OBMENO_Bereinigung(ref vdDocument _vdDocument)
         {
