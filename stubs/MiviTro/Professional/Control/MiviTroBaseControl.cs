@@ -1,6 +1,7 @@
 // Stand-in for the VectorDraw engine (MiviTro): the engine's WinForms control (MiviTro.Professional.Control) that a
 // WindowsFormsHost holds. It draws nothing; it hands the mouse on as the engine's vdMouse... events and tells the
-// document's layout its display size, so that a pixel converts to world coordinates (vdDocument.CursorPosCCS).
+// document's layout its display size, so that a pixel converts to world coordinates (vdDocument.CursorPosCCS). A left
+// click ends a pick of the document (its world point), ESC cancels it.
 using System;
 using System.Windows.Forms;
 using MiviTro.Professional.vdObjects;
@@ -27,6 +28,11 @@ namespace MiviTro.Professional.Control
 
         public vdDocument ActiveDocument { get; } = new vdDocument();
 
+        public MiviTroBaseControl()
+        {
+            ActiveDocument.ActionUtility.m_vdControl = this;
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             bool bCancel = false;
@@ -38,7 +44,9 @@ namespace MiviTro.Professional.Control
         {
             bool bCancel = false;
             vdMouseUp?.Invoke(e, ref bCancel);
-            if (!bCancel) base.OnMouseUp(e);
+            if (bCancel) return;
+            if (e.Button == MouseButtons.Left) ActiveDocument.ActionUtility.Klick(ActiveDocument.CursorPosCCS(e.Location));
+            base.OnMouseUp(e);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -53,6 +61,15 @@ namespace MiviTro.Professional.Control
             bool bCancel = false;
             vdMouseClick?.Invoke(e, ref bCancel);
             if (!bCancel) base.OnMouseClick(e);
+        }
+
+        /// <summary>
+        /// ESC bricht die laufende Aktion ab
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Escape) ActiveDocument.ActionUtility.Abbrechen();
+            base.OnKeyDown(e);
         }
 
         /// <summary>

@@ -127,7 +127,7 @@ namespace MiviTro.Professional.vdObjects
         public vdCommandAction CommandAction { get; }
 
         /// <summary>
-        /// Aktionen, die auf den Benutzer warten (im Stand-in nach kurzem Warten abgebrochen)
+        /// Aktionen, die auf den Benutzer warten (Punkt zeigen, Verschieben)
         /// </summary>
         public vdActionUtility ActionUtility { get; } = new vdActionUtility();
 

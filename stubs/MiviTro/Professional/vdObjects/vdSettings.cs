@@ -46,17 +46,19 @@ namespace MiviTro.Professional.vdObjects
         }
 
         /// <summary>
-        /// Bricht die laufende Benutzeraktion ab (im Stand-in läuft nie eine: jede endet nach kurzem Warten von selbst)
+        /// Bricht die laufende Benutzeraktion ab
         /// </summary>
         public void Cancel1()
         {
+            m_vdDocument.ActionUtility.Abbrechen();
         }
 
         /// <summary>
-        /// Bricht die laufende Benutzeraktion ab (im Stand-in läuft nie eine: jede endet nach kurzem Warten von selbst)
+        /// Bricht die laufende Benutzeraktion ab
         /// </summary>
         public void Cancel()
         {
+            m_vdDocument.ActionUtility.Abbrechen();
         }
     }
 
