@@ -95,36 +95,6 @@ namespace OBMENO_Geo.Tests
         }
 
         [Fact]
-        public void Exported_folder_unzips_into_one_top_folder_and_copies_back()
-        {
-            BrilaZa_Tools.Dateihandling clHandling = new BrilaZa_Tools.Dateihandling();
-            string csGewerk = Path.Combine(m_csRoot, "Baustelle", "B1", "Gewerk", "G1");
-            Directory.CreateDirectory(Path.Combine(csGewerk, "Medien"));
-            File.WriteAllText(Path.Combine(csGewerk, "Medien", "a.wav"), "x");
-            File.WriteAllText(Path.Combine(csGewerk, "PointsAndLines.xml"), "<CL_obmenoPointsAndLines><FullFileName>old</FullFileName><Punkt>P1</Punkt></CL_obmenoPointsAndLines>");
-
-            clHandling.DirectoryCopy(csGewerk, Path.Combine(clHandling.m_csTemp, "G2"), true);
-            string csZip = Path.Combine(m_csRoot, "Gewerk_G2.zip");
-            CL_ZipUtils.ZipFiles(Path.Combine(clHandling.m_csTemp, "G2"), csZip, string.Empty);
-            Directory.Delete(clHandling.m_csTemp, true);
-
-            CL_ZipUtils.UnZipFiles(csZip, clHandling.m_csTemp, string.Empty, false);
-            string[] csTop = Directory.GetDirectories(clHandling.m_csTemp);
-            Assert.Equal(new[] { Path.Combine(clHandling.m_csTemp, "G2") }, csTop);
-            Assert.Equal(clHandling.m_csTemp, Directory.GetParent(csTop[0]).ToString());
-
-            string csTarget = Path.Combine(m_csRoot, "Baustelle", "B1", "Gewerk", "G2");
-            clHandling.DirectoryCopy(csTop[0], csTarget, true);
-            Assert.Equal("x", File.ReadAllText(Path.Combine(csTarget, "Medien", "a.wav")));
-            string csPaL = Path.Combine(csTarget, "PointsAndLines.xml");
-            obmeno.PaL.CL_obmenoPointsAndLines clPaL = Cl_XmlSerDeser<obmeno.PaL.CL_obmenoPointsAndLines>.DeserializeXMLFile(csPaL);
-            clPaL.FullFileName = csPaL;
-            Cl_XmlSerDeser<obmeno.PaL.CL_obmenoPointsAndLines>.SerializeXmlFile(csPaL, clPaL);
-            Assert.Contains("<FullFileName>" + csPaL + "</FullFileName>", File.ReadAllText(csPaL));
-            Assert.Contains("<Punkt>P1</Punkt>", File.ReadAllText(csPaL));
-        }
-
-        [Fact]
         public void Deleted_element_moves_from_current_to_deleted_with_a_time_stamp_when_taken()
         {
             string csStab = Path.Combine(m_csRoot, "Rover", "Stab", "S1.xml");

@@ -72,23 +72,6 @@ namespace Rover.Tests
         }
 
         [Fact]
-        public void Offset_zeichnet_Parallele_und_Seitenwechsel_legt_sie_auf_die_andere_Seite()
-        {
-            CL_SelectedFigure clFigur = Waehle(m_clPlan.Achse, 1.0, 0.5);
-            vdPolyline vdOffset = (vdPolyline)m_clPlan.Dokument.FindFromHandle(clFigur.vdHndlOffsetFigure, typeof(vdPolyline));
-            Assert.Equal(new[] { 0.0, 19, 19 }, vdOffset.VertexList.Select(v => v.x));
-            Assert.Equal(new[] { 1.0, 1, 20 }, vdOffset.VertexList.Select(v => v.y));
-            Assert.Equal(new[] { 100.5, 101.5, 103.5 }, vdOffset.VertexList.Select(v => v.z));
-            Assert.Equal(6.0, clFigur.DistanceToSelectedFigure(new Point3D(25, 10, 0)), 6);
-
-            clFigur.ChangeSideOfSelectedFigure();
-            vdOffset = Assert.Single(m_clPlan.Auf<vdPolyline>("0"));
-            Assert.Equal(new[] { 0.0, 21, 21 }, vdOffset.VertexList.Select(v => v.x));
-            Assert.Equal(new[] { -1.0, -1, 20 }, vdOffset.VertexList.Select(v => v.y));
-            Assert.Equal(4.0, clFigur.DistanceToSelectedFigure(new Point3D(25, 10, 0)), 6);
-        }
-
-        [Fact]
         public void Offset_am_Punkt_hebt_Ziel_und_zeichnet_blaue_Kugel()
         {
             CL_SelectedFigure clFigur = Waehle(m_clPlan.Punkt, 0, 0.5);

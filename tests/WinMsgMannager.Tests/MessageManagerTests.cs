@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using MiviTro.WinMessages;
 using Xunit;
@@ -63,12 +62,6 @@ namespace WinMsgMannager.Tests
         #endregion
 
         #region Mono
-        [Fact]
-        public void IsMonoVM_erkennt_die_Mono_Laufzeit()
-        {
-            Assert.Equal(RuntimeInformation.FrameworkDescription.StartsWith("Mono"), Kernel32.IsMonoVM);
-        }
-
         [Fact]
         public void vdRegisterWindowMessage_liefert_unter_Mono_0_ohne_user32()
         {

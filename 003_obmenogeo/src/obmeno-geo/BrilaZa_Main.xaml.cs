@@ -78,6 +78,14 @@ namespace BrilaZa
             WindowState = WindowState.Minimized;
         }
 
+        /// <summary> Wiederhergestellt: die Arbeitsseite zeigt ihren Editor wieder, den sie beim Minimieren verborgen hat </summary>
+        private void Window_StateChanged(object sender, EventArgs e)
+        {
+            if (WindowState == WindowState.Minimized || !(frame_Main.Content is BrilaZa_Arbeiten clArbeiten) || !clArbeiten.m_bMini) return;
+            clArbeiten.m_bMini = false;
+            if (clArbeiten.m_clEditor != null) clArbeiten.m_clEditor.Visibility = Visibility.Visible;
+        }
+
         /// <summary>
         /// Prüft die Lizenz (Lizenzserver oder lokal). Ohne gültige Lizenz wird das gemeldet und OBMENO-Geo beendet.
         /// </summary>
