@@ -47,10 +47,7 @@ namespace MiviTro.Professional.ActionUtilities
             int nAktion = ++m_nAktion;
             m_vdKlick = null;
             while (m_vdKlick == null && m_nAbgebrochen < nAktion && m_vdControl != null && m_vdControl.CanFocus)
-            {
-                Thread.Sleep(m_nWartezeit);
-                Application.DoEvents();
-            }
+                Warten();
             _vdPoint = m_nAbgebrochen < nAktion ? m_vdKlick : null;
             m_vdKlick = null;
             return _vdPoint != null ? StatusCode.Success : StatusCode.Cancel;
