@@ -79,6 +79,20 @@ namespace Rover.Tests
             Gleich(5, 10, 101.0, clFigur.RefPointSelectedFigure(new Point3D(8, 14, 0)));
             Assert.Equal(-0.2, clFigur.DeltaHeightToSelectedFigure(new Point3D(8, 14, 100.8)), 6);
             Assert.Equal(new[] { Color.Red, Color.Blue }, m_clPlan.Auf<vdSphere>("OBMENO_Pilot_4").Select(k => k.PenColor.SystemColor));
+
+            clFigur.OffsetParameter.m_dVertDist = 0;
+            Gleich(5, 10, 100.5, clFigur.RefPointSelectedFigure(new Point3D(8, 14, 0)));
+        }
+
+        [Fact]
+        public void Offset_an_der_Linie_entsteht_aus_der_gewaehlten_Linie()
+        {
+            CL_SelectedFigure clFigur = new CL_SelectedFigure { VD_Document = m_clPlan.Dokument };
+            clFigur.OffsetParameter.m_dHorizDist = 1.0;
+            clFigur.Set_SelectedFigure(m_clPlan.Achse);
+
+            Assert.Single(m_clPlan.Auf<vdPolyline>("0"));
+            Assert.Equal(-2.0, clFigur.DistanceToSelectedFigure(new Point3D(10, 3, 100)), 3);
         }
 
         [Theory]

@@ -58,6 +58,7 @@ namespace WinMsgMannager.Tests
         {
             Assert.Equal(new Point(300, 200), MessageManager.MousePositionFromLParam(new IntPtr(0x00C8012C)));
             Assert.Equal(new Point(-5, -7), MessageManager.MousePositionFromLParam(new IntPtr(unchecked((int)0xFFF9FFFB))));
+            Assert.Equal(new Point(-5, -7), MessageManager.MousePositionFromLParam(new IntPtr(0xFFF9FFFBL)));
         }
         #endregion
 

@@ -115,7 +115,8 @@ namespace MiviTro.WinMessages
             {
                 if (obj is MSG)
                 {
-                    return this.GetHashCode() == obj.GetHashCode();
+                    MSG msg = (MSG)obj;
+                    return hwnd == msg.hwnd && message == msg.message && wParam == msg.wParam && lParam == msg.lParam;
                 }
                 return base.Equals(obj);
             }
@@ -265,8 +266,8 @@ namespace MiviTro.WinMessages
         public static Point MousePositionFromLParam(System.IntPtr LParam)
         {
             return new Point(
-                         (short)LParam.ToInt32(),
-                         (short)(LParam.ToInt32() >> 16 & 0xffff));
+                         (short)LParam.ToInt64(),
+                         (short)(LParam.ToInt64() >> 16 & 0xffff));
         }
         #endregion
 

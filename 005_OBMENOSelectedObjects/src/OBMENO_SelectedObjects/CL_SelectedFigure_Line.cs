@@ -81,7 +81,7 @@ namespace obmeno.SelectedObjects
 				m_clParent.vdHndlOffsetFigure = null;
 
 				m_clParent.OffsetParameter.m_csLineStyle = "DOT2";
-				this.clSelectedPolyLineWithOffset = CL_gtcVDRAW.GetPolyVekFromEntity(clFigure, true);
+				m_clParent.OffsetParameter.m_clPoly = CL_gtcVDRAW.GetPolyVekFromEntity(clFigure, true);
 				m_clParent.vdHndlOffsetFigure = CL_obmenoVDRAW.CreatePoly3DOffset(m_clParent.VD_Document,
 				                                                               m_clParent.OffsetParameter,
 				                                                               out m_clSelectedPolyLineWithOffset);

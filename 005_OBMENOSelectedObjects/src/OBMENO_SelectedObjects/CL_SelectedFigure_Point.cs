@@ -88,7 +88,7 @@ namespace obmeno.SelectedObjects
 				CL_gtcVDRAW.DeleteEntitiy(m_clParent.VD_Document, m_clParent.vdHndlOffsetFigure);
 				m_clParent.vdHndlOffsetFigure = null;
 
-				this.clSelectedPointWithOffset = this.m_clSelectedPoint;
+				this.clSelectedPointWithOffset = new Point3D(this.m_clSelectedPoint);
 				this.m_clSelectedPointWithOffset.Z = this.m_clSelectedPointWithOffset.Z + m_clParent.OffsetParameter.m_dVertDist;
 				m_clParent.vdHndlOffsetFigure = CL_gtcVDRAW.CreateSphere(m_clParent.VD_Document, m_clSelectedPointWithOffset, 0.1,
 				                                                 m_clParent.SelectedFigure_Parameter.m_csLayer, Color.Blue, null);
