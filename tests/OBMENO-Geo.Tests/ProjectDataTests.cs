@@ -148,6 +148,9 @@ namespace OBMENO_Geo.Tests
             clBaustelle.GetFilenamesFromDirectory(csBaustelle);
             Assert.Equal(("Neu.koo", "Lage.utm"), (clBaustelle.Festpunkte, clBaustelle.Lokalisierung));
             Assert.False(File.Exists(Path.Combine(csBaustelle, "Alt.koo")));
+
+            new BrilaZa_Tools.Dateihandling().Modify(csBaustelle, Path.Combine(csBaustelle, "Neu.koo"));
+            Assert.Equal("1 10.000 20.000 0.000", File.ReadAllText(Path.Combine(csBaustelle, "Neu.koo")));
         }
     }
 }

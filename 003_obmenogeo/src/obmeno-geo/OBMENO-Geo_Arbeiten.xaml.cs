@@ -390,9 +390,8 @@ namespace BrilaZa
                 {
                     double dVar = 0.0;
 
-                    Double.TryParse(dlgBox.Text, NumForm, cultInfo, out dVar);
-
-                    CL_OBMENO_Pilot_Global.m_clTmpStab.Hoehe = dVar;
+                    if (Double.TryParse(dlgBox.Text, NumForm, cultInfo, out dVar))
+                        CL_OBMENO_Pilot_Global.m_clTmpStab.Hoehe = dVar;
                 }
                 else
                 {

@@ -944,7 +944,7 @@ namespace BrilaZa
                 clTastatur.ShowDialog();
                 if (clTastatur.DialogResult == System.Windows.Forms.DialogResult.OK)
                 {
-                    if (!m_obmenoPointManager.Contains(clTextBox.Text.Trim()))
+                    if (clTextBox.Text.Trim() == m_OBMENOPoint.Attributes.PointNo || !m_obmenoPointManager.Contains(clTextBox.Text.Trim()))
                     {
                         if (clTextBox.Text != txt_Punktnummer.Content.ToString()) obmenoButtonExtension.SetIsSelect(btn_Adopt, true);
                         txt_Punktnummer.Content = clTextBox.Text.Trim();
@@ -974,8 +974,7 @@ namespace BrilaZa
                 if (posLeer >= 0)
                     Text = Text.Substring(0, posLeer);
 
-                if (Text.Length > 1) Text2 = text.Replace(Text, "");
-                else Text2 = text;
+                Text2 = text.Substring(Text.Length);
             }
             else
             {

@@ -267,6 +267,7 @@ namespace BrilaZa
                             }
                             catch
                             {
+                                throw;
                             }
                             Save_Rover();
                             uebersicht();
@@ -282,6 +283,7 @@ namespace BrilaZa
                             }
                             catch
                             {
+                                throw;
                             }
                             Save_Stab();
                             uebersicht();
@@ -385,6 +387,9 @@ namespace BrilaZa
 
                     string errorMsg = string.Empty;
                     CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref errorMsg);
+                    if (!string.IsNullOrEmpty(errorMsg))
+                        using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, errorMsg, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                            md.ShowDialog();
                 }
                 catch
                 {
@@ -409,6 +414,14 @@ namespace BrilaZa
                             auswahl();
                             menue = btn_Gewerk.Name;
                             CL_OBMENO_Pilot_Global.m_bNeu = false;
+                            break;
+                        default:
+                            BrilaZa_Tools.StopSplash();
+                            using (OBMENOMessageBoxen.ObmenoMessageBox mmb =
+                            new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, CL_aldenorString.DefLinesCrLf(App.Translate("MSG_NichtErfolgreich", "Die Aktion war nicht erfolgreich. | | Bitte Versuchen sie es erneut oder kontaktieren sie den OBMENO-Support")), new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                            {
+                                mmb.ShowDialog();
+                            }
                             break;
                     }
                 }
@@ -896,6 +909,8 @@ namespace BrilaZa
 
                 try
                 {
+                    if (Directory.Exists(Handling.m_csTemp))
+                        Directory.Delete(Handling.m_csTemp, true);
                     CL_ZipUtils.UnZipFiles(trans.FileComplete, Handling.m_csTemp, string.Empty, false);
 
                     string unzipDir = string.Empty;
@@ -929,7 +944,7 @@ namespace BrilaZa
                                 Cl_XmlSerDeser<CL_Stab>.SerializeXmlFile(Path.Combine(CL_OBMENO_Pilot_Global.m_clTmpStab.DefaultPath, saveAs + ".xml"), tmp_CL_Stab);
                             }
                             catch
-                            { }
+                            { throw; }
                             break;
 
                         case "btn_Rover":
@@ -951,7 +966,7 @@ namespace BrilaZa
                                 Cl_XmlSerDeser<CL_Rover>.SerializeXmlFile(Path.Combine(saveDir, "Rover" + ".xml"), tmp_CL_Rover);
                             }
                             catch
-                            { }
+                            { throw; }
                             break;
 
                         case "btn_Baustelle":
@@ -1088,7 +1103,7 @@ namespace BrilaZa
                                 Cl_XmlSerDeser<CL_Rover>.SerializeXmlFile(Path.Combine(Handling.m_csTemp, saveAs, "Rover" + ".xml"), tmp_CL_Rover);
                             }
                             catch
-                            { }
+                            { throw; }
                             break;
 
                         case "btn_Stab":
@@ -1105,7 +1120,7 @@ namespace BrilaZa
                                 Cl_XmlSerDeser<CL_Stab>.SerializeXmlFile(Path.Combine(Handling.m_csTemp, trans.SaveAs, tmp_CL_Stab.Name + ".xml"), tmp_CL_Stab);
                             }
                             catch
-                            { }
+                            { throw; }
                             break;
                         default:
                             break;

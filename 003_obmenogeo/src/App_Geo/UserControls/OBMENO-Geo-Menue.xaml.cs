@@ -438,7 +438,7 @@ namespace BrilaZa
 
       if (IsEnable == true)
       {
-        if (m_clParentPage.m_clRover.SelectedFigure.OffsetParameter.m_dHorizDist != 0 && m_clParentPage.m_clRover.SelectedFigure.OffsetParameter.m_dVertDist != 0)
+        if (m_clParentPage.m_clRover.SelectedFigure.OffsetParameter.m_dHorizDist != 0 || m_clParentPage.m_clRover.SelectedFigure.OffsetParameter.m_dVertDist != 0)
           btn_Seite.IsEnabled = IsEnable;
       }
       else
@@ -597,6 +597,11 @@ namespace BrilaZa
 
       m_clParentPage.m_eMeasurementMode = eMeasurementMode.None;
 
+      m_clParentPage.m_vdBaseControl.vdMouseMove -= new MouseMoveEventHandler(vdMouse_Move);
+      m_clParentPage.m_vdBaseControl.vdMouseClick -= new MouseClickEventHandler(vdMouse_Click);
+      m_clParentPage.ClearRubberBand();
+      m_clParentPage.m_nCurrNrOfPointsInLine = 0;
+
       Volumen.FormClosed -= new FRM.FormClosedEventHandler(Volumen_FormClose);
 
       Volumen.Umring_Start_Click -= new System.EventHandler(Volumen_Umring_Start);
@@ -649,7 +654,8 @@ namespace BrilaZa
         else
           m_Line.Insert(0, _gtc);
 
-        m_UmringHandle = CL_gtcVDRAW.CreatePolyline3D(m_clParentPage.m_vdDokument, m_Line, 0.1, m_csLayerUmring, 6, null);
+        if (bInsert == false)
+          m_UmringHandle = CL_gtcVDRAW.CreatePolyline3D(m_clParentPage.m_vdDokument, new PolyLine3D(), 0.1, m_csLayerUmring, 6, null);
 
         vdPolyline pline = (vdPolyline)m_clParentPage.m_vdDokument.FindFromHandle(m_UmringHandle, typeof(vdPolyline));
 
@@ -923,6 +929,7 @@ namespace BrilaZa
         m_clHöhenbezugDialog.DialogFinished -= m_clHöhenbezugDialog_DialogFinished;
         m_clHöhenbezugDialog.HeightInputFinished -= Hoehenbezug_Messung;
         m_clHöhenbezugDialog.StartPointToSelect -= Hoehenbezug_StartPointSelect;
+        m_clHöhenbezugDialog.Instruction -= Hoehenbezug_Instruktion;
       }
 
       m_clParentPage.lbl_Messzeit.Visibility = Visibility.Visible;
@@ -968,7 +975,7 @@ namespace BrilaZa
 
     internal void Baugrube_AddPoint(Point3D clPoint3D, bool PunktGemessen)
     {
-      Point3D clNeu = new Point3D();
+      Point3D clNeu = clPoint3D;
 
       if (m_clParentPage.m_eMeasurementMode == eMeasurementMode.Baugrube_Einstich)
         m_clParentPage.m_clRover.DistanceToSelectedFigure();

@@ -77,8 +77,10 @@ namespace BrilaZa
             {
                 List<BTDevice> liDevices = new List<BTDevice>();
                 using (ManagementObjectSearcher clSearcher = new ManagementObjectSearcher("SELECT Caption FROM Win32_PnPEntity WHERE Caption LIKE '%(COM%)'"))
+                using (ManagementObjectCollection clDevices = clSearcher.Get())
                 {
-                    foreach (ManagementBaseObject clDevice in clSearcher.Get())
+                    foreach (ManagementBaseObject clDevice in clDevices)
+                    using (clDevice)
                     {
                         string csCaption = clDevice["Caption"].ToString();
                         int nStart = csCaption.LastIndexOf("(COM");
@@ -116,12 +118,14 @@ namespace BrilaZa
                 File.Copy(csSource, Path.Combine(csDirectory, csName), true);
             }
 
-            /// <summary> Ersetzt im Baustellenordner die Festpunktdatei (*.koo) oder die Lokalisierung durch csNewFile </summary>
+            /// <summary> Ersetzt im Baustellenordner die Festpunktdatei (*.koo) oder die Lokalisierung durch csNewFile (ist csNewFile diese Datei selbst, bleibt sie) </summary>
             public void Modify(string csDirectory, string csNewFile)
             {
                 CL_Baustelle clBaustelle = new CL_Baustelle();
                 clBaustelle.GetFilenamesFromDirectory(csDirectory);
                 string csOld = Path.GetExtension(csNewFile).ToLowerInvariant() == ".koo" ? clBaustelle.Festpunkte : clBaustelle.Lokalisierung;
+                if (!string.IsNullOrEmpty(csOld) && string.Equals(Path.GetFullPath(Path.Combine(csDirectory, csOld)), Path.GetFullPath(csNewFile), StringComparison.OrdinalIgnoreCase))
+                    return;
                 if (!string.IsNullOrEmpty(csOld))
                     Clear(Path.Combine(csDirectory, csOld));
                 Copy(csNewFile, csDirectory, Path.GetFileName(csNewFile));
@@ -133,10 +137,10 @@ namespace BrilaZa
                 File.Delete(csFile);
             }
 
-            /// <summary> Verschiebt eine Datei oder einen Ordner von "current" nach "deleted"; ist das Ziel schon da, mit Zeitstempel </summary>
+            /// <summary> Verschiebt eine Datei oder einen Ordner aus dem Datenordner "current" an dieselbe Stelle unter "deleted"; ist das Ziel schon da, mit Zeitstempel </summary>
             public static void CurrentToDeleted(string csPath)
             {
-                string csDeleted = csPath.Replace("current", "deleted");
+                string csDeleted = Path.Combine(Path.GetDirectoryName(CL_OBMENO_Pilot_Global.m_csPilotData), "deleted") + csPath.Substring(CL_OBMENO_Pilot_Global.m_csPilotData.Length);
                 if (File.Exists(csDeleted) || Directory.Exists(csDeleted))
                     csDeleted = Path.Combine(Path.GetDirectoryName(csDeleted), Path.GetFileNameWithoutExtension(csDeleted) + DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss") + Path.GetExtension(csDeleted));
                 Directory.CreateDirectory(Path.GetDirectoryName(csDeleted));

@@ -78,7 +78,9 @@ namespace BrilaZa
         public void Save()
         {
             string csErrorMsg = string.Empty;
-            SerializeXML(DefaultPath, ref csErrorMsg);
+            if (!SerializeXML(DefaultPath, ref csErrorMsg))
+                using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, csErrorMsg, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                    md.ShowDialog();
         }
 
         /// <summary> Liest die Benutzerkonfiguration; fehlt sie, gilt eine neue </summary>

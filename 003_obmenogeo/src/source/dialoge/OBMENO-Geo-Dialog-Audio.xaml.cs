@@ -60,10 +60,14 @@ namespace BrilaZa
                 {
                     m_RecTimer.Stop();
                     mciSendString("pause Audio", null, 0, 0);
-                    mciSendString("save Audio \"" + m_Default_FilePath + "\"", null, 0, 0);
+                    int nFehler = mciSendString("save Audio \"" + m_Default_FilePath + "\"", null, 0, 0);
                     mciSendString("close Audio", null, 0, 0);
                     Rec.Source = new ImageSourceConverter().ConvertFromString(@"pack://application:,,,/Images/Buttons/Audio.png") as ImageSource;
-                    OK.Visibility = System.Windows.Visibility.Visible;
+                    if (nFehler == 0)
+                        OK.Visibility = System.Windows.Visibility.Visible;
+                    else
+                        using (ObmenoMessageBox mmb = new ObmenoMessageBox(MsgTitle.Warning, ButLayout.OK, aldenor.Tools.CL_aldenorString.DefLinesCrLf(App.Translate("MSG_NichtErfolgreich", "Die Aktion war nicht erfolgreich. | | Bitte Versuchen sie es erneut oder kontaktieren sie den OBMENO-Support")), new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), BrilaZa.CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                            mmb.ShowDialog();
                     m_Aufnahme = false;
                 }
             }
@@ -84,6 +88,8 @@ namespace BrilaZa
             }
             else
             {
+                m_RecTimer.Stop();
+                if (m_Aufnahme) mciSendString("close Audio", null, 0, 0);
                 DialogResult = false;
             }
         }
@@ -98,6 +104,8 @@ namespace BrilaZa
         #region Controlls
         private void picOBMENO_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            m_RecTimer.Stop();
+            if (m_Aufnahme) mciSendString("close Audio", null, 0, 0);
             DialogResult = false;
             Close();
         }

@@ -156,6 +156,9 @@ namespace BrilaZa
                 BrilaZa_Start.Details += Baustelle_Detail;
                 BrilaZa_Start.Baustelle_ändern += Baustelle_ändern;
 
+                _bLokalisierung_change = false;
+                _bFestpunkte_change = false;
+
                 if (!_bNeu)
                 {
                     txt_Name.IsEnabled = false;
@@ -283,7 +286,7 @@ namespace BrilaZa
         {
             if (!String.IsNullOrEmpty(txt_Lokalisierung.Content.ToString()) && _bLokalisierung_change)
             {
-                if (!String.IsNullOrEmpty(CL_OBMENO_Pilot_Global.m_clUserConfig.Baustelle.Lokalisierung))
+                if (!String.IsNullOrEmpty(CL_OBMENO_Pilot_Global.m_clTmpBaustelle.Lokalisierung))
                 {
                     this.m_Dateihandling.Modify(CL_OBMENO_Pilot_Global.m_clTmpBaustelle.BaustellenPath, _csLokalisierung_path);
                 }

@@ -51,6 +51,9 @@ namespace BrilaZa
 
                     string csResult = string.Empty;
                     CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML( CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref csResult );
+                    if (!string.IsNullOrEmpty(csResult))
+                        using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, csResult, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                            md.ShowDialog();
                 }
             }
             else

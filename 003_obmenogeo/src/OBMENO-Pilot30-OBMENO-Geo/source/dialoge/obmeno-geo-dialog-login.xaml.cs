@@ -70,8 +70,7 @@ namespace BrilaZa
         }
         private void txt_passwort_Click( object sender, RoutedEventArgs e ) 
         {
-            System.Windows.Forms.TextBox    tb  = new System.Windows.Forms.TextBox();
-
+            using (System.Windows.Forms.TextBox    tb  = new System.Windows.Forms.TextBox())
             using (OBMENOTastatur.TastaturAlpha dlg = new OBMENOTastatur.TastaturAlpha(tb, CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
             {
                 dlg.ShowDialog();

@@ -17,6 +17,7 @@ namespace BrilaZa
         private string m_csFilePath = string.Empty;
         private string m_csTempPath = "C:\\obmeno-pilot-data\\OBMENO-Geo\\Temp\\";
         private string m_csTempFilePath = string.Empty;
+        private SoundPlayer m_clPlayer = null;
 
         /// <summary>
         /// Konstruktor
@@ -55,8 +56,8 @@ namespace BrilaZa
                     audioSrc.UriSource = new Uri("pack://application:,,,/Images/Buttons/Audio.png");
                     audioSrc.EndInit();
                     Image_Interface.Source = audioSrc;
-                    SoundPlayer player = new SoundPlayer(m_csTempFilePath);
-                    player.Play();
+                    m_clPlayer = new SoundPlayer(m_csTempFilePath);
+                    m_clPlayer.Play();
                     break;
                 case ".avi":
                 case ".wmv":
@@ -91,6 +92,7 @@ namespace BrilaZa
         private void picOBMENO_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             this.Web_Interface.Dispose();
+            if (m_clPlayer != null) { m_clPlayer.Stop(); m_clPlayer.Dispose(); }
             try
             {
                 System.IO.Directory.Delete(this.m_csTempPath,true);

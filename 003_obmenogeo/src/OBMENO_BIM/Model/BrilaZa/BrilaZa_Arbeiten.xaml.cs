@@ -30,9 +30,11 @@ namespace BrilaZa
                 {
                     if (!string.IsNullOrWhiteSpace(l_tb.Text))
                     {
-                        l_tb.Text = l_tb.Text.Replace(".", ",");
-                        if (m_dMeterstab_1 > Convert.ToDouble(l_tb.Text) ||
-                            2 > Convert.ToDouble(l_tb.Text))
+                        double dWert;
+                        l_tb.Text = l_tb.Text.Replace(",", ".");
+                        if (!double.TryParse(l_tb.Text, NumForm, cultInfo, out dWert) ||
+                            m_dMeterstab_1 > dWert ||
+                            2 > dWert)
                         {
                             using (OBMENOMessageBoxen.ObmenoMessageBox msg = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Information,
                                 OBMENOMessageBoxen.ButLayout.Ok,
@@ -47,7 +49,7 @@ namespace BrilaZa
                         else
                         {
                             m_dMeterstab_2 =
-                            Convert.ToDouble(l_tb.Text);
+                            dWert;
 
                             m_Dlg_Geo_Hilfe.Meterstab_2 =
                                 m_dMeterstab_2;
@@ -173,7 +175,9 @@ namespace BrilaZa
             m_clParentPage.Navigate_Start();
             if (m_clEditor != null) m_clEditor.Close();
             // Änderungen im Pilot in den User Settings sichern
-            CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref error);
+            if (!CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref error))
+                using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, error, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                    md.ShowDialog();
 
             obmeno.Util.Logger.writeToLogFile("Geo close");
             System.Environment.Exit(0);
@@ -218,7 +222,9 @@ namespace BrilaZa
             //  Activity zurücksetzen auf Alt, wenn GEO verlassen wird
             m_clParentPage.Navigate_Start();
             // Änderungen im Pilot in den User Settings sichern
-            CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref error);
+            if (!CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref error))
+                using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, error, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                    md.ShowDialog();
             m_clBubble = null;
             Command_Unload_Gewerk();
 
@@ -414,6 +420,7 @@ namespace BrilaZa
 
         internal bool Command_Layer(bool IsDrawing)
         {
+            if (m_dlgLayer != null) m_dlgLayer.Dispose();
             if (IsDrawing)
             {
                 m_dlgLayer = new OBMENO_VD_UserInterface.Layer(m_vdDokument, false, CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode);
@@ -702,8 +709,15 @@ namespace BrilaZa
                             break;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    using (OBMENOMessageBoxen.ObmenoMessageBox msg = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Exception, OBMENOMessageBoxen.ButLayout.Ok, ex.Message, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+                    {
+                        msg.ShowDialog();
+                    }
+                    Command_Visible_DGM(true);
+                    obmeno.WPF.OBMENO_Button.obmenoButtonExtension.SetIsSelect(m_clMainMenu.btn_auswaehlen, false);
+                    Command_DeSelectFigure();
                 }
                 UpdateValues();
                 m_vdDokument?.Redraw(true);

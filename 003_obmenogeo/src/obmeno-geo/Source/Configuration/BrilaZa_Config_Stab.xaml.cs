@@ -77,9 +77,9 @@ namespace BrilaZa.Source.Configuration
         {
           if (!string.IsNullOrWhiteSpace(tx.Text))
           {
-            if(!File.Exists(Path.Combine(CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.DefaultPath, tx.Text + ".xml")))
+            if(!File.Exists(Path.Combine(CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.DefaultPath, tx.Text.Replace(".xml", string.Empty).Trim() + ".xml")))
             {
-              this.txt_Name.Content = tx.Text.Replace(".xml", string.Empty);
+              this.txt_Name.Content = tx.Text.Replace(".xml", string.Empty).Trim();
             }
             else
             {
@@ -89,6 +89,7 @@ namespace BrilaZa.Source.Configuration
 
                 this.txt_Name.Content = tx.Text;
                 txt_Name_Click(this, e);
+                if (this.txt_Name.Content.ToString() == tx.Text) this.txt_Name.Content = string.Empty;
               }
             }
           }
@@ -114,13 +115,14 @@ namespace BrilaZa.Source.Configuration
         {
           if (!string.IsNullOrWhiteSpace(tx.Text))
           {
-            double.TryParse(tx.Text, NumForm, clutInfo, out _dHöhe);
+            if (double.TryParse(tx.Text, NumForm, clutInfo, out double dHöhe)) _dHöhe = dHöhe;
             this.txt_Stabhoehe.Content = string.Format(clutInfo, "{0:F3} m", _dHöhe);
           }
         }
         else
         {
           this.txt_Stabhoehe.Content = string.Empty;
+          _dHöhe = 0;
         }
       }
     }
@@ -150,6 +152,7 @@ namespace BrilaZa.Source.Configuration
         this.txt_Stabhoehe.IsEnabled = true;
         this.txt_Name.Content = string.Empty;
         this.txt_Stabhoehe.Content = string.Empty;
+        _dHöhe = 0;
       }
     }
 
@@ -183,7 +186,12 @@ namespace BrilaZa.Source.Configuration
         Cl_XmlSerDeser<CL_Stab>.SerializeXmlFile(_p, CL_OBMENO_Pilot_Global.m_clTmpStab);
       }
       catch
-      { }
+      {
+        using (OBMENOMessageBoxen.ObmenoMessageBox dlgMsg = new ObmenoMessageBox(MsgTitle.Warning, ButLayout.OK, CL_aldenorString.DefLinesCrLf(App.Translate("MSG_NichtErfolgreich", "Die Aktion war nicht erfolgreich. | | Bitte Versuchen sie es erneut oder kontaktieren sie den OBMENO-Support")), new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+        {
+          dlgMsg.ShowDialog();
+        }
+      }
     }
 
     public void Read_Stab_XML(string _csAktStab)

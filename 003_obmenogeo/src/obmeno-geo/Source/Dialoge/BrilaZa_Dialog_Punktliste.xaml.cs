@@ -178,8 +178,7 @@ namespace BrilaZa
 						}
 					}
 
-					string header = headerClicked.Column.Header as string;
-					Sort(header, direction);
+					Sort(((GridView)LV_PunktListe.View).Columns.IndexOf(headerClicked.Column), direction);
 
 					if (direction == ListSortDirection.Ascending)
 					{
@@ -210,13 +209,10 @@ namespace BrilaZa
 		/// <summary>
 		/// nach Spalte sortieren
 		/// </summary>
-		private void Sort(string sortBy, ListSortDirection direction)
+		private void Sort(int nColumn, ListSortDirection direction)
 		{
 
-			blcv.SortDescriptions.Clear();
-			SortDescription sd = new SortDescription(sortBy, direction);
-			blcv.SortDescriptions.Add(sd);
-			blcv.Refresh();
+			LV_PunktListe.SortByColumn(nColumn, direction);
 
 		}
 

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.IO;
 using System.Threading;
+using System.Linq;
 using System.Windows.Threading;
 
 using System.Drawing;
@@ -110,11 +111,14 @@ namespace BrilaZa
 			try
 			{
 
+				System.Drawing.Image img_Alt = img_Record;
 				img_Preview = (Bitmap)eventArgs.Frame.Clone();
 				img_Record = (Bitmap)eventArgs.Frame.Clone();
+				if (img_Alt != null && m_Aufnahme == null) img_Alt.Dispose();
 
 				System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
 				img_Preview.Save(memoryStream, ImageFormat.Bmp);
+				img_Preview.Dispose();
 				memoryStream.Seek(0, System.IO.SeekOrigin.Begin);
 
 				System.Windows.Media.Imaging.BitmapImage bi = new System.Windows.Media.Imaging.BitmapImage();
@@ -159,6 +163,8 @@ namespace BrilaZa
 
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			m_AufnahmeAktiv = false;
+			m_Aufnahme?.Join();
 			if (LocalWebCam != null) LocalWebCam.Stop();
 		}
 		
@@ -228,6 +234,7 @@ namespace BrilaZa
 			LocalWebCam = null;
 			LocalWebCam = new VideoCaptureDevice(LocalWebCamsCollection[m_CamIndex].MonikerString);
 			LocalWebCam.NewFrame += new NewFrameEventHandler(Cam_NewFrame);
+			LocalWebCam.VideoResolution = LocalWebCam.VideoCapabilities.OrderBy(cap => cap.FrameSize.Width).LastOrDefault();
 			LocalWebCam.Start();
 
 		}
@@ -256,7 +263,10 @@ namespace BrilaZa
 				OK.Visibility = Visibility.Collapsed;
 
 				if (m_IsVideo)
+				{
+					m_Aufnahme?.Join();
 					File.Delete(m_FilePath);
+				}
 			}
 			else
 			{

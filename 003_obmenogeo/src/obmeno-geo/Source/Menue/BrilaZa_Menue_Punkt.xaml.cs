@@ -745,8 +745,9 @@ namespace BrilaZa
 
         internal CL_obmenoPointSymbol GetAktivSymbol()
         {
-            m_clSelectedPointSymbol.Code = txt_btn_Code.Text;
-            m_clSelectedPointSymbol.Layername = txt_btn_Layer.Text;
+            CL_obmenoPointSymbol clVorgabe = CL_OBMENO_Pilot_Global.m_clPointSymbols.GetItem_Symbol(m_clSelectedPointSymbol.Name);
+            m_clSelectedPointSymbol.Code = btn_Code.GetIsActive() ? txt_btn_Code.Text : clVorgabe.Code;
+            m_clSelectedPointSymbol.Layername = btn_Layer.GetIsActive() ? txt_btn_Layer.Text : clVorgabe.Layername;
             return m_clSelectedPointSymbol;
         }
 

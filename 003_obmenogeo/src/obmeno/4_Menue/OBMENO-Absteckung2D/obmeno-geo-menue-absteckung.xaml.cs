@@ -133,6 +133,7 @@ namespace BrilaZa
 
             txt_info.Text = string.Empty;
             txt_info.Visibility = System.Windows.Visibility.Collapsed;
+            grid_txt_Symbol_auswahl.Visibility = System.Windows.Visibility.Collapsed;
 
             m_bCancel = false;
 
@@ -354,9 +355,10 @@ namespace BrilaZa
                         {
                             CL_obmenoPoint clmtsPoint = new CL_obmenoPoint(pt1_Intersection);
                             clmtsPoint.obmenoPoint.Z = 0;
-                            SetPoint(clmtsPoint, false, gtc.VDRAW.CL_gtcVDRAW.BlockInsert_HDL(m_clParentPage.m_vdDokument,
+                            clmtsPoint.Attributes.VdrawHandle = gtc.VDRAW.CL_gtcVDRAW.BlockInsert_HDL(m_clParentPage.m_vdDokument,
                                                                                              CL_OBMENO_Pilot_Global.m_clPointSymbols.Items["Temp"].FullFilename,
-                                                                                             clmtsPoint.obmenoPoint, 0.5, 0, csTempLayer, new CL_gtcXData()));
+                                                                                             clmtsPoint.obmenoPoint, 0.5, 0, csTempLayer, new CL_gtcXData());
+                            SetPoint(clmtsPoint, false, clmtsPoint.Attributes.VdrawHandle);
 
                             btn_Schnittpunkt.SetIsSelect(false);
                             btn_Schnittpunkt.SetIsSelected(true);

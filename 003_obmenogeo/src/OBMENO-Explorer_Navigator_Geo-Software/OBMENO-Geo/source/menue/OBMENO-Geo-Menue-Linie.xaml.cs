@@ -470,8 +470,11 @@ namespace BrilaZa
 
         internal CL_obmenoLineSymbol GetAktivSymbol()
         {
-            this.m_clSelectedLineSymbol.Code = this.txt_btn_Code.Text;
-            this.m_clSelectedLineSymbol.Layername = this.txt_btn_Layer.Text;
+            CL_obmenoLineSymbol clVorgabe;
+            if (!CL_OBMENO_Pilot_Global.m_clLineSymbols.Entries.TryGetValue(this.m_clSelectedLineSymbol.Name, out clVorgabe))
+                CL_OBMENO_Pilot_Global.m_clLineSymbols.UserSymbolTable.Entries.TryGetValue(this.m_clSelectedLineSymbol.Name, out clVorgabe);
+            this.m_clSelectedLineSymbol.Code = obmenoButtonExtension.GetIsActive(this.btn_Code) ? this.txt_btn_Code.Text : clVorgabe.Code;
+            this.m_clSelectedLineSymbol.Layername = obmenoButtonExtension.GetIsActive(this.btn_Layer) ? this.txt_btn_Layer.Text : clVorgabe.Layername;
             return this.m_clSelectedLineSymbol;
         }
 

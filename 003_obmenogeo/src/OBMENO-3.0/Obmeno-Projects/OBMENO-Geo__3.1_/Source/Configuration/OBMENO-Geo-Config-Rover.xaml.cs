@@ -126,11 +126,11 @@ namespace BrilaZa.Source.Configuration
 				{
 					if (!string.IsNullOrWhiteSpace(txtBox.Text))
 					{
-						string folder = System.IO.Path.Combine(CL_OBMENO_Pilot_Global.m_clUserConfig.Rover.DefaultPath, txtBox.Text);
+						string folder = System.IO.Path.Combine(CL_OBMENO_Pilot_Global.m_clUserConfig.Rover.DefaultPath, txtBox.Text.Trim());
 
 						if (!(Directory.Exists(folder)))
 						{
-							this.txt_Name.Content = txtBox.Text;
+							this.txt_Name.Content = txtBox.Text.Trim();
 						}
 						else
 						{
@@ -145,6 +145,7 @@ namespace BrilaZa.Source.Configuration
 								dlgMB.ShowDialog();
 								this.txt_Name.Content = txtBox.Text;
 								txt_Name_Click(this, e);
+								if (this.txt_Name.Content.ToString() == txtBox.Text) this.txt_Name.Content = string.Empty;
 							}
 						}
 					}
@@ -176,7 +177,7 @@ namespace BrilaZa.Source.Configuration
 					if (!string.IsNullOrWhiteSpace(txtBox.Text))
 					{
 
-						double.TryParse(txtBox.Text, NumForm, clutInfo, out _APC);
+						if (double.TryParse(txtBox.Text, NumForm, clutInfo, out double dAPC)) _APC = dAPC;
 						txt_APC.Content = string.Format(clutInfo, "{0:F3} m", _APC);
 					}
 					else
@@ -300,9 +301,9 @@ namespace BrilaZa.Source.Configuration
 
 				if (dlg.DialogResult == DialogResult.OK)
 				{
-					if (!string.IsNullOrWhiteSpace(txtBox.Text))
+					if (!string.IsNullOrWhiteSpace(txtBox.Text) && int.TryParse(txtBox.Text, out int inPort))
 					{
-						_IPPort = Convert.ToInt32(txtBox.Text);
+						_IPPort = inPort;
 						txt_IPPort.Content = txtBox.Text;
 					}
 				}
@@ -352,6 +353,7 @@ namespace BrilaZa.Source.Configuration
 				
 				txt_Name.Content = string.Empty;
 				txt_APC.Content = string.Empty;
+				_APC = 0;
 				txt_IPAdresse.Content = string.Empty;
 				txt_IPPort.Content = string.Empty;
 				cbo_Korrekturdaten.SelectedIndex = 0;
@@ -368,7 +370,7 @@ namespace BrilaZa.Source.Configuration
 				cob_Serialport.SelectedIndex = -1;
 			}
 			// nach Lizenzstufe freigeben 
-			txt_APC.Content = CL_OBMENO_Pilot_Global.m_clTmpRover.APC;
+			txt_APC.Content = string.Format(clutInfo, "{0:f3} m", _APC);
 
 			if (BrilaZa_Main.Benutzer == 2 || _bNeu)
 			{
@@ -452,7 +454,13 @@ namespace BrilaZa.Source.Configuration
 			{
 				obmeno.Util.Cl_XmlSerDeser<CL_Rover>.SerializeXmlFile(_mXMLPath, CL_OBMENO_Pilot_Global.m_clTmpRover);
 			}
-			catch { }
+			catch
+			{
+				using (OBMENOMessageBoxen.ObmenoMessageBox dlgMB = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.Ok, aldenor.Tools.CL_aldenorString.DefLinesCrLf(App.Translate("MSG_NichtErfolgreich", "Die Aktion war nicht erfolgreich. | | Bitte Versuchen sie es erneut oder kontaktieren sie den OBMENO-Support")), new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
+				{
+					dlgMB.ShowDialog();
+				}
+			}
 		}
 
 		//-------------------------------------------
