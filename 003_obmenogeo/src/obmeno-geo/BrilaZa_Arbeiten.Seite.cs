@@ -124,7 +124,6 @@ namespace BrilaZa
 
         internal CultureInfo cultInfo = CultureInfo.InvariantCulture;
         internal NumberStyles NumForm = NumberStyles.Any;
-        internal string error = string.Empty;
 
         /// <summary> Programmordner (Assistenten, Symbole) </summary>
         internal string m_csStartupPath = AppDomain.CurrentDomain.BaseDirectory;

@@ -385,11 +385,7 @@ namespace BrilaZa
                             break;
                     }
 
-                    string errorMsg = string.Empty;
-                    CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref errorMsg);
-                    if (!string.IsNullOrEmpty(errorMsg))
-                        using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, errorMsg, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
-                            md.ShowDialog();
+                    CL_OBMENO_Pilot_Global.m_clUserConfig.Save();
                 }
                 catch
                 {

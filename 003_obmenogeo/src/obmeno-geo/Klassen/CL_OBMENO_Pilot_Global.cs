@@ -75,6 +75,7 @@ namespace BrilaZa
             }
         }
 
+        /// <summary> Schreibt die Benutzerkonfiguration nach DefaultPath; ein Fehler wird dem Benutzer gemeldet </summary>
         public void Save()
         {
             string csErrorMsg = string.Empty;

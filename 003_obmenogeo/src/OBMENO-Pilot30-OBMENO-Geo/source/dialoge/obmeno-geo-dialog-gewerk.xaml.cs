@@ -49,11 +49,7 @@ namespace BrilaZa
 					CL_OBMENO_Pilot_Global.m_clUserConfig.Gewerk.Copy(CL_OBMENO_Pilot_Global.m_clTmpGewerk);
 					CL_OBMENO_Pilot_Global.m_clUserConfig.Gewerk.Created = DateTime.Now;
 
-                    string csResult = string.Empty;
-                    CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML( CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref csResult );
-                    if (!string.IsNullOrEmpty(csResult))
-                        using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, csResult, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
-                            md.ShowDialog();
+                    CL_OBMENO_Pilot_Global.m_clUserConfig.Save();
                 }
             }
             else

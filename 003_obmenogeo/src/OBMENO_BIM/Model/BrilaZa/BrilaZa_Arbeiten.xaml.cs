@@ -175,9 +175,7 @@ namespace BrilaZa
             m_clParentPage.Navigate_Start();
             if (m_clEditor != null) m_clEditor.Close();
             // Änderungen im Pilot in den User Settings sichern
-            if (!CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref error))
-                using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, error, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
-                    md.ShowDialog();
+            CL_OBMENO_Pilot_Global.m_clUserConfig.Save();
 
             obmeno.Util.Logger.writeToLogFile("Geo close");
             System.Environment.Exit(0);
@@ -222,9 +220,7 @@ namespace BrilaZa
             //  Activity zurücksetzen auf Alt, wenn GEO verlassen wird
             m_clParentPage.Navigate_Start();
             // Änderungen im Pilot in den User Settings sichern
-            if (!CL_OBMENO_Pilot_Global.m_clUserConfig.SerializeXML(CL_OBMENO_Pilot_Global.m_clUserConfig.DefaultPath, ref error))
-                using (OBMENOMessageBoxen.ObmenoMessageBox md = new OBMENOMessageBoxen.ObmenoMessageBox(OBMENOMessageBoxen.MsgTitle.Warning, OBMENOMessageBoxen.ButLayout.OK, error, new System.Drawing.Point(0, 0), new System.Drawing.Size(720, 560), CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode))
-                    md.ShowDialog();
+            CL_OBMENO_Pilot_Global.m_clUserConfig.Save();
             m_clBubble = null;
             Command_Unload_Gewerk();
 
