@@ -5,7 +5,7 @@ using MiviTro.WinMessages;
 namespace WinMsgMannager.Example
 {
     /// <summary>
-    /// Short example of 001_WinMsgMannager: the parts that run without user32/kernel32 (under Mono).
+    /// Short example of WinMsgMannager: the parts that run without user32/kernel32 (under Mono).
     /// </summary>
     static class Program
     {

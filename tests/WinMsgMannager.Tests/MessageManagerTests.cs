@@ -7,7 +7,7 @@ using Xunit;
 namespace WinMsgMannager.Tests
 {
     /// <summary>
-    /// Jobs of 001_WinMsgMannager that run without user32/kernel32 (the tests run under Mono).
+    /// Jobs of WinMsgMannager that run without user32/kernel32 (the tests run under Mono).
     /// </summary>
     public class MessageManagerTests
     {
