@@ -34,7 +34,7 @@ namespace MiviTro.WinMessages
         [DllImport(Kernel32.KERNEL32DLL, CharSet = CharSet.Auto, SetLastError = true)]
         public static extern IntPtr GlobalFree(IntPtr handle);
 
-        private static bool mMonoType = !(System.Type.GetType("Mono.Runtime") == null);
+        private static bool mMonoType = System.Type.GetType("Mono.Runtime") != null;
         public static bool IsMonoVM
         {
             get { return mMonoType; }
@@ -84,8 +84,7 @@ namespace MiviTro.WinMessages
                 int size = GlobalSize(handle);
                 byte[] arr = new byte[size];
                 Marshal.Copy(tmp, arr, 0, size);
-                int index = 0;
-                retVal = new MemoryStream(arr, index, arr.Length - index);
+                retVal = new MemoryStream(arr, 0, arr.Length);
             }
             finally
             {
@@ -348,7 +347,7 @@ namespace MiviTro.WinMessages
                 return false;
             }
             MessageManager.MSG msg = new MSG();
-            if ((MessageManager.PeekMessage(ref msg,WindowHandle, 0x0100, 0x0100, 0)) && (((IntPtr)msg.wParam).ToInt32() == key.GetHashCode()))
+            if ((MessageManager.PeekMessage(ref msg,WindowHandle, (int)Messages.WM_KEYDOWN, (int)Messages.WM_KEYDOWN, 0)) && (msg.wParam.ToInt32() == (int)key))
             {
                 return true;
             }
