@@ -149,8 +149,7 @@ namespace obmeno.DGM
 
         private void SetLanguage(aldenor.Language.eAldenorLanguage eSprache)
         {
-            ITranslation clTranslation = Translation.Instance;
-            m_cl_aldenorLanguageSettings = clTranslation.Init("DGM", OBMENO_DGM.Properties.Resources.aldenorOBMENO_Resources_DGM, eSprache);
+            m_cl_aldenorLanguageSettings = Translation.Instance.Init("DGM", OBMENO_DGM.Properties.Resources.aldenorOBMENO_Resources_DGM, eSprache);
         }
 
         /// <summary>
@@ -199,8 +198,6 @@ namespace obmeno.DGM
         {
             System.Windows.Forms.TextBox clTextBox = new System.Windows.Forms.TextBox();
             clTextBox.Text = cs;
-
-            string csLanguage = obmeno.Util.Language.FromWielandToHermann(m_cl_aldenorLanguageSettings.AktLanguage);
 
             using (OBMENOTastatur.TastaturAlpha clForm = new OBMENOTastatur.TastaturAlpha(clTextBox, obmeno.Util.Language.FromWielandToHermann(m_cl_aldenorLanguageSettings.AktLanguage)))
             {
