@@ -55,7 +55,7 @@ namespace obmeno.DGM
         /// </summary>
         public enum eDialogResult
         {
-            None, Cancel, New, Extend, OK, none = None, cancelled = Cancel, add = New, okay = Extend, show = OK
+            None, Cancel, New, Extend, OK
         }
 
         /// <summary>

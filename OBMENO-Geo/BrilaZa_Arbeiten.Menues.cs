@@ -149,20 +149,20 @@ namespace BrilaZa
 
             switch (m_clDGM.DialogResult)
             {
-                case OBMENO_DGM_Window.eDialogResult.cancelled :
+                case OBMENO_DGM_Window.eDialogResult.Cancel :
                     break;
-                case OBMENO_DGM_Window.eDialogResult.okay :
+                case OBMENO_DGM_Window.eDialogResult.Extend :
                     m_nAktDgmKey = m_clDGM.Selected_DGM_Index;
                     Command_DGM_aufnehmen(false);
                     break;
-                case OBMENO_DGM_Window.eDialogResult.add :
+                case OBMENO_DGM_Window.eDialogResult.New :
                     m_clSidebar_Ebene = new SideBarNeu(CL_OBMENO_Pilot_Global.m_clUserConfig.Gewerk.Path, m_clPointsAndLines.DGMs.DgmEntries, true, m_clDgmApp, m_vdDokument, App.m_eGtcLanguage);
                     m_clSidebar_Ebene.Event_DoAktion += new EventHandler<DoAktion>(Event_Sidebar_Ebene);
                     frame_menue.Navigate(m_clSidebar_Ebene);
                     break;
-                case OBMENO_DGM_Window.eDialogResult.none:
+                case OBMENO_DGM_Window.eDialogResult.None:
                     break;
-                case OBMENO_DGM_Window.eDialogResult.show:
+                case OBMENO_DGM_Window.eDialogResult.OK:
                     m_clGtcDGM_VD_3 = new CL_gtcDGM_VDRAW(m_clDgmApp, m_vdDokument);
                     m_clGtcDGM_VD_3.LoadKomplett(m_clDGM.SelectedPath);
                     m_clGtcDGM_VD_3.DrawAsPNetz(CL_OBMENO_Pilot_Global.m_clUserConfig.Color_DGM_3.GetColor, 125, m_csLayerDGM3);
