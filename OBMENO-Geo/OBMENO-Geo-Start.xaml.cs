@@ -139,8 +139,7 @@ namespace BrilaZa
             m_clParentPage.HideFlag();
             if (sender != null)
             {
-                Button but = (Button)sender;
-                menue = but.Name;
+                menue = ((Button)sender).Name;
                 enable_menue(sender);
                 auswahl();
             }
@@ -970,12 +969,12 @@ namespace BrilaZa
 
                             Import_Update_CheckPoints_FullFileName(saveDir);
 
-                            string[] files = Directory.GetDirectories(saveDir);
+                            string[] directories = Directory.GetDirectories(saveDir);
 
-                            for (int i = 0; i < files.Length; i++)
+                            for (int i = 0; i < directories.Length; i++)
                             {
-                                string file = files[i];
-                                foreach (string pal in Directory.GetDirectories(file))
+                                string directory = directories[i];
+                                foreach (string pal in Directory.GetDirectories(directory))
                                 {
                                     Import_Update_PaL_FullFileName(pal);
                                 }
@@ -1065,11 +1064,11 @@ namespace BrilaZa
 
                             CL_Gewerk tmpGewerk = new CL_Gewerk();
 
-                            string[] files = Directory.GetDirectories(Path.Combine(Handling.m_csTemp, saveAs));
-                            for (int i = 0; i < files.Length; i++)
+                            string[] directories = Directory.GetDirectories(Path.Combine(Handling.m_csTemp, saveAs));
+                            for (int i = 0; i < directories.Length; i++)
                             {
-                                string file = files[i];
-                                foreach (string pal in Directory.GetDirectories(file))
+                                string directory = directories[i];
+                                foreach (string pal in Directory.GetDirectories(directory))
                                 {
                                     Export_Update_PaL_FullFileName(Path.Combine(pal, tmpGewerk.Default_PointAndLines), Path.Combine(pal.Replace(Handling.m_csTemp, CL_OBMENO_Pilot_Global.m_clTmpBaustelle.DefaultPath).Replace("\\\\", "\\"), tmpGewerk.Default_PointAndLines));
                                 }
@@ -1391,10 +1390,10 @@ namespace BrilaZa
 
         private void listBox_Auswahl_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            ListBox destArr = (ListBox)sender;
-            if (destArr != null)
+            ListBox listBox = (ListBox)sender;
+            if (listBox != null)
             {
-                System.Windows.Controls.ListBoxItem selectedItem = (System.Windows.Controls.ListBoxItem)destArr.SelectedItem;
+                System.Windows.Controls.ListBoxItem selectedItem = (System.Windows.Controls.ListBoxItem)listBox.SelectedItem;
                 if (listBox_Auswahl.SelectedItem != null)
                 {
                     switch (menue)
@@ -1430,16 +1429,16 @@ namespace BrilaZa
 
         private void Import_Update_PaL_FullFileName(string GewerkDirectory)
         {
-            foreach (string gewerk in Directory.GetFiles(GewerkDirectory))
+            foreach (string file in Directory.GetFiles(GewerkDirectory))
             {
-                if (Path.GetFileName(gewerk) == "PointsAndLines.xml")
+                if (Path.GetFileName(file) == "PointsAndLines.xml")
                 {
                     try
                     {
-                        CL_obmenoPointsAndLines tmp_PaL = obmeno.Util.Cl_XmlSerDeser<CL_obmenoPointsAndLines>.DeserializeXMLFile(gewerk);
+                        CL_obmenoPointsAndLines tmp_PaL = obmeno.Util.Cl_XmlSerDeser<CL_obmenoPointsAndLines>.DeserializeXMLFile(file);
 
-                        tmp_PaL.FullFileName = gewerk;
-                        obmeno.Util.Cl_XmlSerDeser<CL_obmenoPointsAndLines>.SerializeXmlFile(gewerk, tmp_PaL);
+                        tmp_PaL.FullFileName = file;
+                        obmeno.Util.Cl_XmlSerDeser<CL_obmenoPointsAndLines>.SerializeXmlFile(file, tmp_PaL);
                     }
                     catch
                     {
@@ -1450,15 +1449,15 @@ namespace BrilaZa
 
         private void Import_Update_CheckPoints_FullFileName(string BaustellenDirectory)
         {
-            foreach (string gewerk in Directory.GetFiles(BaustellenDirectory))
+            foreach (string file in Directory.GetFiles(BaustellenDirectory))
             {
-                if (Path.GetFileName(gewerk) == "CheckPoints.xml")
+                if (Path.GetFileName(file) == "CheckPoints.xml")
                 {
                     try
                     {
-                        obmeno.CL_obmenoCheckPoints tmp_PaL = obmeno.Util.Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.DeserializeXMLFile(gewerk);
-                        tmp_PaL.FullFileName = gewerk;
-                        obmeno.Util.Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.SerializeXmlFile(gewerk, tmp_PaL);
+                        obmeno.CL_obmenoCheckPoints tmp_CheckPoints = obmeno.Util.Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.DeserializeXMLFile(file);
+                        tmp_CheckPoints.FullFileName = file;
+                        obmeno.Util.Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.SerializeXmlFile(file, tmp_CheckPoints);
                     }
                     catch
                     {
@@ -1480,13 +1479,13 @@ namespace BrilaZa
             }
         }
 
-        private void Export_Update_CheckPoints_FullFileName(string OutputFilePath, string PaL_FullFileName)
+        private void Export_Update_CheckPoints_FullFileName(string OutputFilePath, string CheckPoints_FullFileName)
         {
             try
             {
-                obmeno.CL_obmenoCheckPoints tmp_PaL = Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.DeserializeXMLFile(OutputFilePath);
-                tmp_PaL.FullFileName = PaL_FullFileName;
-                Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.SerializeXmlFile(OutputFilePath, tmp_PaL);
+                obmeno.CL_obmenoCheckPoints tmp_CheckPoints = Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.DeserializeXMLFile(OutputFilePath);
+                tmp_CheckPoints.FullFileName = CheckPoints_FullFileName;
+                Cl_XmlSerDeser<obmeno.CL_obmenoCheckPoints>.SerializeXmlFile(OutputFilePath, tmp_CheckPoints);
             }
             catch
             {
