@@ -23,7 +23,7 @@ namespace BrilaZa.Configuration
     }
     private void Benutzer(Object sender, EventArgs e)
     {
-      switch ((Int32)BrilaZa_Main.Benutzer)
+      switch (BrilaZa_Main.Benutzer)
       {
         case 0:
           lbl_Zugriff.Content = "Benutzer";

@@ -86,9 +86,7 @@ namespace BrilaZa.Source.Configuration
 			// Baudrate auswählen
 			foreach (ComboBoxItem cbitem in cob_BaudRate.Items)
 			{
-				string testStr = cbitem.Content.ToString();
-				Cl_Connection.Connection_Data conData = CL_OBMENO_Pilot_Global.m_clTmpRover.Connection.ConnectionData;
-				if (testStr == conData.baudrate.ToString() + " bps")
+				if (cbitem.Content.ToString() == CL_OBMENO_Pilot_Global.m_clTmpRover.Connection.ConnectionData.baudrate.ToString() + " bps")
 					cbitem.IsSelected = true;
 			}
 

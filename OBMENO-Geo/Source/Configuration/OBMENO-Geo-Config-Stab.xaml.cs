@@ -107,11 +107,11 @@ namespace BrilaZa.Source.Configuration
 
       tx.Text = this.txt_Stabhoehe.Content.ToString();
 
-      using (OBMENOTastatur.TastaturNum dlgTastAlpha = new OBMENOTastatur.TastaturNum(tx))
+      using (OBMENOTastatur.TastaturNum dlgTastNum = new OBMENOTastatur.TastaturNum(tx))
       {
-        dlgTastAlpha.ShowDialog();
+        dlgTastNum.ShowDialog();
 
-        if (dlgTastAlpha.DialogResult == System.Windows.Forms.DialogResult.OK)
+        if (dlgTastNum.DialogResult == System.Windows.Forms.DialogResult.OK)
         {
           if (!string.IsNullOrWhiteSpace(tx.Text))
           {
@@ -178,12 +178,11 @@ namespace BrilaZa.Source.Configuration
 
       string _StabPath;
       _StabPath = CL_OBMENO_Pilot_Global.m_clUserConfig.Stab.DefaultPath;
-      string _p = CL_OBMENO_Pilot_Global.m_clTmpStab.Path;
       if (!Directory.Exists(_StabPath))
         Directory.CreateDirectory(_StabPath);
       try
       {
-        Cl_XmlSerDeser<CL_Stab>.SerializeXmlFile(_p, CL_OBMENO_Pilot_Global.m_clTmpStab);
+        Cl_XmlSerDeser<CL_Stab>.SerializeXmlFile(CL_OBMENO_Pilot_Global.m_clTmpStab.Path, CL_OBMENO_Pilot_Global.m_clTmpStab);
       }
       catch
       {
