@@ -274,7 +274,7 @@ namespace BrilaZa
     }
 
     /// <summary> Prüfpunkt messen ein oder aus </summary>
-    private void button08_Click(object sender, RoutedEventArgs e)
+    private void btn_Pruefpunkt_Click(object sender, RoutedEventArgs e)
     {
       m_clParentPage.Command_Prüfpunkt();
     }
