@@ -306,7 +306,7 @@ namespace BrilaZa
 
                 this.button_erweiterte_funktionen_enable(sender);
                 this.m_clParentPage.StartExtendedFunctions(eMeasurementMode.Linie_Versatz);
-                this.m_clParentPage.txt_Maßeingabe.Content = string.Format((IFormatProvider)this.m_clParentPage.cultInfo, "{0}", (object)Math.Abs(this.m_clParentPage.m_dVerticalOffsetPointOrLine));
+                this.m_clParentPage.txt_Maßeingabe.Content = string.Format(this.m_clParentPage.cultInfo, "{0}", Math.Abs(this.m_clParentPage.m_dVerticalOffsetPointOrLine));
             }
             else
             {
@@ -343,8 +343,7 @@ namespace BrilaZa
                 m_clParentPage.m_Dlg_Geo_Hilfe.SetActualTheme(eMeasurementMode.Linie_Erweitern);
 
                 this.button_erweiterte_funktionen_enable(sender);
-                bool erg = this.m_clParentPage.StartExtendedFunctions(eMeasurementMode.Linie_Erweitern);
-                if (erg)
+                if (this.m_clParentPage.StartExtendedFunctions(eMeasurementMode.Linie_Erweitern))
                     this.m_clParentPage.SetMessureBTNState(BrilaZa_Arbeiten.eMessButtonState.Green);
             }
             else
