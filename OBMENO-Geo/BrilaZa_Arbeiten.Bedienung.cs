@@ -643,17 +643,17 @@ namespace BrilaZa
                                 if (bIsPoint_temp)
                                 {
                                     clPoint = clOBMENOPoint.obmenoPoint;
-                                    if (((obmeno.PaL.CL_PaL_BaseAttributes)clOBMENOPoint.Attributes).Code != "Reference" && ((obmeno.PaL.CL_PaL_BaseAttributes)clOBMENOPoint.Attributes).Code != "StakeOut")
+                                    if (clOBMENOPoint.Attributes.Code != "Reference" && clOBMENOPoint.Attributes.Code != "StakeOut")
                                     {
                                         Grid_Beschreibung.Visibility = Visibility.Visible;
-                                        txt_Beschreibung.Text = ((obmeno.PaL.CL_PaL_BaseAttributes)clOBMENOPoint.Attributes).Description;
+                                        txt_Beschreibung.Text = clOBMENOPoint.Attributes.Description;
                                     }
                                 }
                                 else
                                 {
                                     clPolyline = clOBMENOLine.Polyline;
                                     Grid_Beschreibung.Visibility = Visibility.Visible;
-                                    txt_Beschreibung.Text = ((obmeno.PaL.CL_PaL_BaseAttributes)clOBMENOLine.Attributes).Description;
+                                    txt_Beschreibung.Text = clOBMENOLine.Attributes.Description;
                                 }
                             }
 
@@ -670,7 +670,7 @@ namespace BrilaZa
                             else //Linie
                             {
                                 m_eSelectedFigure = eFigureType.Line;
-                                ((gtc.VDRAW.CL_gtcPolyOffsetParameter)m_clRover.SelectedFigure.OffsetParameter).m_clPoly = clPolyline;
+                                m_clRover.SelectedFigure.OffsetParameter.m_clPoly = clPolyline;
                                 m_vdHndlPickedFigure = pickedFigurehandle;
 
                                 m_clRover.Set_Selected_Figure(pickedFigurehandle);
