@@ -417,8 +417,7 @@ namespace BrilaZa
             //Rechtwinklige Distanz
             BrilaZa_Dialog_Abstände frm = new BrilaZa_Dialog_Abstände(this, 0, 0, true, polyPick);
             frm.ShowDialog();
-            bool bResult = frm.m_bMyResult;
-            if (!bResult)
+            if (!frm.m_bMyResult)
             {
                 m_bActionIsCanceled = true;
                 CL_aldenorVDRAW.HighLightEntity(m_vdDokument, handle, false);

@@ -468,7 +468,7 @@ namespace BrilaZa
 
         internal void Navigate_Menu_Absteckung()
         {
-            if (m_eSelectedFigure != 0) Command_DeSelectFigure();
+            if (m_eSelectedFigure != eFigureType.None) Command_DeSelectFigure();
 
             m_clAbsteckung = new BrilaZa_Menue_Absteckung(this);
             
