@@ -381,16 +381,16 @@ namespace BrilaZa
             }
             else
             {
-                System.Windows.Forms.TextBox dlgBox = new System.Windows.Forms.TextBox();
-                dlgBox.Text = String.Format(cultInfo, "{0:F2}", CL_OBMENO_Pilot_Global.m_clTmpStab.Hoehe);
+                System.Windows.Forms.TextBox clText = new System.Windows.Forms.TextBox();
+                clText.Text = String.Format(cultInfo, "{0:F2}", CL_OBMENO_Pilot_Global.m_clTmpStab.Hoehe);
 
-                OBMENOTastatur.TastaturNum.Eingabe(dlgBox, true, false, false, CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode);
+                OBMENOTastatur.TastaturNum.Eingabe(clText, true, false, false, CL_OBMENO_Pilot_Global.m_clUserConfig.LänderCode);
 
-                if (!String.IsNullOrWhiteSpace(dlgBox.Text))
+                if (!String.IsNullOrWhiteSpace(clText.Text))
                 {
                     double dVar = 0.0;
 
-                    if (Double.TryParse(dlgBox.Text, NumForm, cultInfo, out dVar))
+                    if (Double.TryParse(clText.Text, NumForm, cultInfo, out dVar))
                         CL_OBMENO_Pilot_Global.m_clTmpStab.Hoehe = dVar;
                 }
                 else
