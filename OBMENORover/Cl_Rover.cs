@@ -604,7 +604,6 @@ namespace obmeno.Rover
         /// <returns>Abstand in [m]</returns>
         public double DistanceToSelectedFigure()
         {
-            Point3D _clPoint3D = Ground_Pos;
             return this.SelectedFigure.DistanceToSelectedFigure(this.Ground_Pos);
         }
 
@@ -812,23 +811,23 @@ namespace obmeno.Rover
                 double _dOldX = Math.Abs(m_vdDocument.ActiveLayOut.ViewCenter.x - Ground_Pos.X);
                 double _dOldY = Math.Abs(m_vdDocument.ActiveLayOut.ViewCenter.y - Ground_Pos.Y);
                 double _dActHeight = m_vdDocument.ActiveLayOut.ViewSize * 0.5;
-                double _dActWitdhWith = _dActHeight;
                 double _dActWitdhHeight = _dActHeight;
+                double _dActWitdhWith = _dActHeight;
 
                 if (m_vdDocument.ActiveLayOut.DisplayWidth > m_vdDocument.ActiveLayOut.DisplayHeight)
                 {
-                    _dActWitdhWith *= 0.8;
-                    _dActWitdhHeight *= (double)m_vdDocument.ActiveLayOut.DisplayWidth / (double)m_vdDocument.ActiveLayOut.DisplayHeight;
-                    _dActWitdhHeight -= (_dActHeight - _dActWitdhWith);
+                    _dActWitdhHeight *= 0.8;
+                    _dActWitdhWith *= (double)m_vdDocument.ActiveLayOut.DisplayWidth / (double)m_vdDocument.ActiveLayOut.DisplayHeight;
+                    _dActWitdhWith -= (_dActHeight - _dActWitdhHeight);
                 }
                 else
                 {
-                    _dActWitdhHeight *= 0.8;
-                    _dActWitdhWith *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / (double)m_vdDocument.ActiveLayOut.DisplayWidth;
-                    _dActWitdhWith -= (_dActHeight - _dActWitdhHeight);
+                    _dActWitdhWith *= 0.8;
+                    _dActWitdhHeight *= (double)m_vdDocument.ActiveLayOut.DisplayHeight / (double)m_vdDocument.ActiveLayOut.DisplayWidth;
+                    _dActWitdhHeight -= (_dActHeight - _dActWitdhWith);
                 }
 
-                if (_dOldX > _dActWitdhHeight || _dOldY > _dActWitdhWith)
+                if (_dOldX > _dActWitdhWith || _dOldY > _dActWitdhHeight)
                 {
                     m_vdDocument.ActiveLayOut.ViewCenter = _vdPoint1;
                 }
