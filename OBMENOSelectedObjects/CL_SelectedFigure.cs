@@ -9,7 +9,7 @@ namespace obmeno.SelectedObjects
 {
 	public class CL_SelectedFigure
 	{
-		private eSelectedFigure m_eType = new eSelectedFigure();
+		private eSelectedFigure m_eType = eSelectedFigure.None;
 
 		private MiviTro.Professional.vdObjects.vdDocument m_vdDocument;
 		private static string m_csLayerOfSelectedFigure = "OBMENO_Pilot_4";

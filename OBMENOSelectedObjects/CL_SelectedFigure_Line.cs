@@ -95,23 +95,23 @@ namespace obmeno.SelectedObjects
 				}
 			}
 		}
-		internal double DistanceToSelectedFigure_Line(Point3D clAltPkt)
+		internal double DistanceToSelectedFigure_Line(Point3D clAktPkt)
 		{
-			Point3D clLotPkt = LotPunkt2D_EX_Line(clAltPkt);
+			Point3D clLotPkt = LotPunkt2D_EX_Line(clAktPkt);
 			if (clLotPkt == null)
 			{
-				double dDistanceToStartPunkt = clAltPkt.Distance2D(this.clSelectedPolyLineWithOffset[0]);
-				double dDistanceToEndPunkt = clAltPkt.Distance2D(this.clSelectedPolyLineWithOffset[this.clSelectedPolyLineWithOffset.Count-1]);
+				double dDistanceToStartPunkt = clAktPkt.Distance2D(this.clSelectedPolyLineWithOffset[0]);
+				double dDistanceToEndPunkt = clAktPkt.Distance2D(this.clSelectedPolyLineWithOffset[this.clSelectedPolyLineWithOffset.Count-1]);
 				if (dDistanceToStartPunkt <= dDistanceToEndPunkt)
 					clLotPkt = this.clSelectedPolyLineWithOffset[0];
 				else
 					clLotPkt = this.clSelectedPolyLineWithOffset[this.clSelectedPolyLineWithOffset.Count - 1];
 			}
-			double dDistance = clAltPkt.Distance2D(clLotPkt);
+			double dDistance = clAktPkt.Distance2D(clLotPkt);
 
 			// SeiteVomPolygon ermitteln (true - links, false - rechts)
 			bool blnIsLeft = false;
-			CL_gtcVDRAW.GetSideOfPoly(clAltPkt, m_clParent.OffsetParameter.m_clPoly, out blnIsLeft);
+			CL_gtcVDRAW.GetSideOfPoly(clAktPkt, m_clParent.OffsetParameter.m_clPoly, out blnIsLeft);
 			if (blnIsLeft)
 				dDistance = 0.0 - dDistance;
 

@@ -103,12 +103,12 @@ namespace obmeno.SelectedObjects
 			}
 		}
 
-		internal double DistanceToSelectedFigure_Point(Point3D clAltPkt)
+		internal double DistanceToSelectedFigure_Point(Point3D clAktPkt)
 		{
-			return clAltPkt.Distance2D(this.clSelectedPointWithOffset);
+			return clAktPkt.Distance2D(this.clSelectedPointWithOffset);
 		}
 
-		internal Point3D RefPointSelectedFigure_Point(Point3D clAltPkt)
+		internal Point3D RefPointSelectedFigure_Point(Point3D clAktPkt)
 		{
 			return clSelectedPointWithOffset;
 		}
