@@ -210,7 +210,7 @@ namespace obmeno.SelectedObjects
 
 		public void Set_SelectedFigure(MiviTro.Professional.vdObjects.vdHandle _vdHndlSelectedFigure)
 		{
-			// ggf. alte Daten ?schen
+			// ggf. alte Daten löschen
 			Clear_SelectedFigure();
 			this.vdHndlOrginalFigure = _vdHndlSelectedFigure;
 
