@@ -38,7 +38,7 @@ namespace BrilaZa
             {
                 frmTA.ShowDialog();
 
-                if (((System.Windows.Forms.Form)frmTA).DialogResult == System.Windows.Forms.DialogResult.OK)
+                if (frmTA.DialogResult == System.Windows.Forms.DialogResult.OK)
                 {
                     if (!string.IsNullOrWhiteSpace(tb.Text))
                     {
@@ -71,7 +71,7 @@ namespace BrilaZa
                 {
                     mb.ShowDialog();
 
-                    if (((System.Windows.Forms.Form)mb).DialogResult.ToString() == "Cancel")
+                    if (mb.DialogResult.ToString() == "Cancel")
                     {
                         return;
                     }

@@ -804,7 +804,7 @@ namespace BrilaZa
                     CL_gtcVDRAW.HighLightEntity(m_clVdDocument, m_oldVdHandleFigure, false);
                     if (m_clParentPage.m_eSelectedFigure != BrilaZa_Arbeiten.eFigureType.None)
                     {
-                        ((CL_gtcPolyOffsetParameter)m_clParentPage.m_clRover.SelectedFigure.OffsetParameter).m_clPoly = m_OBMENOLine.Polyline;
+                        m_clParentPage.m_clRover.SelectedFigure.OffsetParameter.m_clPoly = m_OBMENOLine.Polyline;
 
                         m_clParentPage.m_vdHndlPickedFigure = m_OBMENOLine.Attributes.VdrawHandle;
                         m_clParentPage.m_clRover.Set_Selected_Figure(m_OBMENOLine.Attributes.VdrawHandle);

@@ -45,11 +45,7 @@ namespace BrilaZa
 		private void Check_PointNo(string PointName, bool Check_Only_No)
 		{
 			
-			bool bRetVal;
-
-			bRetVal = m_clParentPage.m_obmenoPointManager.VerifyPointNo(PointName, ref PunktIndex);
-
-			if (!bRetVal & Check_Only_No)
+			if (!m_clParentPage.m_obmenoPointManager.VerifyPointNo(PointName, ref PunktIndex) & Check_Only_No)
 			{
 				txt_index.Content = PunktIndex.ToString();
 				using (OBMENOMessageBoxen.ObmenoMessageBox dlg = new OBMENOMessageBoxen.ObmenoMessageBox(
