@@ -208,12 +208,12 @@ namespace BrilaZa
 			
 			m_FileWritter = new VideoFileWriter();
 			m_FileWritter.Open(m_FilePath, LocalWebCam.VideoResolution.FrameSize.Width, LocalWebCam.VideoResolution.FrameSize.Height, LocalWebCam.VideoResolution.AverageFrameRate, VideoCodec.MPEG4);
-			Bitmap App = new Bitmap(LocalWebCam.VideoResolution.FrameSize.Width, LocalWebCam.VideoResolution.FrameSize.Height, PixelFormat.Format24bppRgb);
+			Bitmap clFrame = new Bitmap(LocalWebCam.VideoResolution.FrameSize.Width, LocalWebCam.VideoResolution.FrameSize.Height, PixelFormat.Format24bppRgb);
 			m_RecTimer.Start();
 			while (m_AufnahmeAktiv)
 			{
-				App = (Bitmap)img_Record;
-				m_FileWritter.WriteVideoFrame(App);
+				clFrame = (Bitmap)img_Record;
+				m_FileWritter.WriteVideoFrame(clFrame);
 				Thread.Sleep(1000 / LocalWebCam.VideoResolution.AverageFrameRate / 2);
 			}
 
